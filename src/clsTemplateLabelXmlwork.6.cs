@@ -1,0 +1,1002 @@
+namespace OBLENIA
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Reflection;
+    using System.Text;
+    using System.Text.RegularExpressions;
+    using System.Windows.Forms;
+    using iTextSharp.text;
+    using iTextSharp.text.pdf;
+    using SageLC;
+
+    public partial class clsTemplateLabelXmlwork
+    {
+         /// <summary>
+         /// Builds a one-page PDF at StartupPath\ZPLPrint\&lt;Templatename&gt;.pdf, sized from the
+         /// template header, and draws every field of objtemplatedetailslist in list order, so
+         /// later fields are painted over earlier ones. Values come from objdatasource, the
+         /// template's testdata, or the lot and quantity arguments. When the list has fields, the
+         /// PDF is then handed to ConvertPdfToPrintImage for PrinterName.
+         /// </summary>
+         public string PrintTemplateForItems(string Templatename, string templateheaderwidth, string templateheaderheight, string TransType, string pstrlotno, string pstrqtyonlable, int IdenticalCopyofLabel, List<clsTemplateLabelXmlwork> objtemplatedetailslist, ArrayList objdatasource, string PrinterName)
+        {
+            float height = 48f;
+            float width = 48f;
+            float margin = 48f;
+            float num4 = 0.010416f;
+            double qrWidth = 0d;
+            string path = string.Empty;
+            string str2 = string.Empty;
+            string str3 = string.Empty;
+            string str4 = string.Empty;
+            string originalString = string.Empty;
+            string str6 = string.Empty;
+            int qrSize = 0;
+            float num5 = 48f;
+            float num6 = 48f;
+            // The TIFF path is StartupPath\PdfPrintImagesList\<Templatename>\<Templatename>.Tiff.
+            // str4 and str6 below name the same PDF file.
+            path = Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";
+            str4 = Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
+            SageConfiguration configuration = new SageConfiguration();
+            if (File.Exists(str4))
+            {
+                // Forcing a collection and running pending finalizers releases file handles still
+                // held by unreachable streams, without which File.Delete can fail because the file
+                // is in use.
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                File.Delete(str4);
+            }
+            if (File.Exists(path))
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                File.Delete(path);
+            }
+            Type type;
+            object obj2 = null;
+            LineItem item = new LineItem();
+            type = item.GetType();
+            str6 = Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
+            if (!Directory.Exists("ZPLPrint"))
+            {
+                Directory.CreateDirectory("ZPLPrint");
+            }
+            // The page is the template size times 96, with all margins zero. A 4 by 2 template
+            // gives a 384 by 192 page.
+            float width2 = Convert.ToSingle(templateheaderwidth) * 96f;
+            height = Convert.ToSingle(templateheaderheight) * 96f;
+            Document document = new Document(new Rectangle(width2, height), 0f, 0f, 0f, 0f);
+            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(str6, System.IO.FileMode.Create));
+            document.Open();
+            PdfContentByte directContent = writer.DirectContent;
+            Rectangle rectangle = new Rectangle(document.PageSize);
+            rectangle.Left += document.LeftMargin;
+            rectangle.Right -= document.RightMargin;
+            rectangle.Top -= document.TopMargin;
+            rectangle.Bottom += document.BottomMargin;
+            if (objtemplatedetailslist.Count > 0)
+            {
+                foreach (clsTemplateLabelXmlwork current in objtemplatedetailslist)
+                {
+                    // Positions are divided by 0.010416 (about 1/96), so they are scaled by
+                    // roughly 96 like the page size. An x of 1.5 lands at about 144. iText
+                    // measures y upward from the bottom edge of the page.
+                    float x = Convert.ToSingle(current.xposition) / num4;
+                    float y = Convert.ToSingle(current.yposition) / num4;
+                    float num8 = Convert.ToSingle(current.fontsize);
+                    // Both sizes always hold a value, 0 when the template leaves them empty, so
+                    // .Value below never throws. A zero size gives a zero-sized image instead of
+                    // an error.
+                    float? nullable = new float?((current.imgheight != "") ? (Convert.ToSingle(current.imgheight) / num4) : 0f);
+                    float? nullable2 = new float?((current.imgwidth != "") ? (Convert.ToSingle(current.imgwidth) / num4) : 0f);
+                    if (current.imgnewwidth != "")
+                    {
+                        Convert.ToSingle(current.imgnewwidth);
+                    }
+                    // Image and line fields share this block. A file at resizeimgpath always wins.
+                    // Only when it is missing does a line fall back to bar.jpg and an image to
+                    // default.png.
+                    if ((current.fieldtype.ToLower().Trim() == "image") || (current.fieldtype.ToLower().Trim() == "line"))
+                    {
+                        if (File.Exists(current.resizeimgpath))
+                        {
+                            Image instance = Image.GetInstance(current.resizeimgpath);
+                            // ScaleAbsolute replaces whatever ScaleToFit set. Sizes here are used
+                            // as stored, not divided by num4 as the barcode sizes are.
+                            instance.ScaleToFit(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
+                            instance.ScaleAbsolute(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
+                            instance.SetAbsolutePosition(x, y);
+                            instance.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                            directContent.AddImage(instance);
+                        }
+                        else if (current.fieldtype.ToLower().Trim() == "line")
+                        {
+                            Image image2 = Image.GetInstance(Application.StartupPath + @"\Images\bar.jpg");
+                            image2.ScaleToFit(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
+                            image2.ScaleAbsolute(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
+                            image2.SetAbsolutePosition(x, y);
+                            image2.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                            directContent.AddImage(image2);
+                        }
+                        else
+                        {
+                            Image image3 = Image.GetInstance(Application.StartupPath + @"\Images\default.png");
+                            image3.ScaleToFit(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
+                            image3.ScaleAbsolute(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
+                            image3.SetAbsolutePosition(x, y);
+                            image3.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                            directContent.AddImage(image3);
+                        }
+                    }
+                    else if (current.fieldtype.ToLower().Trim() == "barcode")
+                    {
+                        // Barcode types are matched in lower case. code128, gs1 and qrcode each
+                        // end the field with continue, while upc-a and code39 run to the end of
+                        // the loop body.
+                        if (current.barcodetype.ToString().ToLower() == "code128")
+                        {
+                            Barcode128 code = new Barcode128 {
+                                TextAlignment = 1
+                            };
+                            // Every pass overwrites Code, so with several items in objdatasource
+                            // only the last one is encoded. An empty list leaves Code unset and
+                            // nothing is drawn.
+                            for (int i = 0; i < objdatasource.Count; i++)
+                            {
+                                // GetProperty is case-sensitive by default and the name is
+                                // lowercased here, so only a LineItem property whose name is all
+                                // lowercase is found. Otherwise property is null, GetValue throws,
+                                // and the catch block looks the name up in CustomItem instead.
+                                PropertyInfo property = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                try
+                                {
+                                    // "static" and "routingno" both take the template's testdata
+                                    // and ignore item data.
+                                    obj2 = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) property.GetValue(objdatasource[i], null)));
+                                }
+                                catch (Exception)
+                                {
+                                    obj2 = string.Empty;
+                                    try
+                                    {
+                                        string str7 = string.Empty;
+                                        // Keys are matched in upper case, datasourcetext first and
+                                        // datasource second. The loop does not stop at a match, so
+                                        // the value comes from the last item in objdatasource. If
+                                        // that item has neither key, the value is reset to empty.
+                                        foreach (LineItem item2 in objdatasource)
+                                        {
+                                            if (item2.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
+                                            {
+                                                item2.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out str7);
+                                                obj2 = str7;
+                                                continue;
+                                            }
+                                            if (item2.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
+                                            {
+                                                item2.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out str7);
+                                                obj2 = str7;
+                                                continue;
+                                            }
+                                            obj2 = string.Empty;
+                                        }
+                                    }
+                                    catch (Exception)
+                                    {
+                                        obj2 = string.Empty;
+                                    }
+                                }
+                                if ((current.datasourcetext.ToLower().Trim() == "salesprice") & (obj2 != null))
+                                {
+                                    if (double.TryParse(obj2.ToString().Trim(), out double num9))
+                                    {
+                                        // "N2" adds group separators and two decimals in the
+                                        // current culture. For example, 1234.5 becomes "1,234.50"
+                                        // under en-US, and that text, separator included, is what
+                                        // gets encoded.
+                                        code.Code = Convert.ToDouble(obj2.ToString()).ToString("N2");
+                                    }
+                                    else
+                                    {
+                                        code.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                    }
+                                }
+                                else
+                                {
+                                    code.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                }
+                            }
+                            code.StartStopText = false;
+                            // Barcode128 changes behaviour only for its UCC and raw code types. 1
+                            // leaves it encoding the text as ordinary Code 128.
+                            code.CodeType = 1;
+                            code.ChecksumText = true;
+                            code.GenerateChecksum = true;
+                            code.Extended = true;
+                            try
+                            {
+                                if ((code.Code != null) && (code.Code != string.Empty))
+                                {
+                                    // A font size of 0 means no human-readable text is printed
+                                    // with the bars.
+                                    if (num8 == 0f)
+                                    {
+                                        code.Font = null;
+                                    }
+                                    else
+                                    {
+                                        code.Font = BaseFont.CreateFont("Helvetica", "Cp1252", false);
+                                        code.Size = num8;
+                                        // A baseline equal to the font size puts the text one font
+                                        // height below the bars.
+                                        code.Baseline = num8;
+                                    }
+                                    Image image4 = code.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
+                                    image4.ScaleAbsolute(nullable2.Value, nullable.Value);
+                                    image4.SetAbsolutePosition(x, y);
+                                    image4.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                                    directContent.AddImage(image4);
+                                }
+                                // Both paths go on to the next field, so a failure while building
+                                // this barcode drops only this field and the rest of the label is
+                                // still drawn.
+                                continue;
+                            }
+                            catch (Exception)
+                            {
+                                continue;
+                            }
+                        }
+                        // The lookup is the same as for code128, except that a static value gets a
+                        // freshly computed check digit.
+                        if (current.barcodetype.ToString().ToLower() == "gs1")
+                        {
+                            Barcode128 gs1Code = new Barcode128 {
+                                TextAlignment = 1
+                            };
+                            for (int n = 0; n < objdatasource.Count; n++)
+                            {
+                                PropertyInfo info4 = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                try
+                                {
+                                    if (current.datasourcetext.ToString().ToLower() == "static")
+                                    {
+                                        // The last character of testdata is dropped because a new
+                                        // check digit is appended below. Empty testdata makes
+                                        // Remove throw, which sends this field to the CustomItem
+                                        // lookup in the catch block.
+                                        string baseValue = current.testdata.Remove(current.testdata.Length - 1);
+                                        string increment = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
+                                        // The configured increment is joined as text, not added as
+                                        // a number, so "1234" followed by "5" becomes "12345".
+                                        string labelValue = baseValue + increment;
+                                        char[] reversed = labelValue.Reverse().ToArray();
+                                        // Weights count from the rightmost character: positions 0,
+                                        // 2, 4 and so on from the right count three times, the
+                                        // rest once. For "12345" the reversed digits 5,4,3,2,1
+                                        // give 15+4+9+2+3 = 33. A non-digit character yields -1
+                                        // from GetNumericValue and still enters the sum.
+                                        int sum = Enumerable.Range(0, reversed.Count()).Sum(e => (int) char.GetNumericValue(reversed[e]) * ((e % 2 == 0) ? 3 : 1));
+                                        // The outer % 10 turns a sum already divisible by ten into
+                                        // 0 rather than 10. Continuing the example, 33 gives (10 -
+                                        // 3) % 10 = 7, so the encoded value is "123457".
+                                        int checkDigit = (10 - sum % 10) % 10;
+                                        obj2 = labelValue + checkDigit.ToString();
+                                    }
+                                    else if (current.datasourcetext.ToString().ToLower() == "routingno")
+                                    {
+                                        obj2 = current.testdata.ToString();
+                                    }
+                                    else
+                                    {
+                                        obj2 = info4.GetValue(objdatasource[n], null);
+                                    }
+                                }
+                                catch (Exception)
+                                {
+                                    obj2 = string.Empty;
+                                    try
+                                    {
+                                        string str24 = string.Empty;
+                                        foreach (LineItem item5 in objdatasource)
+                                        {
+                                            if (item5.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
+                                            {
+                                                item5.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out str24);
+                                                obj2 = str24;
+                                                continue;
+                                            }
+                                            if (item5.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
+                                            {
+                                                item5.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out str24);
+                                                obj2 = str24;
+                                                continue;
+                                            }
+                                            obj2 = string.Empty;
+                                        }
+                                    }
+                                    catch (Exception)
+                                    {
+                                        obj2 = string.Empty;
+                                    }
+                                }
+                                if ((current.datasourcetext.ToLower().Trim() == "salesprice") & (obj2 != null))
+                                {
+                                    if (double.TryParse(obj2.ToString().Trim(), out double num12))
+                                    {
+                                        gs1Code.Code = Convert.ToDouble(obj2.ToString()).ToString("N2");
+                                    }
+                                    else
+                                    {
+                                        gs1Code.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                    }
+                                }
+                                else
+                                {
+                                    gs1Code.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                }
+                            }
+                            gs1Code.StartStopText = false;
+                            // 10 is Barcode.CODE128_UCC, so Barcode128 starts the symbol with FNC1
+                            // and the text reads as GS1-128 with application identifiers.
+                            gs1Code.CodeType = 10;
+                            gs1Code.ChecksumText = true;
+                            gs1Code.GenerateChecksum = true;
+                            gs1Code.Extended = true;
+                            try
+                            {
+                                if ((gs1Code.Code != null) && (gs1Code.Code != string.Empty))
+                                {
+                                    if (num8 == 0f)
+                                    {
+                                        gs1Code.Font = null;
+                                    }
+                                    else
+                                    {
+                                        gs1Code.Font = BaseFont.CreateFont("Helvetica", "Cp1252", false);
+                                        gs1Code.Size = num8;
+                                        gs1Code.Baseline = num8;
+                                    }
+                                    Image image6 = gs1Code.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
+                                    image6.ScaleAbsolute(nullable2.Value, nullable.Value);
+                                    image6.SetAbsolutePosition(x, y);
+                                    image6.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                                    directContent.AddImage(image6);
+                                }
+                                continue;
+                            }
+                            catch (Exception)
+                            {
+                                continue;
+                            }
+                        }
+                        if (current.barcodetype.ToString().ToLower() == "qrcode")
+                        {
+                            string qrText = string.Empty;
+                            StringBuilder qrBuilder = new StringBuilder();
+                            // qrBuilder is not cleared between items, so the fields of every item
+                            // in objdatasource are joined into one QR text.
+                            for (int m = 0; m < objdatasource.Count; m++)
+                            {
+                                // Without a delimiter no value is collected, qrText stays empty,
+                                // and no QR code is drawn.
+                                if (current.delimiter != null)
+                                {
+                                    char delimiter = current.delimiter.ToCharArray()[0];
+                                    // datasource lists the field names separated by the first
+                                    // character of delimiter. Names are trimmed but, unlike the
+                                    // other barcode types, keep their case when matched against
+                                    // LineItem properties.
+                                    foreach (string field in current.datasource.Split(new char[] { delimiter }).ToList())
+                                    {
+                                        PropertyInfo info5 = type.GetProperty(field.ToString().Replace(Environment.NewLine, string.Empty).Trim());
+                                        try
+                                        {
+                                            if (field.ToString().ToLower() == "static")
+                                            {
+                                                obj2 = current.testdata.ToString();
+                                            }
+                                            else if (field.ToString().ToLower() == "routingno")
+                                            {
+                                                obj2 = current.testdata.ToString();
+                                            }
+                                            else if (field.ToString().ToLower() == "timestamp")
+                                            {
+                                                // Twelve digits, two each for year, month, day,
+                                                // hour, minute and second, taken when the label is
+                                                // built.
+                                                obj2 = DateTime.Now.ToString("yyMMddHHmmss");
+                                            }
+                                            else
+                                            {
+                                                obj2 = info5.GetValue(objdatasource[m], null);
+                                            }
+                                            // The cast throws for a property value that is not a
+                                            // string, which sends that field to the CustomItem
+                                            // lookup. Null and empty values are left out of the QR
+                                            // text.
+                                            if (!string.IsNullOrEmpty((string) obj2))
+                                            {
+                                                qrBuilder.Append(obj2);
+                                                qrBuilder.Append(delimiter);
+                                            }
+                                        }
+                                        catch (Exception)
+                                        {
+                                            try
+                                            {
+                                                string str25 = string.Empty;
+                                                foreach (LineItem item6 in objdatasource)
+                                                {
+                                                    // Unlike the other types, every item with a matching
+                                                    // key adds its value here, and only datasource field
+                                                    // names are tried.
+                                                    if (item6.CustomItem.ContainsKey(field.ToString().Trim().ToUpper()))
+                                                    {
+                                                        item6.CustomItem.TryGetValue(field.ToString().Trim().ToUpper(), out str25);
+                                                        obj2 = str25;
+                                                        if (!string.IsNullOrEmpty((string) obj2))
+                                                        {
+                                                            qrBuilder.Append(obj2);
+                                                            qrBuilder.Append(delimiter);
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                            catch (Exception)
+                                            {
+                                                obj2 = string.Empty;
+                                            }
+                                        }
+                                    }
+                                    // Drops the trailing delimiter. With fields "sku|qty" and
+                                    // values "A1" and "5", the builder holds "A1|5|" and the QR
+                                    // text is "A1|5".
+                                    qrText = (qrBuilder.Length > 0) ? qrBuilder.ToString().Remove(qrBuilder.Length - 1, 1) : string.Empty;
+                                }
+                            }
+                            try
+                            {
+                                if (!string.IsNullOrWhiteSpace(qrText))
+                                {
+                                    // The size comes from the first QR field in the whole template
+                                    // list, not from current, so every QR code on the label gets
+                                    // that size.
+                                    foreach (clsTemplateLabelXmlwork detail in objtemplatedetailslist)
+                                    {
+                                        if ((detail.barcodetype != null) && (detail.barcodetype.ToLower().Trim() == "qrcode"))
+                                        {
+                                            // A quarter is added to imgwidth before scaling. An
+                                            // imgwidth of 1 gives 1.25 / 0.010416, which rounds to
+                                            // 120.
+                                            qrWidth = Convert.ToDouble(detail.imgwidth) + 0.25;
+                                            qrSize = (int) Math.Round(Convert.ToDecimal((detail.imgwidth != "") ? (qrWidth / num4) : 0d));
+                                            break;
+                                        }
+                                    }
+                                    // Null hints leave the encoding options at the library
+                                    // defaults.
+                                    Image qrImage = new BarcodeQRCode(qrText, qrSize, qrSize, null).GetImage();
+                                    qrImage.SetAbsolutePosition(x, y);
+                                    qrImage.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                                    directContent.AddImage(qrImage);
+                                }
+                                continue;
+                            }
+                            catch (Exception)
+                            {
+                                continue;
+                            }
+                        }
+                        if (current.barcodetype.ToString().ToLower() == "upc-a")
+                        {
+                            // The UPC-A field is drawn only when ValidateChecksumDigit accepts the
+                            // template's testdata. That check uses testdata even when the encoded
+                            // value comes from item data.
+                            if (ValidateChecksumDigit(current.testdata.Trim()))
+                            {
+                                BarcodeEAN eanCode = new BarcodeEAN {
+                                    TextAlignment = 1
+                                };
+                                for (int l = 0; l < objdatasource.Count; l++)
+                                {
+                                    PropertyInfo info6 = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                    try
+                                    {
+                                        obj2 = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) info6.GetValue(objdatasource[l], null)));
+                                    }
+                                    catch (Exception)
+                                    {
+                                        obj2 = string.Empty;
+                                        try
+                                        {
+                                            string str26 = string.Empty;
+                                            foreach (LineItem item7 in objdatasource)
+                                            {
+                                                if (item7.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
+                                                {
+                                                    item7.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out str26);
+                                                    obj2 = str26;
+                                                    continue;
+                                                }
+                                                if (item7.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
+                                                {
+                                                    item7.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out str26);
+                                                    obj2 = str26;
+                                                    continue;
+                                                }
+                                                obj2 = string.Empty;
+                                            }
+                                        }
+                                        catch (Exception)
+                                        {
+                                            obj2 = string.Empty;
+                                        }
+                                    }
+                                    if (current.datasourcetext.ToLower().Trim() == "salesprice")
+                                    {
+                                        if (double.TryParse(obj2.ToString().Trim(), out double num13))
+                                        {
+                                            eanCode.Code = Convert.ToDouble(obj2.ToString()).ToString("N2");
+                                        }
+                                        else
+                                        {
+                                            eanCode.Code = obj2.ToString();
+                                        }
+                                    }
+                                    else
+                                    {
+                                        eanCode.Code = obj2.ToString();
+                                    }
+                                }
+                                eanCode.StartStopText = false;
+                                // 3 is Barcode.UPCA, so BarcodeEAN draws a UPC-A symbol from a
+                                // 12-digit code.
+                                eanCode.CodeType = 3;
+                                eanCode.Extended = true;
+                                try
+                                {
+                                    if ((eanCode.Code != null) && (eanCode.Code != string.Empty))
+                                    {
+                                        if (num8 == 0f)
+                                        {
+                                            eanCode.Font = null;
+                                        }
+                                        else
+                                        {
+                                            eanCode.Font = BaseFont.CreateFont("Helvetica", "Cp1252", false);
+                                            eanCode.Size = num8;
+                                            eanCode.Baseline = num8;
+                                        }
+                                        Image image7 = eanCode.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
+                                        image7.ScaleAbsolute(nullable2.Value, nullable.Value);
+                                        image7.SetAbsolutePosition(x, y);
+                                        image7.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                                        directContent.AddImage(image7);
+                                    }
+                                }
+                                catch (Exception)
+                                {
+                                }
+                            }
+                        }
+                        else if (current.barcodetype.ToString().ToLower() == "code39")
+                        {
+                            // Code 39 keeps the library's default code type. Extended lets it
+                            // encode lower case and punctuation beyond the basic Code 39 set.
+                            Barcode39 barcode = new Barcode39 {
+                                TextAlignment = 1
+                            };
+                            for (int k = 0; k < objdatasource.Count; k++)
+                            {
+                                PropertyInfo info3 = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                try
+                                {
+                                    obj2 = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) info3.GetValue(objdatasource[k], null)));
+                                }
+                                catch (Exception)
+                                {
+                                    obj2 = string.Empty;
+                                    try
+                                    {
+                                        string str23 = string.Empty;
+                                        foreach (LineItem item4 in objdatasource)
+                                        {
+                                            if (item4.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
+                                            {
+                                                item4.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out str23);
+                                                obj2 = str23;
+                                                continue;
+                                            }
+                                            if (item4.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
+                                            {
+                                                item4.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out str23);
+                                                obj2 = str23;
+                                                continue;
+                                            }
+                                            obj2 = string.Empty;
+                                        }
+                                    }
+                                    catch (Exception)
+                                    {
+                                        obj2 = string.Empty;
+                                    }
+                                }
+                                if ((current.datasourcetext.ToLower() == "salesprice") & (obj2 != null))
+                                {
+                                    if (double.TryParse(obj2.ToString(), out double num11))
+                                    {
+                                        barcode.Code = Convert.ToDouble(obj2.ToString()).ToString("N2");
+                                    }
+                                    else
+                                    {
+                                        barcode.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                    }
+                                }
+                                else
+                                {
+                                    barcode.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                }
+                            }
+                            barcode.StartStopText = false;
+                            // StartStopText false keeps the start and stop asterisks out of the
+                            // printed text.
+                            barcode.Extended = true;
+                            try
+                            {
+                                if ((barcode.Code != null) && (barcode.Code != string.Empty))
+                                {
+                                    if (num8 == 0f)
+                                    {
+                                        barcode.Font = null;
+                                    }
+                                    else
+                                    {
+                                        barcode.Font = BaseFont.CreateFont("Helvetica", "Cp1252", false);
+                                        barcode.Size = num8;
+                                        barcode.Baseline = num8;
+                                    }
+                                    Image image5 = barcode.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
+                                    image5.ScaleAbsolute(nullable2.Value, nullable.Value);
+                                    image5.SetAbsolutePosition(x, y);
+                                    image5.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                                    directContent.AddImage(image5);
+                                }
+                            }
+                            catch (Exception)
+                            {
+                            }
+                        }
+                    }
+                    else
+                    {
+                        // All text for this field sits between BeginText and EndText.
+                        // ShowTextAligned places each string itself, so the text matrix set here
+                        // only gives the starting position.
+                        directContent.BeginText();
+                        directContent.SetFontAndSize(FontFactory.GetFont("Helvetica-Bold").BaseFont, num8);
+                        directContent.SetTextMatrix(x, y);
+                        for (int j = 0; j < objdatasource.Count; j++)
+                        {
+                            PropertyInfo info2 = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                            try
+                            {
+                                obj2 = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) info2.GetValue(objdatasource[j], null)));
+                            }
+                            catch (Exception)
+                            {
+                                obj2 = string.Empty;
+                                try
+                                {
+                                    string str8 = string.Empty;
+                                    foreach (LineItem item3 in objdatasource)
+                                    {
+                                        if (item3.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
+                                        {
+                                            item3.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out str8);
+                                            obj2 = str8;
+                                            continue;
+                                        }
+                                        if (item3.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
+                                        {
+                                            item3.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out str8);
+                                            obj2 = str8;
+                                            continue;
+                                        }
+                                        obj2 = string.Empty;
+                                    }
+                                }
+                                catch (Exception)
+                                {
+                                    obj2 = string.Empty;
+                                }
+                            }
+                            // A sales price is drawn as a single string, without wrapping, line
+                            // steps, or the lotno and qtyonlabel overrides.
+                            if (current.datasourcetext.ToLower() == "salesprice")
+                            {
+                                if (double.TryParse(obj2.ToString(), out double num10))
+                                {
+                                    directContent.ShowTextAligned(0, Convert.ToDouble(obj2.ToString()).ToString("N2"), x, y, (current.orientation != "0") ? Convert.ToSingle(current.orientation) : 0f);
+                                }
+                                else
+                                {
+                                    directContent.ShowTextAligned(0, obj2.ToString(), x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                }
+                                continue;
+                            }
+                            // This block handles wrapped or rotated text and always ends the item
+                            // with continue once a value exists. A null value falls through to the
+                            // line-break check below.
+                            if ((Convert.ToInt32(current.wordwrap) > 0) || (Convert.ToInt32(current.orientation) > 0))
+                            {
+                                if (obj2 != null)
+                                {
+                                    originalString = this.WordWrap(obj2.ToString(), Convert.ToInt32(current.wordwrap), num8);
+                                    string[] separator = new string[] { Environment.NewLine };
+                                    string[] strArray2 = originalString.Split(separator, StringSplitOptions.None);
+                                    // Line steps per angle, as (x, y) after each line: 30° gives
+                                    // +5, −8; 45° gives +7, −7; 60° gives +8, −6; 90° gives +9, 0;
+                                    // 180° gives 0, −9 with the lines reversed; 270° gives −10, 0;
+                                    // 0° or 360° gives 0, −12. Any other angle draws nothing for
+                                    // this item.
+                                    if (Convert.ToSingle(current.orientation) == 30f)
+                                    {
+                                        num5 = 0f;
+                                        num6 = 0f;
+                                        foreach (string str9 in strArray2)
+                                        {
+                                            // Blank lines are not drawn but still advance the
+                                            // offsets, so they leave a gap.
+                                            if (!string.IsNullOrWhiteSpace(str9))
+                                            {
+                                                directContent.ShowTextAligned(0, str9, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            }
+                                            num5 += 5f;
+                                            num6 += 8f;
+                                        }
+                                    }
+                                    else if (Convert.ToSingle(current.orientation) == 60f)
+                                    {
+                                        num5 = 0f;
+                                        num6 = 0f;
+                                        foreach (string str10 in strArray2)
+                                        {
+                                            if (!string.IsNullOrWhiteSpace(str10))
+                                            {
+                                                directContent.ShowTextAligned(0, str10, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            }
+                                            num5 += 8f;
+                                            num6 += 6f;
+                                        }
+                                    }
+                                    else if (Convert.ToSingle(current.orientation) == 90f)
+                                    {
+                                        num5 = 0f;
+                                        num6 = 0f;
+                                        foreach (string str11 in strArray2)
+                                        {
+                                            if (!string.IsNullOrWhiteSpace(str11))
+                                            {
+                                                directContent.ShowTextAligned(0, str11, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            }
+                                            num5 += 9f;
+                                            num6 += 0f;
+                                        }
+                                    }
+                                    else if (Convert.ToSingle(current.orientation) == 180f)
+                                    {
+                                        num5 = 0f;
+                                        num6 = 0f;
+                                        // The lines are reversed so that, once the text is turned
+                                        // upside down, the first line reads above the rest.
+                                        Array.Reverse(strArray2);
+                                        foreach (string str12 in strArray2)
+                                        {
+                                            if (!string.IsNullOrWhiteSpace(str12))
+                                            {
+                                                directContent.ShowTextAligned(0, str12, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            }
+                                            num5 += 0f;
+                                            num6 += 9f;
+                                        }
+                                    }
+                                    else if (Convert.ToSingle(current.orientation) == 270f)
+                                    {
+                                        num5 = 0f;
+                                        num6 = 0f;
+                                        foreach (string str13 in strArray2)
+                                        {
+                                            if (!string.IsNullOrWhiteSpace(str13))
+                                            {
+                                                // At 270° the lines step to the left, because num5
+                                                // is subtracted from x.
+                                                directContent.ShowTextAligned(0, str13, x - num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            }
+                                            num5 += 10f;
+                                            num6 += 0f;
+                                        }
+                                    }
+                                    else if (Convert.ToSingle(current.orientation) == 45f)
+                                    {
+                                        num5 = 0f;
+                                        num6 = 0f;
+                                        foreach (string str14 in strArray2)
+                                        {
+                                            if (!string.IsNullOrWhiteSpace(str14))
+                                            {
+                                                directContent.ShowTextAligned(0, str14, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            }
+                                            num5 += 7f;
+                                            num6 += 7f;
+                                        }
+                                    }
+                                    else if ((Convert.ToSingle(current.orientation) == 360f) || (Convert.ToSingle(current.orientation) == 0f))
+                                    {
+                                        num5 = 0f;
+                                        num6 = 0f;
+                                        foreach (string str15 in strArray2)
+                                        {
+                                            if (!string.IsNullOrWhiteSpace(str15))
+                                            {
+                                                directContent.ShowTextAligned(0, str15, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            }
+                                            num5 += 0f;
+                                            num6 += 12f;
+                                        }
+                                    }
+                                    continue;
+                                }
+                            }
+                            // Reached only when the wrap-and-rotate block did not apply. All
+                            // whitespace is stripped from the value before LineBreakByChar splits
+                            // it, and the same per-angle steps are used.
+                            if (!string.IsNullOrWhiteSpace(current.linebreak) || ((Convert.ToInt32(current.orientation) > 0) && (obj2 != null)))
+                            {
+                                originalString = this.LineBreakByChar(Regex.Replace(Convert.ToString(obj2), @"\s", ""), Convert.ToString(current.linebreak), num8);
+                                string[] strArray3 = new string[] { Environment.NewLine };
+                                string[] strArray4 = originalString.Split(strArray3, StringSplitOptions.None);
+                                if (Convert.ToSingle(current.orientation) == 30f)
+                                {
+                                    num5 = 0f;
+                                    num6 = 0f;
+                                    foreach (string str16 in strArray4)
+                                    {
+                                        if (!string.IsNullOrWhiteSpace(str16))
+                                        {
+                                            directContent.ShowTextAligned(0, str16, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                        }
+                                        num5 += 5f;
+                                        num6 += 8f;
+                                    }
+                                }
+                                else if (Convert.ToSingle(current.orientation) == 60f)
+                                {
+                                    num5 = 0f;
+                                    num6 = 0f;
+                                    foreach (string str17 in strArray4)
+                                    {
+                                        if (!string.IsNullOrWhiteSpace(str17))
+                                        {
+                                            directContent.ShowTextAligned(0, str17, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                        }
+                                        num5 += 8f;
+                                        num6 += 6f;
+                                    }
+                                }
+                                else if (Convert.ToSingle(current.orientation) == 90f)
+                                {
+                                    num5 = 0f;
+                                    num6 = 0f;
+                                    foreach (string str18 in strArray4)
+                                    {
+                                        if (!string.IsNullOrWhiteSpace(str18))
+                                        {
+                                            directContent.ShowTextAligned(0, str18, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                        }
+                                        num5 += 9f;
+                                        num6 += 0f;
+                                    }
+                                }
+                                else if (Convert.ToSingle(current.orientation) == 180f)
+                                {
+                                    num5 = 0f;
+                                    num6 = 0f;
+                                    Array.Reverse(strArray4);
+                                    foreach (string str19 in strArray4)
+                                    {
+                                        if (!string.IsNullOrWhiteSpace(str19))
+                                        {
+                                            directContent.ShowTextAligned(0, str19, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                        }
+                                        num5 += 0f;
+                                        num6 += 9f;
+                                    }
+                                }
+                                else if (Convert.ToSingle(current.orientation) == 270f)
+                                {
+                                    num5 = 0f;
+                                    num6 = 0f;
+                                    foreach (string str20 in strArray4)
+                                    {
+                                        if (!string.IsNullOrWhiteSpace(str20))
+                                        {
+                                            directContent.ShowTextAligned(0, str20, x - num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                        }
+                                        num5 += 10f;
+                                        num6 += 0f;
+                                    }
+                                }
+                                else if (Convert.ToSingle(current.orientation) == 45f)
+                                {
+                                    num5 = 0f;
+                                    num6 = 0f;
+                                    foreach (string str21 in strArray4)
+                                    {
+                                        if (!string.IsNullOrWhiteSpace(str21))
+                                        {
+                                            directContent.ShowTextAligned(0, str21, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                        }
+                                        num5 += 7f;
+                                        num6 += 7f;
+                                    }
+                                }
+                                else if ((Convert.ToSingle(current.orientation) == 360f) || (Convert.ToSingle(current.orientation) == 0f))
+                                {
+                                    num5 = 0f;
+                                    num6 = 0f;
+                                    foreach (string str22 in strArray4)
+                                    {
+                                        if (!string.IsNullOrWhiteSpace(str22))
+                                        {
+                                            directContent.ShowTextAligned(0, str22, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                        }
+                                        num5 += 0f;
+                                        num6 += 12f;
+                                    }
+                                }
+                                continue;
+                            }
+                            // lotno and qtyonlabel print the arguments passed to this method, not
+                            // anything looked up from item data.
+                            if (current.datasourcetext.ToLower() == "lotno")
+                            {
+                                directContent.ShowTextAligned(0, pstrlotno, x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                continue;
+                            }
+                            if (current.datasourcetext.ToLower() == "qtyonlabel")
+                            {
+                                directContent.ShowTextAligned(0, pstrqtyonlable, x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                            }
+                            else
+                            {
+                                // Every item in objdatasource is drawn at the same x and y, so
+                                // several items print on top of each other.
+                                directContent.ShowTextAligned(0, (obj2 != null) ? obj2.ToString() : string.Empty, x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                            }
+                        }
+                        directContent.EndText();
+                    }
+                }
+            }
+            // Closing the document writes out the PDF and releases the file, which has to happen
+            // before the conversion below reads it.
+            document.Close();
+            writer.Close();
+            // With no fields, no print image is produced and the PDF is left as an empty page.
+            if (objtemplatedetailslist.Count > 0)
+            {
+                width = Convert.ToSingle(templateheaderwidth) * 96f;
+                height = Convert.ToSingle(templateheaderheight) * 96f;
+                this.ConvertPdfToPrintImage(Templatename, width, height, PrinterName);
+            }
+            return str3;
+        }
+    }
+}
