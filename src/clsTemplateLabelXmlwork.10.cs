@@ -5,10 +5,7 @@ using System.Linq;
 using System.IO;
 using System.Data;
 using System.Windows.Forms;
-using DevExpress.XtraReports;
-using DevExpress.XtraReports.UI;
 using System.Drawing.Printing;
-using PrintingLabel;
 using System.Reflection;
 using SageLC;
 
@@ -18,7 +15,6 @@ using iTextSharp.text.html;
 using iTextSharp.text.xml;
 using iTextSharp.text.html.simpleparser;
 using System.Text.RegularExpressions;
-using QBConnectGlobal;
 namespace OBLENIA
 {
     public partial class clsTemplateLabelXmlwork

@@ -6,15 +6,12 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Reflection;
-using OBLENIA.Properties;
 using System.Collections;
 using System.Xml.Linq;
 using System.Text.RegularExpressions;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using iTextSharp.text.pdf.parser;
-using DevExpress.XtraReports.UI;
 
 namespace OBLENIA
 {

@@ -11,7 +11,6 @@ using System.Collections;
 using iTextSharp.text.pdf;
 using iTextSharp.text;
 using iTextSharp.text.pdf.qrcode;
-using OBLENIA.Properties;
 using Rectangle = iTextSharp.text.Rectangle;
 using Image = iTextSharp.text.Image;
 

@@ -10,11 +10,9 @@ using System.Drawing.Printing;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Document = iTextSharp.text.Document;
-using OpenQBDataConn;
 using System.Xml.Linq;
 using System.Windows.Forms.VisualStyles;
 using System.Collections;
-using OpenQB_API.API_POST;
 using static System.Collections.Specialized.BitVector32;
 using System.Linq;
 namespace OBLENIA

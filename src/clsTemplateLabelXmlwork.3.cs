@@ -10,7 +10,6 @@ using System.Drawing;
 using System.Collections;
 using NReco.PdfRenderer;
 using System.Drawing.Imaging;
-using DevExpress.XtraPrintingLinks;
 using System.Drawing.Printing;
 
 using System.Text.RegularExpressions;

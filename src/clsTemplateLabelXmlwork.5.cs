@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using DevExpress.XtraReports.UI;
 using NReco.PdfRenderer;
 
 namespace OBLENIA

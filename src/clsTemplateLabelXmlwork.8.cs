@@ -8,14 +8,11 @@ using System.IO;
 using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Security.Cryptography.X509Certificates;
-using DevExpress.XtraReports.UI;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.Parameters;
 
 #endregion
 

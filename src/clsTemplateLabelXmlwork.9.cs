@@ -12,7 +12,6 @@ namespace OBLENIA
     using System.Windows.Forms;
     using iTextSharp.text;
     using iTextSharp.text.pdf;
-    using SageConssume;
     using System.Text.RegularExpressions;
     using System.Drawing.Drawing2D;
     using System.Drawing.Printing;
@@ -22,8 +21,6 @@ namespace OBLENIA
     using Font = iTextSharp.text.Font;
     using Image = iTextSharp.text.Image;
     using Document = iTextSharp.text.Document;
-    using DevExpress.Printing;
-    using DevExpress.XtraPrinting;
     using System.IO;
     using System.Drawing.Imaging;
 

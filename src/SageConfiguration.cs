@@ -1,0 +1,37 @@
+using System.Configuration;
+
+namespace OBLENIA
+{
+    /// <summary>
+    /// Label settings kept in the appSettings of the running program's configuration file.
+    /// </summary>
+    public class SageConfiguration
+    {
+        /// <summary>
+        /// A key that is not set gives an empty string.
+        /// </summary>
+        public string GetLabelConfigSettings(string pstrKey)
+        {
+            return ConfigurationManager.AppSettings[pstrKey] ?? string.Empty;
+        }
+
+        public void SaveLabelFilePathSettings(string pstrValue, string pstrKey)
+        {
+            Configuration lobjConfig = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            lobjConfig.AppSettings.Settings.Remove(pstrKey);
+            lobjConfig.AppSettings.Settings.Add(pstrKey, pstrValue);
+            lobjConfig.Save(ConfigurationSaveMode.Modified);
+            ConfigurationManager.RefreshSection("appSettings");
+        }
+    }
+}
+
+namespace LabelConnector
+{
+    /// <summary>
+    /// The label settings under the name the label pieces use.
+    /// </summary>
+    public class QBConfiguration : OBLENIA.SageConfiguration
+    {
+    }
+}
