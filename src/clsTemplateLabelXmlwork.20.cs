@@ -872,7 +872,7 @@ namespace OBLENIA
                 {
                     // Image.FromFile keeps the file locked until the image is released. That is
                     // why the caller forces garbage collection before deleting the TIFF.
-                    System.Drawing.Image i = System.Drawing.Image.FromFile(FileName);
+                    System.Drawing.Image i = System.Drawing.Image.FromFile(FileName.Replace('\\', Path.DirectorySeparatorChar));
                     System.Drawing.Rectangle m = args.MarginBounds;
                     // This fits the image inside the bounds. Example: a 400 × 200 image in 300 ×
                     // 300 bounds is wider in ratio (2 > 1), so the height becomes 200/400 × 300 =

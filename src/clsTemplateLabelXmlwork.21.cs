@@ -98,12 +98,11 @@ namespace OBLENIA
 
         #region Resize image
         /// <summary>
-        /// Draws the image onto a new bitmap of the given size, at the image's resolution.
+        /// Draws the image onto a new bitmap of the given size.
         /// </summary>
         public Bitmap ResizeImage(Image pimgSource, int pintWidth, int pintHeight)
         {
             Bitmap lbmpResized = new Bitmap(pintWidth, pintHeight);
-            lbmpResized.SetResolution(pimgSource.HorizontalResolution, pimgSource.VerticalResolution);
             using (Graphics graphics = Graphics.FromImage(lbmpResized))
             {
                 graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;

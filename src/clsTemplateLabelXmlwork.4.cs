@@ -700,7 +700,7 @@ namespace OBLENIA
                 pd.PrintPage += new PrintPageEventHandler(
                    delegate (Object sndr, PrintPageEventArgs args)
                    {
-                       System.Drawing.Image i = System.Drawing.Image.FromFile(FileName);
+                       System.Drawing.Image i = System.Drawing.Image.FromFile(FileName.Replace('\\', Path.DirectorySeparatorChar));
                        System.Drawing.Rectangle m = args.MarginBounds;
                        // This fits the image inside the margin box while keeping its aspect ratio.
                        // A 400 × 200 image in a 300 × 300 box is wider (2.0 > 1.0), so the height
@@ -767,7 +767,7 @@ namespace OBLENIA
                 PdfToImageConverter pdfConverter = new PdfToImageConverter();
                 var img = pdfConverter.GenerateImage(filesPath, 1);
                 var out_file = ResizeImage(img, Convert.ToInt32(Math.Ceiling(pfltImgWidth)), Convert.ToInt32(Math.Ceiling(pfltImgHeight)));
-                out_file.Save(Application.StartupPath + "\\PdfImagesList\\" + pstrTemplatename + "\\" + pstrTemplatename + ".Tiff", System.Drawing.Imaging.ImageFormat.Tiff);
+                out_file.Save((Application.StartupPath + "\\PdfImagesList\\" + pstrTemplatename + "\\" + pstrTemplatename + ".Tiff").Replace('\\', Path.DirectorySeparatorChar), System.Drawing.Imaging.ImageFormat.Tiff);
                 // Both bitmaps are disposed only after Save, which releases their GDI handles.
                 img.Dispose();
                 out_file.Dispose();
