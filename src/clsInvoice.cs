@@ -383,10 +383,7 @@ namespace OBLENIA
                                 objLine.InvoiceLineCommentText = arili.GetDataObject("CommentText$");
                                 objLine.InvoiceLineDiscountPercent = arili.GetDataNumericObject("LineDiscountPercent");
                                 objLine.InvoiceLineTaxClass = arili.GetDataObject("TaxClass$");
-                                // The extension amount is read through the numeric getter, which
-                                // also fills the int quantity fields, and is then cast to decimal.
-                                // The A/R readers use the decimal getter for this field.
-                                objLine.InvoiceLineExtensionAmt = (decimal)arili.GetDataNumericObject("ExtensionAmt");
+                                objLine.InvoiceLineExtensionAmt = arili.GetDataDecimalObject("ExtensionAmt");
                                 // Lines with zero quantity shipped are left out. Negative shipped
                                 // quantities are kept.
                                 if (objLine.InvoiceLineQuantityShipped != 0)
@@ -588,7 +585,7 @@ namespace OBLENIA
                                 objLine.InvoiceLineCommentText = arili.GetDataObject("CommentText$");
                                 objLine.InvoiceLineDiscountPercent = arili.GetDataNumericObject("LineDiscountPercent");
                                 objLine.InvoiceLineTaxClass = arili.GetDataObject("TaxClass$");
-                                objLine.InvoiceLineExtensionAmt = (decimal)arili.GetDataNumericObject("ExtensionAmt");
+                                objLine.InvoiceLineExtensionAmt = arili.GetDataDecimalObject("ExtensionAmt");
 
                                 //Item details
                                 using (DispatchObject prod = new DispatchObject(oScript.InvokeMethod("NewObject", "IM_ItemCost_bus", oSS.GetObject())))
@@ -692,7 +689,7 @@ namespace OBLENIA
                             // example, "Austin", "TX" and "78701" become "Austin TX 78701". Empty
                             // parts leave doubled spaces behind.
                             line.CityStateZip = line.BillToCity + " " + line.BillToState + " " + line.BillToZipcode;
-                            line.NonTaxableInvoiceAmt = (decimal)oInvoice.GetDataNumericObject("NonTaxableInvoiceAmt");
+                            line.NonTaxableInvoiceAmt = oInvoice.GetDataDecimalObject("NonTaxableInvoiceAmt");
                             line.TermsCode = oInvoice.GetDataObject("TermsCode$");
                             line.TaxableAmt = oInvoice.GetDataDecimalObject("TaxableAmt");
                             line.NonTaxableAmt = oInvoice.GetDataDecimalObject("NonTaxableAmt");
@@ -715,7 +712,7 @@ namespace OBLENIA
                             line.InvoiceLineCommentText = oInvoice.GetDataObject("CommentText$");
                             line.InvoiceLineExtensionAmt = oInvoice.GetDataDecimalObject("ExtensionAmt");
                             line.InvoiceLineDiscountPercent = oInvoice.GetDataNumericObject("LineDiscountPercent");
-                            line.InvoiceLineSalesAcctKey = oInvoice.GetDataObject("SalesAcctKey");
+                            line.InvoiceLineSalesAcctKey = oInvoice.GetDataObject("SalesAcctKey$");
                             line.InvoiceLineTaxClass = oInvoice.GetDataObject("TaxClass$");
 
                             _objInvoicelist.Add(line);
@@ -838,7 +835,7 @@ namespace OBLENIA
                                 objLine.InvoiceLineCommentText = arili.GetDataObject("CommentText$");
                                 objLine.InvoiceLineDiscountPercent = arili.GetDataNumericObject("LineDiscountPercent");
                                 objLine.InvoiceLineTaxClass = arili.GetDataObject("TaxClass$");
-                                objLine.InvoiceLineExtensionAmt = (decimal)arili.GetDataNumericObject("ExtensionAmt");
+                                objLine.InvoiceLineExtensionAmt = arili.GetDataDecimalObject("ExtensionAmt");
 
                                 //Item details
                                 using (DispatchObject prod = new DispatchObject(oScript.InvokeMethod("NewObject", "IM_ItemCost_bus", oSS.GetObject())))
@@ -962,7 +959,7 @@ namespace OBLENIA
                             // 78701".
                             line.CityStateZip = line.BillToCity + " " + line.BillToState + " " + line.BillToZipcode;
 
-                            line.NonTaxableInvoiceAmt = (decimal)oInvoice.GetDataNumericObject("NonTaxableInvoiceAmt");
+                            line.NonTaxableInvoiceAmt = oInvoice.GetDataDecimalObject("NonTaxableInvoiceAmt");
 
                             line.TermsCode = oInvoice.GetDataObject("TermsCode$");
 
@@ -998,7 +995,7 @@ namespace OBLENIA
 
                             line.InvoiceLineDiscountPercent = oInvoice.GetDataNumericObject("LineDiscountPercent");
 
-                            line.InvoiceLineSalesAcctKey = oInvoice.GetDataObject("SalesAcctKey");
+                            line.InvoiceLineSalesAcctKey = oInvoice.GetDataObject("SalesAcctKey$");
 
                             line.InvoiceLineTaxClass = oInvoice.GetDataObject("TaxClass$");
 
@@ -1120,7 +1117,7 @@ namespace OBLENIA
 
                             line.CityStateZip = line.BillToCity + " " + line.BillToState + " " + line.BillToZipcode;
 
-                            line.NonTaxableInvoiceAmt = (decimal)oInvoice.GetDataNumericObject("NonTaxableInvoiceAmt");
+                            line.NonTaxableInvoiceAmt = oInvoice.GetDataDecimalObject("NonTaxableInvoiceAmt");
 
                             line.TermsCode = oInvoice.GetDataObject("TermsCode$");
 
@@ -1167,7 +1164,7 @@ namespace OBLENIA
 
                             line.InvoiceLineExtensionAmt = oInvoice.GetDataDecimalObject("ExtensionAmt");
                             line.InvoiceLineDiscountPercent = oInvoice.GetDataNumericObject("LineDiscountPercent");
-                            line.InvoiceLineSalesAcctKey = oInvoice.GetDataObject("SalesAcctKey");
+                            line.InvoiceLineSalesAcctKey = oInvoice.GetDataObject("SalesAcctKey$");
                             line.InvoiceLineTaxClass = oInvoice.GetDataObject("TaxClass$");
                             
                             //Item details
@@ -1516,7 +1513,7 @@ namespace OBLENIA
                                 line.InvoiceLineCommentText = oInvoice1.GetDataObject("CommentText$");
                                 line.InvoiceLineDiscountPercent = oInvoice1.GetDataNumericObject("LineDiscountPercent");
                                 line.InvoiceLineTaxClass = oInvoice1.GetDataObject("TaxClass$");
-                                line.InvoiceLineExtensionAmt = (decimal)oInvoice1.GetDataNumericObject("ExtensionAmt");
+                                line.InvoiceLineExtensionAmt = oInvoice1.GetDataDecimalObject("ExtensionAmt");
                                 
                                 //Item location details
                                 using (DispatchObject prod = new DispatchObject(oScript.InvokeMethod("NewObject", "IM_ItemCost_bus", oSS.GetObject())))
@@ -1613,7 +1610,7 @@ namespace OBLENIA
                             // The bill-to parts are joined with spaces, for example "Austin TX
                             // 78701".
                             line.CityStateZip = line.BillToCity + " " + line.BillToState + " " + line.BillToZipcode;
-                            line.NonTaxableInvoiceAmt = (decimal)oInvoice.GetDataNumericObject("NonTaxableInvoiceAmt");
+                            line.NonTaxableInvoiceAmt = oInvoice.GetDataDecimalObject("NonTaxableInvoiceAmt");
                             line.TermsCode = oInvoice.GetDataObject("TermsCode$");
                             line.TaxableAmt = oInvoice.GetDataDecimalObject("TaxableAmt");
                             line.NonTaxableAmt = oInvoice.GetDataDecimalObject("NonTaxableAmt");
@@ -1633,7 +1630,7 @@ namespace OBLENIA
                             line.InvoiceLineCommentText = oInvoice.GetDataObject("CommentText$");
                             line.InvoiceLineExtensionAmt = oInvoice.GetDataDecimalObject("ExtensionAmt");
                             line.InvoiceLineDiscountPercent = oInvoice.GetDataNumericObject("LineDiscountPercent");
-                            line.InvoiceLineSalesAcctKey = oInvoice.GetDataObject("SalesAcctKey");
+                            line.InvoiceLineSalesAcctKey = oInvoice.GetDataObject("SalesAcctKey$");
                             line.InvoiceLineTaxClass = oInvoice.GetDataObject("TaxClass$");
 
 
@@ -1764,7 +1761,7 @@ namespace OBLENIA
                                 line.InvoiceLineCommentText = oInvoice1.GetDataObject("CommentText$");
                                 line.InvoiceLineDiscountPercent = oInvoice1.GetDataNumericObject("LineDiscountPercent");
                                 line.InvoiceLineTaxClass = oInvoice1.GetDataObject("TaxClass$");
-                                line.InvoiceLineExtensionAmt = (decimal)oInvoice1.GetDataNumericObject("ExtensionAmt");
+                                line.InvoiceLineExtensionAmt = oInvoice1.GetDataDecimalObject("ExtensionAmt");
                                 
                                 //Item location details
                                 using (DispatchObject prod = new DispatchObject(oScript.InvokeMethod("NewObject", "IM_ItemCost_bus", oSS.GetObject())))
@@ -1869,7 +1866,7 @@ namespace OBLENIA
                             // The bill-to parts are joined with spaces, for example "Austin TX
                             // 78701".
                             line.CityStateZip = line.BillToCity + " " + line.BillToState + " " + line.BillToZipcode;
-                            line.NonTaxableInvoiceAmt = (decimal)oInvoice.GetDataNumericObject("NonTaxableInvoiceAmt");
+                            line.NonTaxableInvoiceAmt = oInvoice.GetDataDecimalObject("NonTaxableInvoiceAmt");
                             line.TermsCode = oInvoice.GetDataObject("TermsCode$");
                             line.TaxableAmt = oInvoice.GetDataDecimalObject("TaxableAmt");
                             line.NonTaxableAmt = oInvoice.GetDataDecimalObject("NonTaxableAmt");
@@ -1889,7 +1886,7 @@ namespace OBLENIA
                             line.InvoiceLineCommentText = oInvoice.GetDataObject("CommentText$");
                             line.InvoiceLineExtensionAmt = oInvoice.GetDataDecimalObject("ExtensionAmt");
                             line.InvoiceLineDiscountPercent = oInvoice.GetDataNumericObject("LineDiscountPercent");
-                            line.InvoiceLineSalesAcctKey = oInvoice.GetDataObject("SalesAcctKey");
+                            line.InvoiceLineSalesAcctKey = oInvoice.GetDataObject("SalesAcctKey$");
                             line.InvoiceLineTaxClass = oInvoice.GetDataObject("TaxClass$");
 
                             // Lines with zero ordered quantity are dropped. Only kept lines are
@@ -1996,7 +1993,7 @@ namespace OBLENIA
                                 // The bill-to parts are joined with spaces, for example "Austin TX
                                 // 78701".
                                 line.CityStateZip = line.BillToCity + " " + line.BillToState + " " + line.BillToZipcode;
-                                line.NonTaxableInvoiceAmt = (decimal)oInvoice1.GetDataNumericObject("NonTaxableInvoiceAmt");
+                                line.NonTaxableInvoiceAmt = oInvoice1.GetDataDecimalObject("NonTaxableInvoiceAmt");
                                 line.TermsCode = oInvoice1.GetDataObject("TermsCode$");
                                 line.TaxableAmt = oInvoice1.GetDataDecimalObject("TaxableAmt");
                                 line.NonTaxableAmt = oInvoice1.GetDataDecimalObject("NonTaxableAmt");
@@ -2016,7 +2013,7 @@ namespace OBLENIA
                                 line.InvoiceLineCommentText = oInvoice1.GetDataObject("CommentText$");
                                 line.InvoiceLineExtensionAmt = oInvoice1.GetDataDecimalObject("ExtensionAmt");
                                 line.InvoiceLineDiscountPercent = oInvoice1.GetDataNumericObject("LineDiscountPercent");
-                                line.InvoiceLineSalesAcctKey = oInvoice1.GetDataObject("SalesAcctKey");
+                                line.InvoiceLineSalesAcctKey = oInvoice1.GetDataObject("SalesAcctKey$");
                                 line.InvoiceLineTaxClass = oInvoice1.GetDataObject("TaxClass$");
                                 // Only lines with a nonzero ordered quantity are recorded. A line
                                 // with zero quantity does not mark its invoice as seen, so a later
@@ -2110,7 +2107,7 @@ namespace OBLENIA
                             // The bill-to parts are joined with spaces, for example "Austin TX
                             // 78701".
                             line.CityStateZip = line.BillToCity + " " + line.BillToState + " " + line.BillToZipcode;
-                            line.NonTaxableInvoiceAmt = (decimal)oInvoice1.GetDataNumericObject("NonTaxableInvoiceAmt");
+                            line.NonTaxableInvoiceAmt = oInvoice1.GetDataDecimalObject("NonTaxableInvoiceAmt");
                             line.TermsCode = oInvoice1.GetDataObject("TermsCode$");
                             line.TaxableAmt = oInvoice1.GetDataDecimalObject("TaxableAmt");
                             line.NonTaxableAmt = oInvoice1.GetDataDecimalObject("NonTaxableAmt");
@@ -2130,7 +2127,7 @@ namespace OBLENIA
                             line.InvoiceLineCommentText = oInvoice1.GetDataObject("CommentText$");
                             line.InvoiceLineExtensionAmt = oInvoice1.GetDataDecimalObject("ExtensionAmt");
                             line.InvoiceLineDiscountPercent = oInvoice1.GetDataNumericObject("LineDiscountPercent");
-                            line.InvoiceLineSalesAcctKey = oInvoice1.GetDataObject("SalesAcctKey");
+                            line.InvoiceLineSalesAcctKey = oInvoice1.GetDataObject("SalesAcctKey$");
                             line.InvoiceLineTaxClass = oInvoice1.GetDataObject("TaxClass$");
                             if (line.InvoiceLineQuantity != 0)
                             {
@@ -2174,16 +2171,22 @@ namespace OBLENIA
 
         }
 
+        /// <summary>
+        /// Every A/R detail line in the date range, as GetPackagingInvoiceItems selects them.
+        /// </summary>
         public ArrayList GetFilterInvoiceForPrint(string strstartdate, string strenddate, out Dictionary<string, string> pobjItemExtensions)
         {
             pobjItemExtensions = null;
-            return null;
+            List<Itemcustomfields> lobjItemcustomfields;
+            return GetPackagingInvoiceItems(strstartdate, strenddate, out lobjItemcustomfields);
 
         }
+        /// <summary>
+        /// One row per invoice in the date range, as GetInvoiceListPackaging selects them.
+        /// </summary>
         public ArrayList GetFilteredInvoices(string strstartdate, string strenddate)
         {
-            ArrayList arrObj = new ArrayList();
-            return arrObj;
+            return GetInvoiceListPackaging(strstartdate, strenddate);
 
         }
 

@@ -283,9 +283,7 @@ namespace OBLENIA
                                 po.BillToCountry = o.GetDataObject("BillToCountry$");
                                 po.BillToState = o.GetDataObject("BillToState$");
                                 po.BillToZipcode = o.GetDataObject("BillToZipcode$");
-                                // cityStateZip holds only the ship-to postal code, not a combined
-                                // city, state and zip.
-                                po.cityStateZip = o.GetDataObject("ShipToZipcode$");
+                                po.cityStateZip = po.ShipAddressCity + "," + po.ShipAddressState + "," + po.ShipAddressAddrPostalCode;
                                 po.PurchaseOrderLineItemRefFullName = oLines.GetDataObject("ItemCode$");
                                 po.PurchaseOrderLineDesc = oLines.GetDataObject("ItemCodeDesc$");
                                 po.PurchaseOrderLineUnitOfMeasure = oLines.GetDataObject("UnitOfMeasure$");

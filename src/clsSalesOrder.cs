@@ -651,6 +651,10 @@ namespace OBLENIA
             try
             {
                 pobjItemExtensions = objItemExtensions;
+                foreach (string strSalesOrderNo in GetSalesOrderNumbers(strstartdate, strenddate))
+                {
+                    objSalesorderList.AddRange(GetSOLine(strSalesOrderNo));
+                }
                 return objSalesorderList;
             }
             catch (Exception)
@@ -665,12 +669,48 @@ namespace OBLENIA
 
             try
             {
+                foreach (string strSalesOrderNo in GetSalesOrderNumbers(pInvfromdate, pInvtodate))
+                {
+                    objSalesorders.AddRange(GetSOList(strSalesOrderNo));
+                }
                 return objSalesorders;
             }
             catch (Exception)
             {
                 throw;
             }
+        }
+
+        /// <summary>
+        /// The numbers of the sales orders whose OrderDate$ is after the from-date and not after
+        /// the to-date, the range the invoice readers use.
+        /// </summary>
+        private List<string> GetSalesOrderNumbers(string pstrfromdate, string pstrtodate)
+        {
+            List<string> lstSalesOrderNo = new List<string>();
+            DispatchObject objScript = SageAuthentication.oScript;
+            DispatchObject objSS = SageAuthentication.oSS;
+            objSS.InvokeMethod("nSetDate", "S/O", DateTime.Now.ToString("yyyyMMdd"));
+            objSS.InvokeMethod("nSetModule", "S/O");
+            int iTaskHandle = (Int32)objSS.InvokeMethod("nLookupTask", "SO_SalesOrder_UI");
+            objSS.InvokeMethod("nSetProgram", iTaskHandle);
+            using (DispatchObject objSalesorder = new DispatchObject(objScript.InvokeMethod("NewObject", "SO_SalesOrder_bus", objSS.GetObject())))
+            {
+                objSalesorder.InvokeMethod("nMoveFirst");
+                int end = (int)objSalesorder.GetProperty("nEOF");
+                do
+                {
+                    DateTime dtOrderDate = TextUtilities.ConvertDate(objSalesorder.GetDataObject("OrderDate$"));
+                    if (dtOrderDate > Convert.ToDateTime(pstrfromdate) && dtOrderDate <= Convert.ToDateTime(pstrtodate))
+                    {
+                        lstSalesOrderNo.Add(objSalesorder.GetDataObject("SalesOrderNo$"));
+                    }
+                    objSalesorder.InvokeMethod("nMoveNext");
+                    end = (int)objSalesorder.GetProperty("nEOF");
+                }
+                while (end != 1);
+            }
+            return lstSalesOrderNo;
         }
     }
 
