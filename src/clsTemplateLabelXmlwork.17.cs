@@ -23,7 +23,7 @@ namespace OBLENIA
         /// returned str is always empty, and errors inside the try are swallowed, so the result
         /// does not show whether printing succeeded.
         /// </summary>
-        internal string GetInvUDFFilterOrders(string Invsearchno, ArrayList arrinvoicelist, ArrayList selitemlist, string Templatename, string templateheaderwidth, string templateheaderheight, string TransType, List<clsTemplateLabelXmlwork> objtemplatedetailslist, ArrayList objdatasource, string pstrprintername, string pstrroutenolabel, string pstrootnumber, ArrayList arritemlisttoprint, List<clsInvoice> lobjDataExtension)
+        public string GetInvUDFFilterOrders(string Invsearchno, ArrayList arrinvoicelist, ArrayList selitemlist, string Templatename, string templateheaderwidth, string templateheaderheight, string TransType, List<clsTemplateLabelXmlwork> objtemplatedetailslist, ArrayList objdatasource, string pstrprintername, string pstrroutenolabel, string pstrootnumber, ArrayList arritemlisttoprint, List<clsInvoice> lobjDataExtension)
         {
             // These starting values are replaced from the template sizes before they are used.
             float pageHeight = 48;
