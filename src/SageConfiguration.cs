@@ -12,7 +12,8 @@ namespace OBLENIA
         /// </summary>
         public string GetLabelConfigSettings(string pstrKey)
         {
-            return ConfigurationManager.AppSettings[pstrKey] ?? string.Empty;
+            KeyValueConfigurationElement lobjSetting = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[pstrKey];
+            return lobjSetting == null ? string.Empty : lobjSetting.Value;
         }
 
         public void SaveLabelFilePathSettings(string pstrValue, string pstrKey)
@@ -21,7 +22,6 @@ namespace OBLENIA
             lobjConfig.AppSettings.Settings.Remove(pstrKey);
             lobjConfig.AppSettings.Settings.Add(pstrKey, pstrValue);
             lobjConfig.Save(ConfigurationSaveMode.Modified);
-            ConfigurationManager.RefreshSection("appSettings");
         }
     }
 }
