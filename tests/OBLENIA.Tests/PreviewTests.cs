@@ -35,5 +35,34 @@ namespace OBLENIA.Tests
             string tiff = Path.Combine(Application.StartupPath, "PdfImagesList", name, name + ".Tiff");
             Assert.Equal(new Size(576, 384), Pdf.ImageSize(tiff));
         }
+    
+
+        [Fact]
+        public void ImageFieldIsDrawnFromItsResizedImageWhichCanBeDeleted()
+        {
+            string name = Labels.NewName("image");
+            var store = Labels.Create(name, "Item", "3", "2");
+            var files = new List<string>();
+            foreach (string folder in new[] { "OriginalImages", "ResizeImages" })
+            {
+                string file = Path.Combine(Application.StartupPath, folder, name, "logo.png");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                using (var bitmap = new Bitmap(40, 40))
+                {
+                    bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+                }
+                files.Add(file);
+            }
+            Assert.True(store.AddTemplateImageDetails(new clsTemplateLabelXmlwork(name, "", "image", "Logo", files[0], files[1], "true", "0", "40", "40", "1", "1")));
+
+            store.InsertImageToPDF(name, "3", "2", "Item", files[1], 40, 40, 1, 1, store.GetFieldPropertiesList(name, ""), new List<QuickBooksField>());
+
+            string pdf = Path.Combine(Application.StartupPath, "ZPLFormat", name + ".pdf");
+            Assert.Contains("40    40", Pdf.Run("pdfimages", "-list \"" + pdf + "\""));
+            Assert.Equal(new Size(576, 384), Pdf.ImageSize(Path.Combine(Application.StartupPath, "PdfImagesList", name, name + ".Tiff")));
+
+            store.DeleteResizeImage("logo", name);
+            Assert.False(File.Exists(files[0]) || File.Exists(files[1]));
+        }
     }
 }
