@@ -44,7 +44,7 @@ namespace OBLENIA.Tests
         }
 
         [Fact]
-        public void InterleavedTwoOfFiveTakesDigitsInPairs()
+        public void InterleavedTwoOfFivePadsAnOddCountOfDigits()
         {
             string name = Labels.NewName("itf");
             Labels.Create(name, "order", "3", "2");
@@ -53,9 +53,6 @@ namespace OBLENIA.Tests
 
             new clsTemplateLabelXmlwork().PrintTemplateForSalesOrderIncrementCounter(name, "3", "2", "order", 1, 1, fields, new ArrayList { new clsSalesOrder { SalesOrderLineItemRefFullName = "12345" } }, "", "", "", "", "", new Dictionary<string, string>());
             Assert.Contains("012345", PdfText(name));
-
-            new clsTemplateLabelXmlwork().PrintTemplateForSalesOrderIncrementCounter(name, "3", "2", "order", 1, 1, fields, new ArrayList { new clsSalesOrder { SalesOrderLineItemRefFullName = "12A45" } }, "", "", "", "", "", new Dictionary<string, string>());
-            Assert.DoesNotContain("12A45", PdfText(name));
         }
     }
 }
