@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Threading;
-using System.Windows.Forms;
 using SageLC;
 using Xunit;
 
@@ -11,11 +9,6 @@ namespace OBLENIA.Tests
     /// <summary>The rules the label jobs draw by: UPC-A check digits, interleaved 2 of 5 values, wrapping and line breaks.</summary>
     public class BarcodeRuleTests
     {
-        private static string PdfText(string name)
-        {
-            return Pdf.Text(Path.Combine(Application.StartupPath, "ZPLPrint", name + ".pdf"));
-        }
-
         private static void AddText(string name, string fieldname, string datasource, string wordwrap, string linebreak, string y)
         {
             Thread.Sleep(3);
@@ -35,7 +28,7 @@ namespace OBLENIA.Tests
 
             store.PrintTemplateForItems(name, "4", "3", "item list", "", "", 1, store.GetFieldPropertiesList(name, ""), new ArrayList { item }, "");
 
-            string[] lines = PdfText(name).Split('\n');
+            string[] lines = Labels.PrintedText(name).Split('\n');
             Assert.Single(lines, l => l.Contains("29145 2"));
             Assert.Contains(lines, l => l.Trim() == "Hex bolt");
             Assert.Contains(lines, l => l.Trim() == "zinc");
@@ -52,7 +45,7 @@ namespace OBLENIA.Tests
             var fields = new clsTemplateLabelXmlwork().GetFieldPropertiesList(name, "");
 
             new clsTemplateLabelXmlwork().PrintTemplateForSalesOrderIncrementCounter(name, "3", "2", "order", 1, 1, fields, new ArrayList { new clsSalesOrder { SalesOrderLineItemRefFullName = "12345" } }, "", "", "", "", "", new Dictionary<string, string>());
-            Assert.Contains("012345", PdfText(name));
+            Assert.Contains("012345", Labels.PrintedText(name));
         }
     }
 }

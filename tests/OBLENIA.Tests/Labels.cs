@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -16,6 +17,27 @@ namespace OBLENIA.Tests
         public static string TemplateFile(string name)
         {
             return Path.Combine(Application.StartupPath, "TemplateImageslist", name + ".xml");
+        }
+
+        public static List<clsTemplateLabelXmlwork> Fields(string name)
+        {
+            return new clsTemplateLabelXmlwork().GetFieldPropertiesList(name, "");
+        }
+
+        /// <summary>The text of the label PDF a label job wrote for the template.</summary>
+        public static string PrintedText(string name)
+        {
+            return Pdf.Text(Path.Combine(Application.StartupPath, "ZPLPrint", name + ".pdf"));
+        }
+
+        /// <summary>An order template: the row property as text and as a barcode of the given type.</summary>
+        public static string OrderTemplate(string property, string barcodetype)
+        {
+            string name = NewName("order");
+            Create(name, "order", "3", "2");
+            AddField(name, "Item", property, "X-1", "", "0.2", "1.6", "order");
+            AddField(name, "Code", property, "X-1", barcodetype, "0.2", "0.6", "order");
+            return name;
         }
 
         public static clsTemplateLabelXmlwork Create(string name, string transtype = "item list", string width = "3", string height = "2")

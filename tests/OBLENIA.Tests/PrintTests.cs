@@ -11,32 +11,20 @@ namespace OBLENIA.Tests
     /// <summary>Labels sent to the printer, and the label jobs filtered by a user field.</summary>
     public class PrintTests
     {
-        private static string Template(string property)
+        /// <summary>A template whose preview the designer has drawn.</summary>
+        private static clsTemplateLabelXmlwork Previewed(string name)
         {
-            string name = Labels.NewName("print");
-            Labels.Create(name, "order", "3", "2");
-            Labels.AddField(name, "Item", property, "X-1", "", "0.2", "1.6", "order");
-            Labels.AddField(name, "Code", property, "X-1", "code39", "0.2", "0.6", "order");
-            return name;
-        }
-
-        private static List<clsTemplateLabelXmlwork> Fields(string name)
-        {
-            return new clsTemplateLabelXmlwork().GetFieldPropertiesList(name, "");
-        }
-
-        private static string PdfFile(string name)
-        {
-            return Path.Combine(Application.StartupPath, "ZPLPrint", name + ".pdf");
+            var store = Labels.Create(name);
+            Labels.AddField(name, "Item", "Item", "A-100");
+            store.CreateUpdateTemplatePDF(name, "3", "2", "2", "", Labels.Fields(name), new List<QuickBooksField> { new QuickBooksField(1, "Item") });
+            return store;
         }
 
         [Fact]
         public void LabelImageIsPrinted()
         {
             string name = Labels.NewName("image");
-            var store = Labels.Create(name);
-            Labels.AddField(name, "Item", "Item", "A-100");
-            store.CreateUpdateTemplatePDF(name, "3", "2", "2", "", store.GetFieldPropertiesList(name, ""), new List<QuickBooksField> { new QuickBooksField(1, "Item") });
+            var store = Previewed(name);
             string[] before = Printer.Jobs();
 
             store.PrintDateRangeUDFLabel(Path.Combine(Application.StartupPath, "PdfImagesList", name, name + ".Tiff"), 1, "Label");
@@ -48,9 +36,7 @@ namespace OBLENIA.Tests
         public void TestPrintGoesToThePrinterChosenInTheDialog()
         {
             string name = Labels.NewName("test");
-            var store = Labels.Create(name);
-            Labels.AddField(name, "Item", "Item", "A-100");
-            store.CreateUpdateTemplatePDF(name, "3", "2", "2", "", store.GetFieldPropertiesList(name, ""), new List<QuickBooksField> { new QuickBooksField(1, "Item") });
+            var store = Previewed(name);
             var settings = new SageConfiguration();
             settings.SaveLabelFilePathSettings("", "TestPrinter");
             string[] before = Printer.Jobs();
@@ -92,16 +78,16 @@ namespace OBLENIA.Tests
         {
             Sage.Invoices().LogOn();
             ArrayList rows = new clsInvoice().GetINVLine("INV1");
-            string name = Template("InvoiceLineItemCode");
+            string name = Labels.OrderTemplate("InvoiceLineItemCode", "code39");
 
-            new clsTemplateLabelXmlwork().GetInvUDFFilterOrders("R1", new ArrayList { "INV1" }, new ArrayList(), name, "3", "2", "order", Fields(name), rows, "Label", "Route", "R1", rows, new List<clsInvoice>());
-            string text = Pdf.Text(PdfFile(name));
+            new clsTemplateLabelXmlwork().GetInvUDFFilterOrders("R1", new ArrayList { "INV1" }, new ArrayList(), name, "3", "2", "order", Labels.Fields(name), rows, "Label", "Route", "R1", rows, new List<clsInvoice>());
+            string text = Labels.PrintedText(name);
             Assert.Contains("BOLT-1", text);
             Assert.Contains("NUT-2", text);
             Assert.Equal(2, Directory.GetFiles(Path.Combine(Application.StartupPath, "PdfPrintImagesList", name)).Length);
 
-            new clsTemplateLabelXmlwork().GetInvUDFFilterOrdersDefault("R1", new ArrayList { " INV1 " }, new ArrayList(), name, "3", "2", "order", Fields(name), rows, "Label", new Dictionary<string, string>());
-            Assert.Contains("NUT-2", Pdf.Text(PdfFile(name)));
+            new clsTemplateLabelXmlwork().GetInvUDFFilterOrdersDefault("R1", new ArrayList { " INV1 " }, new ArrayList(), name, "3", "2", "order", Labels.Fields(name), rows, "Label", new Dictionary<string, string>());
+            Assert.Contains("NUT-2", Labels.PrintedText(name));
             Assert.Equal(2, Directory.GetFiles(Path.Combine(Application.StartupPath, "PdfPrintImagesList", name)).Length);
         }
 
@@ -110,16 +96,16 @@ namespace OBLENIA.Tests
         {
             Sage.SalesOrders().LogOn();
             ArrayList rows = new clsSalesOrder().GetSOLine("SO1");
-            string name = Template("SalesOrderLineItemRefFullName");
+            string name = Labels.OrderTemplate("SalesOrderLineItemRefFullName", "code39");
             string[] before = Printer.Jobs();
 
-            new clsTemplateLabelXmlwork().GetSalesOrderUDFFilterOrders("NUT-2", name, "3", "2", "order", Fields(name), rows, "Label", new Dictionary<string, string>(), "Label");
-            Assert.Contains("NUT-2", Pdf.Text(PdfFile(name)));
+            new clsTemplateLabelXmlwork().GetSalesOrderUDFFilterOrders("NUT-2", name, "3", "2", "order", Labels.Fields(name), rows, "Label", new Dictionary<string, string>(), "Label");
+            Assert.Contains("NUT-2", Labels.PrintedText(name));
             string[] printed = Printer.WaitForJobs(before, 1);
             Assert.Single(printed);
 
-            new clsTemplateLabelXmlwork().GetSalesOrderUDFFilterOrders("1", "BOLT-1", name, "3", "2", "order", Fields(name), rows, "Label", new Dictionary<string, string>(), "Label");
-            Assert.Contains("BOLT-1", Pdf.Text(PdfFile(name)));
+            new clsTemplateLabelXmlwork().GetSalesOrderUDFFilterOrders("1", "BOLT-1", name, "3", "2", "order", Labels.Fields(name), rows, "Label", new Dictionary<string, string>(), "Label");
+            Assert.Contains("BOLT-1", Labels.PrintedText(name));
             Assert.Single(Printer.WaitForJobs(before.Concat(printed).ToArray(), 1));
         }
     }
