@@ -23,7 +23,6 @@ namespace iTextSharp.text.pdf
     public class PdfContentByte
     {
         public const int ALIGN_LEFT = LP.PdfContentByte.ALIGN_LEFT;
-        public const int ALIGN_CENTER = LP.PdfContentByte.ALIGN_CENTER;
 
         private readonly LP.PdfContentByte inner;
 
@@ -67,7 +66,6 @@ namespace iTextSharp.text.pdf
     {
         public const int EAN13 = LP.Barcode.EAN13;
         public const int UPCA = LP.Barcode.UPCA;
-        public const int CODE128 = LP.Barcode.CODE128;
         public const int CODE128_UCC = LP.Barcode.CODE128_UCC;
 
         private readonly LP.Barcode inner;
