@@ -78,13 +78,11 @@ namespace OBLENIA
                 objtype = objitemdetails.GetType();
 
                 lstrprintContent = Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
-                // This checks and creates "ZPLPrint" relative to the current directory, but the
-                // PDF is written under Application.StartupPath. The two match only when the
-                // current directory is the startup folder. FileStream does not create folders, so
-                // the folder has to exist before the writer opens the file.
-                if (!Directory.Exists("ZPLPrint"))
+                // FileStream does not create folders, so the folder has to exist before the
+                // writer opens the file.
+                if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                 {
-                    Directory.CreateDirectory("ZPLPrint");
+                    Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                 }
 
                 // Template sizes are multiplied by 96 to give PDF units, so a 2 × 1 template gives
@@ -796,11 +794,11 @@ namespace OBLENIA
                                        
                                     }
 
-                                    if (objclstemplateload.datasourcetext.ToLower() == "salesprice")
+                                    if (objclstemplateload.datasourcetext.ToLower() == "salesprice" && currvalue != null)
                                     {
                                         if (double.TryParse(currvalue.ToString(), out number))
                                         {
-                                            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, (Convert.ToDouble(currvalue.ToString())).ToString("N2"), xposition, yposition, (objclstemplateload.orientation != "0") ? Convert.ToSingle(objclstemplateload.orientation) : 0);
+                                            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, (Convert.ToDouble(currvalue.ToString())).ToString("N2"), xposition, yposition, (objclstemplateload.orientation != "") ? Convert.ToSingle(objclstemplateload.orientation) : 0);
                                         }
                                         else
                                         {
@@ -809,15 +807,14 @@ namespace OBLENIA
                                     }
                                     else
                                     {
-                                        // wordwrap and orientation must be integer strings here.
-                                        // An empty or decimal value makes Convert.ToInt32 throw,
-                                        // and the outer catch then ends the whole print.
-                                        if ((Convert.ToInt32(objclstemplateload.wordwrap) > 0 || Convert.ToInt32(objclstemplateload.orientation) > 0) && currvalue != null)
+                                        // An empty wordwrap or orientation counts as 0, and the
+                                        // orientation may be any angle, fractions included.
+                                        if (((objclstemplateload.wordwrap != "" ? Convert.ToInt32(objclstemplateload.wordwrap) : 0) > 0 || (objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) > 0) && currvalue != null)
                                         {
                                             if (currvalue != null)
                                             {
 
-                                                lstrwrap = WordWrap(currvalue.ToString(), Convert.ToInt32(objclstemplateload.wordwrap), fontsize);
+                                                lstrwrap = WordWrap(currvalue.ToString(), (objclstemplateload.wordwrap != "" ? Convert.ToInt32(objclstemplateload.wordwrap) : 0), fontsize);
                                                 // Lines are split only on "\r\n", so WordWrap has to
                                                 // separate lines with exactly that sequence.
                                                 string[] lstrsplit = { "\r\n" };
@@ -825,9 +822,9 @@ namespace OBLENIA
                                                 // Each angle has its own per-line step: line k,
                                                 // counting from 0, is drawn at (x + k·dx, y − k·dy).
                                                 // For 30°, dx 5 and dy 8 put the third line at (x +
-                                                // 10, y − 16). An angle with no branch, such as 15,
-                                                // draws nothing.
-                                                if (Convert.ToSingle(objclstemplateload.orientation) == 30)
+                                                // 10, y − 16). Any other angle, such as 15, takes
+                                                // the steps of 0°.
+                                                if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 30)
                                                 {
                                                     newxposition = 0;
                                                     newyposition = 0;
@@ -844,7 +841,7 @@ namespace OBLENIA
                                                         newyposition = newyposition + 8;
                                                     }
                                                 }
-                                                else if (Convert.ToSingle(objclstemplateload.orientation) == 60)
+                                                else if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 60)
                                                 {
                                                     newxposition = 0;
                                                     newyposition = 0;
@@ -858,7 +855,7 @@ namespace OBLENIA
                                                         newyposition = newyposition + 6;
                                                     }
                                                 }
-                                                else if (Convert.ToSingle(objclstemplateload.orientation) == 90)
+                                                else if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 90)
                                                 {
                                                     newxposition = 0;
                                                     newyposition = 0;
@@ -872,7 +869,7 @@ namespace OBLENIA
                                                         newyposition = newyposition + 0;
                                                     }
                                                 }
-                                                else if (Convert.ToSingle(objclstemplateload.orientation) == 180)
+                                                else if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 180)
                                                 {
                                                     newxposition = 0;
                                                     newyposition = 0;
@@ -889,7 +886,7 @@ namespace OBLENIA
                                                         newyposition = newyposition + 9;
                                                     }
                                                 }
-                                                else if (Convert.ToSingle(objclstemplateload.orientation) == 270)
+                                                else if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 270)
                                                 {
                                                     newxposition = 0;
                                                     newyposition = 0;
@@ -905,7 +902,7 @@ namespace OBLENIA
                                                         newyposition = newyposition + 0;
                                                     }
                                                 }
-                                                else if (Convert.ToSingle(objclstemplateload.orientation) == 45)
+                                                else if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 45)
                                                 {
                                                     newxposition = 0;
                                                     newyposition = 0;
@@ -919,7 +916,7 @@ namespace OBLENIA
                                                         newyposition = newyposition + 7;
                                                     }
                                                 }
-                                                else if (Convert.ToSingle(objclstemplateload.orientation) == 360 || Convert.ToSingle(objclstemplateload.orientation) == 0)
+                                                else
                                                 {
                                                     newxposition = 0;
                                                     newyposition = 0;
@@ -940,7 +937,7 @@ namespace OBLENIA
 
                                             }
                                         }
-                                        else if (!string.IsNullOrWhiteSpace(objclstemplateload.linebreak) || Convert.ToInt32(objclstemplateload.orientation) > 0&&currvalue!=null)
+                                        else if (!string.IsNullOrWhiteSpace(objclstemplateload.linebreak) || (objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) > 0&&currvalue!=null)
                                         {
                                             // All whitespace is removed before breaking, so "AB
                                             // 12" is broken as "AB12". Convert.ToString turns a
@@ -948,7 +945,7 @@ namespace OBLENIA
                                             lstrwrap = LineBreakByChar(Regex.Replace(Convert.ToString(currvalue), @"\s", ""), Convert.ToString(objclstemplateload.linebreak), fontsize);
                                             string[] lstrsplit = { "\r\n" };
                                             string[] lstrimgsplit = lstrwrap.Split(lstrsplit, StringSplitOptions.None);
-                                            if (Convert.ToSingle(objclstemplateload.orientation) == 30)
+                                            if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 30)
                                             {
                                                 newxposition = 0;
                                                 newyposition = 0;
@@ -963,7 +960,7 @@ namespace OBLENIA
                                                     newyposition = newyposition + 8;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objclstemplateload.orientation) == 60)
+                                            else if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 60)
                                             {
                                                 newxposition = 0;
                                                 newyposition = 0;
@@ -977,7 +974,7 @@ namespace OBLENIA
                                                     newyposition = newyposition + 6;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objclstemplateload.orientation) == 90)
+                                            else if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 90)
                                             {
                                                 newxposition = 0;
                                                 newyposition = 0;
@@ -991,7 +988,7 @@ namespace OBLENIA
                                                     newyposition = newyposition + 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objclstemplateload.orientation) == 180)
+                                            else if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 180)
                                             {
                                                 newxposition = 0;
                                                 newyposition = 0;
@@ -1006,7 +1003,7 @@ namespace OBLENIA
                                                     newyposition = newyposition + 9;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objclstemplateload.orientation) == 270)
+                                            else if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 270)
                                             {
                                                 newxposition = 0;
                                                 newyposition = 0;
@@ -1020,7 +1017,7 @@ namespace OBLENIA
                                                     newyposition = newyposition + 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objclstemplateload.orientation) == 45)
+                                            else if ((objclstemplateload.orientation != "" ? Convert.ToSingle(objclstemplateload.orientation) : 0) == 45)
                                             {
                                                 newxposition = 0;
                                                 newyposition = 0;
@@ -1034,7 +1031,7 @@ namespace OBLENIA
                                                     newyposition = newyposition + 7;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objclstemplateload.orientation) == 360 || Convert.ToSingle(objclstemplateload.orientation) == 0)
+                                            else
                                             {
                                                 newxposition = 0;
                                                 newyposition = 0;
@@ -1096,9 +1093,9 @@ namespace OBLENIA
 
             }
             catch (System.Exception ex)
-            { }
-            // Every exception above is swallowed, and printerName is only ever assigned
-            // string.Empty, so the caller gets an empty string whether or not printing succeeded.
+            {
+                printerName = ex.Message;
+            }
             return printerName;
         }
     }

@@ -78,9 +78,9 @@ namespace OBLENIA
                 oType = oJob.GetType();
                 string FileName;
                 FileName = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
-                if (!System.IO.Directory.Exists("ZPLPrint"))
+                if (!System.IO.Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                 {
-                    System.IO.Directory.CreateDirectory("ZPLPrint");
+                    System.IO.Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                 }
                 // The page is the template size times 96 in PDF units, so a width of "2" gives a
                 // 192-unit page. Margins are zero so field coordinates are absolute page
@@ -427,11 +427,8 @@ namespace OBLENIA
                                                 {
                                                     strBarcode = PropValue.GetValue((clsPurchaseOrder)objdatasource[k], null);
                                                 }
-                                                // The cast to string throws for a property of any
-                                                // other type. That lands in the catch below, which
-                                                // looks the value up in the extension dictionary
-                                                // instead.
-                                                if (!string.IsNullOrEmpty((string)strBarcode))
+                                                // A property of any type is appended as its text.
+                                                if (!string.IsNullOrEmpty(Convert.ToString(strBarcode)))
                                                 {
 
                                                     sb.Append(strBarcode);
@@ -447,7 +444,7 @@ namespace OBLENIA
                                                     {
                                                         lobjDataExtension.TryGetValue(st.ToString().Trim().ToUpper(), out getXtraData);
                                                         strBarcode = getXtraData;
-                                                        if (!string.IsNullOrEmpty((string)strBarcode))
+                                                        if (!string.IsNullOrEmpty(Convert.ToString(strBarcode)))
                                                         {
                                                             sb.Append(strBarcode);
                                                             sb.Append(delimiter2);
@@ -721,11 +718,11 @@ namespace OBLENIA
                                         strBarcode = string.Empty;
                                     }
                                 }
-                                if (item.datasourcetext.ToLower() == "salesprice")
+                                if (item.datasourcetext.ToLower() == "salesprice" && strBarcode != null)
                                 {
                                     if (double.TryParse(strBarcode.ToString(), out result))
                                     {
-                                        cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(strBarcode.ToString()).ToString("N2"), x_coordinate, y_coordinate, item.orientation != "0" ? Convert.ToSingle(item.orientation) : 0);
+                                        cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(strBarcode.ToString()).ToString("N2"), x_coordinate, y_coordinate, item.orientation != "" ? Convert.ToSingle(item.orientation) : 0);
                                     }
                                     else
                                     {
@@ -734,23 +731,21 @@ namespace OBLENIA
                                 }
                                 else
                                 {
-                                    // wordwrap and orientation must be integer strings here. A
-                                    // null value counts as 0, while an empty or fractional value
-                                    // throws and ends the whole run in the outer catch.
-                                    if (Convert.ToInt32(item.wordwrap) > 0 || Convert.ToInt32(item.orientation) > 0)
+                                    // An empty or null wordwrap or orientation counts as 0, and the
+                                    // orientation may be any angle, fractions included.
+                                    if ((item.wordwrap != "" ? Convert.ToInt32(item.wordwrap) : 0) > 0 || (item.orientation != "" ? Convert.ToSingle(item.orientation) : 0) > 0)
                                     {
                                         if (strBarcode != null)
                                         {
-                                            p2 = WordWrap(strBarcode.ToString(), Convert.ToInt32(item.wordwrap), FontSize);
+                                            p2 = WordWrap(strBarcode.ToString(), (item.wordwrap != "" ? Convert.ToInt32(item.wordwrap) : 0), FontSize);
                                             // Each wrapped line is offset from the previous one by
                                             // fixed steps chosen per angle, not derived from
                                             // FontSize. Blank lines are skipped but still advance
                                             // the offset.
                                             string[] Fields1 = p2.Split(new string[] { "\r\n" }, StringSplitOptions.None);
-                                            // Only 0, 30, 45, 60, 90, 180, 270 and 360 are
-                                            // handled. Any other angle draws no text for this
-                                            // field.
-                                            if (Convert.ToSingle(item.orientation) == 30)
+                                            // 30, 45, 60, 90, 180 and 270 have steps of their
+                                            // own. Any other angle takes the steps of 0.
+                                            if ((item.orientation != "" ? Convert.ToSingle(item.orientation) : 0) == 30)
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
@@ -764,7 +759,7 @@ namespace OBLENIA
                                                     x2 = x2 + 8f;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(item.orientation) == 60)
+                                            else if ((item.orientation != "" ? Convert.ToSingle(item.orientation) : 0) == 60)
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
@@ -778,7 +773,7 @@ namespace OBLENIA
                                                     x2 = x2 + 6f;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(item.orientation) == 90)
+                                            else if ((item.orientation != "" ? Convert.ToSingle(item.orientation) : 0) == 90)
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
@@ -792,7 +787,7 @@ namespace OBLENIA
                                                     x2 = x2 + 0f;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(item.orientation) == 180)
+                                            else if ((item.orientation != "" ? Convert.ToSingle(item.orientation) : 0) == 180)
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
@@ -810,7 +805,7 @@ namespace OBLENIA
                                                     x2 = x2 + 9f;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(item.orientation) == 270)
+                                            else if ((item.orientation != "" ? Convert.ToSingle(item.orientation) : 0) == 270)
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
@@ -826,7 +821,7 @@ namespace OBLENIA
                                                     x2 = x2 + 0f;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(item.orientation) == 45)
+                                            else if ((item.orientation != "" ? Convert.ToSingle(item.orientation) : 0) == 45)
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
@@ -840,7 +835,7 @@ namespace OBLENIA
                                                     x2 = x2 + 7f;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(item.orientation) == 360||Convert.ToSingle(item.orientation) == 0)
+                                            else
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
@@ -886,9 +881,8 @@ namespace OBLENIA
             }
             catch (Exception ex)
             {
+                Barcodedata = ex.Message;
             }
-            // Barcodedata is never assigned in this method, so the return value is always the
-            // empty string.
             return Barcodedata;
         }
         #endregion

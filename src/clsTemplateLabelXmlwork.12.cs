@@ -91,9 +91,9 @@ namespace OBLENIA
 
 
                 string fn = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
-                if (!System.IO.Directory.Exists("ZPLPrint"))
+                if (!System.IO.Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                 {
-                    System.IO.Directory.CreateDirectory("ZPLPrint");
+                    System.IO.Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                 }
 
 
@@ -518,13 +518,11 @@ namespace OBLENIA
                                                         objvaltype = SSTProduct.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
                                                     }
 
-                                                    // The (string) cast throws when a property value is
-                                                    // not a string. Such fields then go through the
-                                                    // lobjDataExtension lookup under their own name
-                                                    // instead of being appended directly. Null and empty
+                                                    // A property of any type is appended as its text.
+                                                    // Null and empty
                                                     // values are left out, so they add no extra
                                                     // delimiter.
-                                                    if (!string.IsNullOrEmpty((string)objvaltype))
+                                                    if (!string.IsNullOrEmpty(Convert.ToString(objvaltype)))
                                                     {
                                                         builderLB.Append(objvaltype);
                                                         builderLB.Append(chardelimiter);
@@ -545,7 +543,7 @@ namespace OBLENIA
 
                                                             lobjDataExtension.TryGetValue(str.ToString().Trim().ToUpper(), out val);
                                                             objvaltype = val;
-                                                            if (!string.IsNullOrEmpty((string)objvaltype))
+                                                            if (!string.IsNullOrEmpty(Convert.ToString(objvaltype)))
                                                             {
                                                                 builderLB.Append(objvaltype);
                                                                 builderLB.Append(chardelimiter);
@@ -568,11 +566,9 @@ namespace OBLENIA
 
 
                                             // Drops the trailing delimiter, e.g. "A|B|" becomes
-                                            // "A|B". At least one value must have been appended.
-                                            // On an empty builder Remove gets index -1 and throws,
-                                            // and since this loop sits outside the QR try block
-                                            // the outer handler ends the whole print.
-                                            newStr = builderLB.ToString().Remove(builderLB.Length - 1, 1);
+                                            // "A|B". With nothing appended the value is empty and
+                                            // no QR code is drawn.
+                                            newStr = builderLB.Length > 0 ? builderLB.ToString().Remove(builderLB.Length - 1, 1) : string.Empty;
 
                                         }
 
@@ -909,12 +905,12 @@ namespace OBLENIA
                                         }
                                     }
 
-                                    if (publicprintcontroldetail.datasourcetext.ToLower() == "salesprice")
+                                    if (publicprintcontroldetail.datasourcetext.ToLower() == "salesprice" && objvaltype != null)
                                     {
                                         double temp;
                                         if (Double.TryParse(objvaltype.ToString(), out temp))
                                         {
-                                            cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(objvaltype.ToString()).ToString("N2"), printXPosition, (float)printYPosition, (((string)publicprintcontroldetail.orientation) != "0") ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
+                                            cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(objvaltype.ToString()).ToString("N2"), printXPosition, (float)printYPosition, (((string)publicprintcontroldetail.orientation) != "") ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
                                         }
                                         else
                                         {
@@ -923,10 +919,9 @@ namespace OBLENIA
                                     }
                                     else
                                     {
-                                        // wordwrap and orientation must be whole numbers here. A
-                                        // null counts as 0, but an empty or non-integer string
-                                        // throws to the outer handler and stops the print.
-                                        if ((Convert.ToInt32(publicprintcontroldetail.wordwrap)) > 0 || (Convert.ToInt32(publicprintcontroldetail.orientation)) > 0)
+                                        // An empty or null wordwrap or orientation counts as 0, and
+                                        // the orientation may be any angle, fractions included.
+                                        if (((publicprintcontroldetail.wordwrap != "" ? Convert.ToInt32(publicprintcontroldetail.wordwrap) : 0)) > 0 || ((publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0)) > 0)
                                         {
                                             if (objvaltype != null)
                                             {
@@ -934,14 +929,14 @@ namespace OBLENIA
                                                 // then drawn at a fixed offset from the previous
                                                 // one, with the step chosen by the angle so lines
                                                 // stack beside the rotated baseline.
-                                                strCodevalue = WordWrap(objvaltype.ToString(), (Convert.ToInt32(publicprintcontroldetail.wordwrap)), prrintfontsize);
+                                                strCodevalue = WordWrap(objvaltype.ToString(), ((publicprintcontroldetail.wordwrap != "" ? Convert.ToInt32(publicprintcontroldetail.wordwrap) : 0)), prrintfontsize);
                                                 string[] ss = { "\r\n" };
                                                 string[] stringSeparators = strCodevalue.Split(ss, StringSplitOptions.None);
                                                 // Steps per line as x then y: 30° +5,-8; 60° +8,-6;
                                                 // 90° +9,0; 180° 0,-9; 270° -10,0; 45° +7,-7; 0° or
                                                 // 360° 0,-12. Blank lines are not drawn but still
                                                 // advance the offset.
-                                                if (Convert.ToSingle(publicprintcontroldetail.orientation) == 30)
+                                                if ((publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0) == 30)
                                                 {
                                                     // Both offsets restart at 0, so the first line sits
                                                     // exactly at the element position.
@@ -958,7 +953,7 @@ namespace OBLENIA
                                                     }
                                                 }
 
-                                                else if (Convert.ToSingle(publicprintcontroldetail.orientation) == 60)
+                                                else if ((publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0) == 60)
                                                 {
                                                     lineSpacing = 0;
                                                     lineSpacing2 = 0;
@@ -972,7 +967,7 @@ namespace OBLENIA
                                                         lineSpacing2 += 6;
                                                     }
                                                 }
-                                                else if (Convert.ToSingle(publicprintcontroldetail.orientation) == 90)
+                                                else if ((publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0) == 90)
 
                                                 {
                                                     lineSpacing = 0;
@@ -987,7 +982,7 @@ namespace OBLENIA
                                                         lineSpacing2 += 0;
                                                     }
                                                 }
-                                                else if (Convert.ToSingle(publicprintcontroldetail.orientation) == 180)
+                                                else if ((publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0) == 180)
 
                                                 {
                                                     lineSpacing = 0;
@@ -1003,7 +998,7 @@ namespace OBLENIA
                                                     }
                                                 }
 
-                                                else if (Convert.ToSingle(publicprintcontroldetail.orientation) == 270)
+                                                else if ((publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0) == 270)
 
 
                                                 {
@@ -1019,7 +1014,7 @@ namespace OBLENIA
                                                         lineSpacing2 += 0;
                                                     }
                                                 }
-                                                else if (Convert.ToSingle(publicprintcontroldetail.orientation) == 45)
+                                                else if ((publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0) == 45)
 
                                                 {
                                                     lineSpacing = 0;
@@ -1036,7 +1031,7 @@ namespace OBLENIA
                                                 }
 
 
-                                                else if (Convert.ToSingle(publicprintcontroldetail.orientation) == 360 || Convert.ToSingle(publicprintcontroldetail.orientation) == 0)
+                                                else
                                                 {
                                                     lineSpacing = 0;
                                                     lineSpacing2 = 0;
@@ -1094,10 +1089,8 @@ namespace OBLENIA
             }
             catch (System.Exception ex)
             {
+                newtext = ex.Message;
             }
-            // newtext is never assigned, so this always returns an empty string. Any exception
-            // ends the run through the empty catch above, leaving whatever files were already
-            // written.
             return newtext;
         }
     }

@@ -449,14 +449,10 @@ namespace OBLENIA
                                                     {                                               
                                                             temp = propertynewInfo.GetValue((OBLENIA.clsInvoice)objdatasource[i], null);
                                                     }
-                                                    // The (string) cast throws InvalidCastException for
-                                                    // a non-string property such as a number or date.
-                                                    // The catch then looks the name up in
-                                                    // lobjDataExtension instead, so such properties only
-                                                    // reach the QR text through an extension entry.
-                                                    // Empty values are left out so that no doubled
+                                                    // A property of any type, such as a number or date,
+                                                    // is appended as its text. Empty values are left out so that no doubled
                                                     // delimiters appear.
-                                                    if (!string.IsNullOrEmpty((string)temp))
+                                                    if (!string.IsNullOrEmpty(Convert.ToString(temp)))
                                                     {
                                                         newStr.Append(temp);
                                                         newStr.Append(myDel);
@@ -472,7 +468,7 @@ namespace OBLENIA
                                                         {
                                                             lobjDataExtension.TryGetValue(strmulti.ToString().Trim().ToUpper(), out extensionValue);
                                                             temp = extensionValue;
-                                                        if (!string.IsNullOrEmpty((string)temp))
+                                                        if (!string.IsNullOrEmpty(Convert.ToString(temp)))
                                                         {
                                                             newStr.Append(temp);
                                                             newStr.Append(myDel);
@@ -486,9 +482,8 @@ namespace OBLENIA
 
                                             // This strips the trailing delimiter. It runs after
                                             // each row, so strinqr holds all rows read so far. If
-                                            // nothing has been appended yet, Remove(-1, 1) throws,
-                                            // and the outer catch abandons the whole label.
-                                            strinqr = newStr.ToString().Remove(newStr.Length - 1, 1);                                          
+                                            // nothing has been appended yet, it is empty.
+                                            strinqr = newStr.Length > 0 ? newStr.ToString().Remove(newStr.Length - 1, 1) : string.Empty;                                          
                                         }
 
                                     }
@@ -731,7 +726,7 @@ namespace OBLENIA
                                         catch (Exception) { temp = string.Empty; }
 
                                     }
-                                    if (objism.datasourcetext.ToLower() == "salesprice")
+                                    if (objism.datasourcetext.ToLower() == "salesprice" && temp != null)
                                     {
                                         if (double.TryParse(temp.ToString(), out result))
                                         {
@@ -745,17 +740,15 @@ namespace OBLENIA
                                     else
                                     {
                                         // The wrap path runs when wordwrap or orientation is above
-                                        // zero. Both must hold whole numbers here: empty or
-                                        // fractional text such as "30.5" makes Convert.ToInt32
-                                        // throw, and the outer catch then drops the rest of the
-                                        // label.
-                                        if (Convert.ToInt32(objism.wordwrap) > 0 || Convert.ToInt32(objism.orientation) > 0)
+                                        // zero. Empty text counts as 0, and the orientation may
+                                        // be any angle, such as "30.5".
+                                        if ((objism.wordwrap != "" ? Convert.ToInt32(objism.wordwrap) : 0) > 0 || (objism.orientation != "" ? Convert.ToSingle(objism.orientation) : 0) > 0)
                                         {
                                             if (temp != null)
                                             {
                                                 // The wrapped text is split on CRLF, so WordWrap's
                                                 // line breaks must be "\r\n" for lines to separate.
-                                                tempWordWrap = WordWrap(temp.ToString(), Convert.ToInt32(objism.wordwrap), HeightofTextforBarcode);
+                                                tempWordWrap = WordWrap(temp.ToString(), (objism.wordwrap != "" ? Convert.ToInt32(objism.wordwrap) : 0), HeightofTextforBarcode);
                                                 string[] stringSeparators = new string[] { "\r\n" };
                                                 string[] strTemparray = tempWordWrap.Split(stringSeparators, StringSplitOptions.None);
                                                 // Each wrapped line is shifted by a fixed step per
@@ -763,11 +756,11 @@ namespace OBLENIA
                                                 // -8 y per line, so the third line lands at (X+10,
                                                 // Y-16). 60 gives +8/-6, 45 gives +7/-7, 90 gives +9
                                                 // x only, 270 gives -10 x only, 180 gives -9 y only,
-                                                // and 0 or 360 gives -12 y only. Any other angle,
-                                                // such as 15, matches no branch and draws nothing.
+                                                // and 0 or 360 gives -12 y only, as does any other
+                                                // angle, such as 15.
                                                 // Blank lines are not drawn but still move the next
                                                 // line.
-                                                if (Convert.ToSingle(objism.orientation) == 30)
+                                                if ((objism.orientation != "" ? Convert.ToSingle(objism.orientation) : 0) == 30)
                                                 {
                                                     fteststr = 0;
                                                     x = 0;
@@ -782,7 +775,7 @@ namespace OBLENIA
                                                     }
 
                                                 }
-                                                else if (Convert.ToSingle(objism.orientation) == 60)
+                                                else if ((objism.orientation != "" ? Convert.ToSingle(objism.orientation) : 0) == 60)
                                                 {
                                                     fteststr = 0;
                                                     x = 0;
@@ -797,7 +790,7 @@ namespace OBLENIA
                                                     }
 
                                                 }
-                                                else if (Convert.ToSingle(objism.orientation) == 90)
+                                                else if ((objism.orientation != "" ? Convert.ToSingle(objism.orientation) : 0) == 90)
                                                 {
                                                     fteststr = 0;
                                                     x = 0;
@@ -812,7 +805,7 @@ namespace OBLENIA
                                                     }
 
                                                 }
-                                                else if (Convert.ToSingle(objism.orientation) == 180)
+                                                else if ((objism.orientation != "" ? Convert.ToSingle(objism.orientation) : 0) == 180)
                                                 {
                                                     fteststr = 0;
                                                     x = 0;
@@ -831,7 +824,7 @@ namespace OBLENIA
                                                         x = x + 9;
                                                     }
                                                 }
-                                                else if (Convert.ToSingle(objism.orientation) == 270)
+                                                else if ((objism.orientation != "" ? Convert.ToSingle(objism.orientation) : 0) == 270)
                                                 {
                                                     fteststr = 0;
                                                     x = 0;
@@ -847,7 +840,7 @@ namespace OBLENIA
 
                                                 }
 
-                                                else if (Convert.ToSingle(objism.orientation) == 45)
+                                                else if ((objism.orientation != "" ? Convert.ToSingle(objism.orientation) : 0) == 45)
                                                 {
                                                     fteststr = 0;
                                                     x = 0;
@@ -863,7 +856,7 @@ namespace OBLENIA
 
                                                 }
 
-                                                else if (Convert.ToSingle(objism.orientation) == 360 || Convert.ToSingle(objism.orientation) == 0)
+                                                else
                                                 {
                                                     fteststr = 0;
                                                     x = 0;
@@ -914,6 +907,7 @@ namespace OBLENIA
             }
             catch (Exception ex)
             {
+                wrappedText = ex.Message;
             }
 
             return wrappedText;

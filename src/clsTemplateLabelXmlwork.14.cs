@@ -82,8 +82,8 @@ namespace OBLENIA
                 type = SOLine.GetType();
 
                 filename = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
-                if (!Directory.Exists("ZPLPrint"))
-                    Directory.CreateDirectory("ZPLPrint");
+                if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
+                    Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                 // The page size is the template size times 96 in PDF units, with zero margins.
                 // Example: a width of "2" and a height of "1" give a 192 × 96 page.
                 // Convert.ToSingle throws on an empty or non-numeric size, and the method-level
@@ -476,11 +476,9 @@ namespace OBLENIA
                                             {
                                                 stringvalue = PrPropertyInfo.GetValue((clsSalesOrder)objdatasource[i], null);
                                             }
-                                            // The (string) cast throws for a non-string property
-                                            // such as a number or date. That piece then goes to
-                                            // the extension lookup below under its own name. Empty
-                                            // values are left out together with their delimiter.
-                                            if (!String.IsNullOrEmpty((string)stringvalue))
+                                            // A property of any type, such as a number or date, is
+                                            // appended as its text. Empty values are left out together with their delimiter.
+                                            if (!String.IsNullOrEmpty(Convert.ToString(stringvalue)))
                                             {
                                                 sb.Append(stringvalue);
                                                 sb.Append(dycode);
@@ -495,7 +493,7 @@ namespace OBLENIA
                                                 {
                                                     lobjDataExtension.TryGetValue(currentString.ToString().Trim().ToUpper(), out lstrExtensionVaue);
                                                     stringvalue = lstrExtensionVaue;
-                                                    if (!String.IsNullOrEmpty((string)stringvalue))
+                                                    if (!String.IsNullOrEmpty(Convert.ToString(stringvalue)))
                                                     {
                                                         sb.Append(stringvalue);
                                                         sb.Append(dycode);
@@ -964,7 +962,7 @@ namespace OBLENIA
                                 {
                                     if (double.TryParse(stringvalue.ToString(), out value))
                                     {
-                                        dc.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(stringvalue.ToString()).ToString("N2"), pdfxpos, pdfypos, lobjtemplatedetailslist.orientation != "0" ? System.Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0);
+                                        dc.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(stringvalue.ToString()).ToString("N2"), pdfxpos, pdfypos, lobjtemplatedetailslist.orientation != "" ? System.Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0);
                                     }
                                     else
                                     {
@@ -974,23 +972,21 @@ namespace OBLENIA
                                 else
                                 {
                                     // Wrapping runs when wordwrap or orientation is above zero.
-                                    // Convert.ToInt32 returns 0 for null but throws on an empty or
-                                    // fractional string, which ends the whole label through the
-                                    // method-level catch. Both must therefore hold whole numbers
-                                    // here.
-                                    if ((Convert.ToInt32(lobjtemplatedetailslist.wordwrap) > 0 || Convert.ToInt32(lobjtemplatedetailslist.orientation) > 0) && stringvalue != null)
+                                    // A null or empty value counts as 0, and the orientation may
+                                    // be any angle, fractions included.
+                                    if (((lobjtemplatedetailslist.wordwrap != "" ? Convert.ToInt32(lobjtemplatedetailslist.wordwrap) : 0) > 0 || (lobjtemplatedetailslist.orientation != "" ? Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0) > 0) && stringvalue != null)
                                     {
                                             // The wrapped text is split into lines on "\r\n". Each
                                             // following line is drawn at a fixed step from the
                                             // previous one, with the step chosen per angle below.
                                             // Blank lines are not drawn but still advance the
                                             // step.
-                                            wroutput = WordWrap(stringvalue.ToString(), Convert.ToInt32(lobjtemplatedetailslist.wordwrap), pdffontsize);
+                                            wroutput = WordWrap(stringvalue.ToString(), (lobjtemplatedetailslist.wordwrap != "" ? Convert.ToInt32(lobjtemplatedetailslist.wordwrap) : 0), pdffontsize);
                                             string[] separator = new string[] { "\r\n" };
                                             string[] loutputvalues = wroutput.Split(separator, StringSplitOptions.None);
                                             // Example at 30 degrees: the third line starts at
                                             // (pdfxpos + 10, pdfypos - 16).
-                                            if (Convert.ToSingle(lobjtemplatedetailslist.orientation) == 30)
+                                            if ((lobjtemplatedetailslist.orientation != "" ? Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0) == 30)
                                             {
                                                 wrappingWidth = 0;
                                                 wrappingheight = 0;
@@ -1005,7 +1001,7 @@ namespace OBLENIA
                                                     wrappingheight = wrappingheight + 8;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjtemplatedetailslist.orientation) == 60)
+                                            else if ((lobjtemplatedetailslist.orientation != "" ? Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0) == 60)
                                             {
                                                 wrappingWidth = 0;
                                                 wrappingheight = 0;
@@ -1020,7 +1016,7 @@ namespace OBLENIA
                                                     wrappingheight = wrappingheight + 6;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjtemplatedetailslist.orientation) == 90)
+                                            else if ((lobjtemplatedetailslist.orientation != "" ? Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0) == 90)
                                             {
                                                 wrappingWidth = 0;
                                                 wrappingheight = 0;
@@ -1035,7 +1031,7 @@ namespace OBLENIA
                                                     wrappingheight = wrappingheight + 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjtemplatedetailslist.orientation) == 180)
+                                            else if ((lobjtemplatedetailslist.orientation != "" ? Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0) == 180)
                                             {
                                                 wrappingWidth = 0;
                                                 wrappingheight = 0;
@@ -1055,7 +1051,7 @@ namespace OBLENIA
                                                     wrappingheight = wrappingheight + 9;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjtemplatedetailslist.orientation) == 270)
+                                            else if ((lobjtemplatedetailslist.orientation != "" ? Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0) == 270)
                                             {
                                                 wrappingWidth = 0;
                                                 wrappingheight = 0;
@@ -1072,7 +1068,7 @@ namespace OBLENIA
                                                     wrappingheight = wrappingheight + 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjtemplatedetailslist.orientation) == 45)
+                                            else if ((lobjtemplatedetailslist.orientation != "" ? Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0) == 45)
                                             {
                                                 wrappingWidth = 0;
                                                 wrappingheight = 0;
@@ -1087,7 +1083,7 @@ namespace OBLENIA
                                                     wrappingheight = wrappingheight + 7;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjtemplatedetailslist.orientation) == 360 || Convert.ToSingle(lobjtemplatedetailslist.orientation) == 0)
+                                            else
                                             {
                                                 wrappingWidth = 0;
                                                 wrappingheight = 0;
@@ -1130,11 +1126,10 @@ namespace OBLENIA
                     ConvertPdfToPrintImage(Templatename, doubleval, templateheaderHeight,PrinterName);
                 }
             }
-            catch(Exception){
-                
+            catch (Exception ex)
+            {
+                junk = ex.Message;
             }
-            // The method always returns an empty string, and every exception above is swallowed.
-            // The return value says nothing about whether the label reached the printer.
             return junk;
         }
     }

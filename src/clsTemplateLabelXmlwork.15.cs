@@ -76,9 +76,9 @@ namespace OBLENIA
 
                 pdffilepath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
-                if (!Directory.Exists("ZPLPrint"))
+                if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                 {
-                    Directory.CreateDirectory("ZPLPrint");
+                    Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                 }
 
                 // The header size is multiplied by UNITS to give the page size in PDF points, so a
@@ -488,11 +488,9 @@ namespace OBLENIA
                                                     }
 
                                                     // Empty values are skipped, so no empty slots appear
-                                                    // between separators. The string cast throws for a
-                                                    // property that is not a string, which sends the
-                                                    // name to the extension lookup in the catch; a name
-                                                    // found in neither place is dropped.
-                                                    if (!string.IsNullOrEmpty((string)objObject))
+                                                    // between separators. A property of any type is
+                                                    // appended as its text.
+                                                    if (!string.IsNullOrEmpty(Convert.ToString(objObject)))
                                                     {
                                                         qrTexts.Append(objObject);
                                                         qrTexts.Append(separatorChar);
@@ -508,7 +506,7 @@ namespace OBLENIA
                                                             lobjDataExtension.TryGetValue(qrsplit.ToString().Trim().ToUpper(), out lstrdata);
                                                             objObject = lstrdata;
 
-                                                            if (!string.IsNullOrEmpty((string)objObject))
+                                                            if (!string.IsNullOrEmpty(Convert.ToString(objObject)))
                                                             {
                                                                 qrTexts.Append(objObject);
                                                                 qrTexts.Append(separatorChar);
@@ -969,20 +967,19 @@ namespace OBLENIA
                                     {
                                         if (Double.TryParse(Convert.ToString(objObject), out number))
                                         {
-                                            pdfContentByte.ShowTextAligned(iTextSharp.text.Element.ALIGN_LEFT, Convert.ToDouble(objObject.ToString()).ToString("N2"), Xposition, Yposition, (objTemplateLabelsettings.orientation != "0") ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0f);
+                                            pdfContentByte.ShowTextAligned(iTextSharp.text.Element.ALIGN_LEFT, Convert.ToDouble(objObject.ToString()).ToString("N2"), Xposition, Yposition, (objTemplateLabelsettings.orientation != "") ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0f);
                                         }
                                         else { pdfContentByte.ShowTextAligned(iTextSharp.text.Element.ALIGN_LEFT, objObject.ToString(), Xposition, Yposition, (objTemplateLabelsettings.orientation != "") ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0f); }
                                     }
                                     else
                                     {
-                                        // wordwrap and orientation must hold integer text here.
-                                        // Convert.ToInt32 throws on an empty or decimal value
-                                        // outside the inner try, which ends the whole run. Any
+                                        // An empty wordwrap or orientation counts as 0, and the
+                                        // orientation may be any angle, fractions included. Any
                                         // positive orientation sends the value through WordWrap
                                         // even when wordwrap is 0.
-                                        if ((Convert.ToInt32(objTemplateLabelsettings.wordwrap) > 0 || Convert.ToInt32(objTemplateLabelsettings.orientation) > 0) && objObject != null)
+                                        if (((objTemplateLabelsettings.wordwrap != "" ? Convert.ToInt32(objTemplateLabelsettings.wordwrap) : 0) > 0 || (objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) > 0) && objObject != null)
                                         {
-                                            lstrValue = WordWrap(objObject.ToString(), Convert.ToInt32(objTemplateLabelsettings.wordwrap), (float)FontSize);
+                                            lstrValue = WordWrap(objObject.ToString(), (objTemplateLabelsettings.wordwrap != "" ? Convert.ToInt32(objTemplateLabelsettings.wordwrap) : 0), (float)FontSize);
                                             string[] delimiter = new string[] { "\r\n" };
                                             // WordWrap output is split on CRLF, and each piece is
                                             // drawn as its own line.
@@ -990,10 +987,9 @@ namespace OBLENIA
 
                                             // Each supported angle has a fixed step between lines.
                                             // At 0 or 360 each line sits 12 points lower, so Y 200
-                                            // gives 200, 188, 176. Angles other than 0, 30, 45,
-                                            // 60, 90, 180, 270 and 360 match no branch and draw
-                                            // nothing.
-                                            if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 30)
+                                            // gives 200, 188, 176. Angles other than 30, 45, 60,
+                                            // 90, 180 and 270 take the steps of 0.
+                                            if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 30)
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1009,7 +1005,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 8;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 60)
+                                            else if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 60)
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1024,7 +1020,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 6;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 90)
+                                            else if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 90)
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1039,7 +1035,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 180)
+                                            else if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 180)
                                             {
                                                 // At 180 lines step 9 points down with no sideways
                                                 // shift, keeping their original order.
@@ -1056,7 +1052,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 9;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 270)
+                                            else if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 270)
                                             {
                                                 // At 270 lines move 10 points left each, the only
                                                 // angle that steps x downward.
@@ -1073,7 +1069,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 45)
+                                            else if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 45)
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1088,7 +1084,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 7;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 360 || Convert.ToSingle(objTemplateLabelsettings.orientation) == 0)
+                                            else
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1103,7 +1099,7 @@ namespace OBLENIA
                                                 }
                                             }
                                         }
-                                        else if ((!string.IsNullOrWhiteSpace(objTemplateLabelsettings.linebreak)) || (Convert.ToInt32(objTemplateLabelsettings.orientation) > 0 && objObject != null))
+                                        else if ((!string.IsNullOrWhiteSpace(objTemplateLabelsettings.linebreak)) || ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) > 0 && objObject != null))
                                         {
                                             // All whitespace is removed before LineBreakByChar, so
                                             // "AB 12" becomes "AB12", and a null value becomes
@@ -1112,7 +1108,7 @@ namespace OBLENIA
                                             string[] delimiter = new string[] { "\r\n" };
                                             string[] lstrQties = lstrValue.Split(delimiter, StringSplitOptions.None);
 
-                                            if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 30)
+                                            if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 30)
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1126,7 +1122,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 8;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 60)
+                                            else if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 60)
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1141,7 +1137,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 6;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 90)
+                                            else if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 90)
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1156,7 +1152,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 180)
+                                            else if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 180)
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1175,7 +1171,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 9;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 270)
+                                            else if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 270)
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1190,7 +1186,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 45)
+                                            else if ((objTemplateLabelsettings.orientation != "" ? Convert.ToSingle(objTemplateLabelsettings.orientation) : 0) == 45)
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1205,7 +1201,7 @@ namespace OBLENIA
                                                     barcodetest_y_counter = barcodetest_y_counter + 7;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objTemplateLabelsettings.orientation) == 360 || Convert.ToSingle(objTemplateLabelsettings.orientation) == 0)
+                                            else
                                             {
                                                 barcodetest_x_counter = 0f;
                                                 barcodetest_y_counter = 0f;
@@ -1263,11 +1259,10 @@ namespace OBLENIA
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                valuePrint = ex.Message;
             }
-            // valuePrint is never assigned, so the result is always an empty string, even after an
-            // exception.
             return valuePrint;
         }
     }

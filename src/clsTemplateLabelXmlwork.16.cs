@@ -74,11 +74,10 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                 businessObjectType = clsqb.GetType();
 
                 outputPdfPath = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
-                // The folder is checked relative to the current working directory. FileMode.Create
-                // at 72 creates the file but not its folder.
-                if (!System.IO.Directory.Exists("ZPLPrint"))
+                // FileMode.Create creates the file but not its folder.
+                if (!System.IO.Directory.Exists(System.Windows.Forms.Application.StartupPath + "\\ZPLPrint"))
                 {
-                    System.IO.Directory.CreateDirectory("ZPLPrint");
+                    System.IO.Directory.CreateDirectory(System.Windows.Forms.Application.StartupPath + "\\ZPLPrint");
                 }
 
                 // The page uses an exact factor of 96, so a template 4 inches wide gives a page
@@ -502,11 +501,10 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                         data = pInfo.GetValue((clsInvoice)objdatasource[j], null);
                                                     }
 
-                                                    // The cast to string throws for a property value
-                                                    // that is not a string, and that sends such values
-                                                    // to the lookup data in the catch. Empty values are
+                                                    // A property value of any type is appended as its
+                                                    // text. Empty values are
                                                     // skipped so they add no doubled delimiter.
-                                                    if (!string.IsNullOrEmpty((string)data))
+                                                    if (!string.IsNullOrEmpty(Convert.ToString(data)))
                                                     {
                                                         sb.Append(data);
                                                         sb.Append(delimiterval);
@@ -523,7 +521,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                         {
                                                             lobjDataExtension.TryGetValue(datasources[p].ToString().Trim().ToUpper(), out extensionvalue);
                                                             data = extensionvalue;
-                                                            if (!string.IsNullOrEmpty((string)data))
+                                                            if (!string.IsNullOrEmpty(Convert.ToString(data)))
                                                             {
                                                                 sb.Append(data);
                                                                 sb.Append(delimiterval);
@@ -863,13 +861,13 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                         }
                                     }
 
-                                    if (objdetails.datasourcetext.ToString().ToLower() == "salesprice")
+                                    if (objdetails.datasourcetext.ToString().ToLower() == "salesprice" && data != null)
                                     {
                                         if (double.TryParse(data.ToString(), out result))
                                         {
                                             // The sales price is drawn with two decimals in the
                                             // current culture, as in the barcodes.
-                                            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(data.ToString()).ToString("N2"), (float)textX, (float)textY, objdetails.orientation != "0" ? Convert.ToSingle(objdetails.orientation) : 0);
+                                            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(data.ToString()).ToString("N2"), (float)textX, (float)textY, objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0);
                                         }
                                         else
                                         {
@@ -878,9 +876,9 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                     }
                                     else
                                     {
-                                        if ((Convert.ToInt32(objdetails.wordwrap) > 0 || Convert.ToInt32(objdetails.orientation) > 0) && data != null)
+                                        if (((objdetails.wordwrap != "" ? Convert.ToInt32(objdetails.wordwrap) : 0) > 0 || (objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) > 0) && data != null)
                                         {
-                                            wrappedtext = WordWrap(data.ToString(), Convert.ToInt32(objdetails.wordwrap), textFont);
+                                            wrappedtext = WordWrap(data.ToString(), (objdetails.wordwrap != "" ? Convert.ToInt32(objdetails.wordwrap) : 0), textFont);
                                             // WordWrap's result is split on "\r\n", and each line
                                             // is drawn separately with its own offset.
                                             var finalString = wrappedtext.Split(new[] { "\r\n" }, StringSplitOptions.None);
@@ -889,7 +887,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                             // in page units. At 30° each line starts 5 right and 8
                                             // down from the one before: (x, y), (x+5, y-8), (x+10,
                                             // y-16).
-                                            if (Convert.ToSingle(objdetails.orientation) == 30)
+                                            if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 30)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -905,7 +903,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                     wrappedimgheight = wrappedimgheight + 8;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 60)
+                                            else if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 60)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -919,7 +917,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                     wrappedimgheight = wrappedimgheight + 6;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 90)
+                                            else if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 90)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -933,7 +931,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                     wrappedimgheight = wrappedimgheight + 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 180)
+                                            else if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 180)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -947,7 +945,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                     wrappedimgheight = wrappedimgheight + 9;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 270)
+                                            else if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 270)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -961,7 +959,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                     wrappedimgheight = wrappedimgheight + 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 45)
+                                            else if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 45)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -975,7 +973,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                     wrappedimgheight = wrappedimgheight + 7;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 360 || Convert.ToSingle(objdetails.orientation) == 0)
+                                            else
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -990,14 +988,14 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                 }
                                             }
                                         }
-                                        else if (!string.IsNullOrWhiteSpace(objdetails.linebreak) || Convert.ToInt32(objdetails.orientation) > 0 && data != null)
+                                        else if (!string.IsNullOrWhiteSpace(objdetails.linebreak) || (objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) > 0 && data != null)
                                         {
                                             // All whitespace is removed before breaking, so "AB
                                             // 12" is broken as "AB12". Convert.ToString turns null
                                             // data into an empty string here.
                                             wrappedtext = LineBreakByChar(Regex.Replace(Convert.ToString(data), @"\s", ""), Convert.ToString(objdetails.linebreak), textFont);
                                             var finalString = wrappedtext.Split(new[] { "\r\n" }, StringSplitOptions.None);
-                                            if (Convert.ToSingle(objdetails.orientation) == 30)
+                                            if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 30)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -1012,7 +1010,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                 }
 
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 60)
+                                            else if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 60)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -1027,7 +1025,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                 }
 
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 90)
+                                            else if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 90)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -1042,7 +1040,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                 }
 
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 180)
+                                            else if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 180)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -1061,7 +1059,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                 }
 
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 270)
+                                            else if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 270)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -1076,7 +1074,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                 }
 
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 45)
+                                            else if ((objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0) == 45)
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -1090,7 +1088,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                     wrappedimgheight = wrappedimgheight + 7;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(objdetails.orientation) == 360 || Convert.ToSingle(objdetails.orientation) == 0)
+                                            else
                                             {
                                                 wrappedimgwidth = 0;
                                                 wrappedimgheight = 0;
@@ -1150,10 +1148,8 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
             }
             catch (Exception ex)
             {
-
+                text = ex.Message;
             }
-            // text is never reassigned, so the method always returns an empty string and gives the
-            // caller no status.
             return text;
         }
     }

@@ -19,9 +19,8 @@ namespace OBLENIA
     {
         /// <summary>
         /// Writes one PDF page per item in arritemlisttoprint, drawing every field of
-        /// objtemplatedetailslist with that item's values, then converts the PDF to images. The
-        /// returned str is always empty, and errors inside the try are swallowed, so the result
-        /// does not show whether printing succeeded.
+        /// objtemplatedetailslist with that item's values, then converts the PDF to images. Returns
+        /// the error that stopped the run, or an empty string.
         /// </summary>
         public string GetInvUDFFilterOrders(string Invsearchno, ArrayList arrinvoicelist, ArrayList selitemlist, string Templatename, string templateheaderwidth, string templateheaderheight, string TransType, List<clsTemplateLabelXmlwork> objtemplatedetailslist, ArrayList objdatasource, string pstrprintername, string pstrroutenolabel, string pstrootnumber, ArrayList arritemlisttoprint, List<clsInvoice> lobjDataExtension)
         {
@@ -81,9 +80,9 @@ namespace OBLENIA
                     
                         newfilepath = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
-                        if (!Directory.Exists("ZPLPrint"))
+                        if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                         {
-                            Directory.CreateDirectory("ZPLPrint");
+                            Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                         }
                         // Template sizes are multiplied by 96: a width of "2" gives a page 192
                         // units wide. A non-numeric size throws, and the outer catch ends the run
@@ -518,13 +517,11 @@ namespace OBLENIA
 
                                                             }
 
-                                                            // The (string) cast throws for a non-string property
-                                                            // value such as a number, so such values are not
-                                                            // appended here; the catch then tries the
-                                                            // data-extension rows under the same name. Empty
+                                                            // A property value of any type, such as a number,
+                                                            // is appended as its text. Empty
                                                             // values are skipped, so the joined text has no
                                                             // empty segments.
-                                                            if (!string.IsNullOrEmpty((string)val))
+                                                            if (!string.IsNullOrEmpty(Convert.ToString(val)))
                                                             {
                                                                 strb.Append(val);
                                                                 strb.Append(d);
@@ -539,7 +536,7 @@ namespace OBLENIA
                                                                 if (p_dtlst.Any(p => p.CustItemkey == dsitem.ToString().Trim().ToUpper()))
                                                                 {
                                                                     val = p_dtlst.FirstOrDefault(i => i.CustItemkey == dsitem.ToString().Trim().ToUpper()).CustItemkeyvalue;
-                                                                    if (!string.IsNullOrEmpty((string)val))
+                                                                    if (!string.IsNullOrEmpty(Convert.ToString(val)))
                                                                     {
                                                                         strb.Append(val);
                                                                         strb.Append(d);
@@ -852,11 +849,11 @@ namespace OBLENIA
                                                     val = string.Empty;
                                                 }
                                             }
-                                            if (DetailItem.datasourcetext.ToLower() == "salesprice")
+                                            if (DetailItem.datasourcetext.ToLower() == "salesprice" && val != null)
                                             {
                                                 if (Double.TryParse(val.ToString(), out salesprice))
                                                 {
-                                                    cd.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(val.ToString()).ToString("N2"), xposition, yposition, DetailItem.orientation != "0" ? Convert.ToSingle(DetailItem.orientation) : 0);
+                                                    cd.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(val.ToString()).ToString("N2"), xposition, yposition, DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0);
                                                     SageHelper.WriteLog("SalesPrice Printed");
 
                                                 }
@@ -866,22 +863,21 @@ namespace OBLENIA
                                             }
                                             else
                                             {
-                                                // Convert.ToInt32 throws for an empty or non-integer
-                                                // wordwrap or orientation, such as "" or "45.5".
-                                                // That error is outside the per-field catch and ends
-                                                // the run. A null value converts to 0.
-                                                if ((Convert.ToInt32(DetailItem.wordwrap) > 0 || Convert.ToInt32(DetailItem.orientation) > 0) && val != null)
+                                                // A null or empty wordwrap or orientation counts as
+                                                // 0, and the orientation may be any angle, such as
+                                                // "45.5".
+                                                if (((DetailItem.wordwrap != "" ? Convert.ToInt32(DetailItem.wordwrap) : 0) > 0 || (DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) > 0) && val != null)
                                                 {
-                                                        stroot = WordWrap(val.ToString(), Convert.ToInt32(DetailItem.wordwrap), fontSize);
+                                                        stroot = WordWrap(val.ToString(), (DetailItem.wordwrap != "" ? Convert.ToInt32(DetailItem.wordwrap) : 0), fontSize);
 
                                                         string[] stroot_arr = stroot.Split(new string[] { "\r\n" }, StringSplitOptions.None);
                                                         // Each orientation has its own per-line step, and
                                                         // every later line moves by that step from the first
                                                         // line's position. Example at 30 degrees: the third
                                                         // line is drawn at (x + 10, y - 16). An orientation
-                                                        // other than 0, 30, 45, 60, 90, 180, 270 or 360
-                                                        // draws nothing in this branch.
-                                                        if (Convert.ToSingle(DetailItem.orientation) == 30)
+                                                        // other than 30, 45, 60, 90, 180 or 270 takes the
+                                                        // steps of 0.
+                                                        if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 30)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -899,7 +895,7 @@ namespace OBLENIA
 
 
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 60)
+                                                        else if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 60)
 
                                                         {
                                                             horizontal = 0;
@@ -913,7 +909,7 @@ namespace OBLENIA
                                                                 vertical = vertical + 6;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 90)
+                                                        else if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 90)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -927,7 +923,7 @@ namespace OBLENIA
                                                             }
 
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 180)
+                                                        else if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 180)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -946,7 +942,7 @@ namespace OBLENIA
                                                             }
 
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 270)
+                                                        else if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 270)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -961,7 +957,7 @@ namespace OBLENIA
                                                                 vertical = vertical + 0;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 45)
+                                                        else if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 45)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -975,7 +971,7 @@ namespace OBLENIA
                                                             }
 
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 360 || Convert.ToSingle(DetailItem.orientation) == 0)
+                                                        else
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -993,7 +989,7 @@ namespace OBLENIA
                                                         }
 
                                                 }
-                                                else if (!string.IsNullOrWhiteSpace(DetailItem.linebreak) || Convert.ToInt32(DetailItem.orientation) > 0 && val != null)
+                                                else if (!string.IsNullOrWhiteSpace(DetailItem.linebreak) || (DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) > 0 && val != null)
 
                                                 {
                                                         // All whitespace is removed before breaking, so "AB
@@ -1003,7 +999,7 @@ namespace OBLENIA
 
                                                         string[] stroot_arr = stroot.Split(new string[] { "\r\n" }, StringSplitOptions.None);
 
-                                                        if (Convert.ToSingle(DetailItem.orientation) == 30)
+                                                        if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 30)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -1017,7 +1013,7 @@ namespace OBLENIA
                                                             }
 
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 60)
+                                                        else if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 60)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -1031,7 +1027,7 @@ namespace OBLENIA
                                                             }
 
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 90)
+                                                        else if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 90)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -1045,7 +1041,7 @@ namespace OBLENIA
                                                             }
 
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 180)
+                                                        else if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 180)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -1060,7 +1056,7 @@ namespace OBLENIA
                                                                 vertical = vertical + 9;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 270)
+                                                        else if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 270)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -1073,7 +1069,7 @@ namespace OBLENIA
                                                                 vertical = vertical + 0;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 45)
+                                                        else if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 45)
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -1086,7 +1082,7 @@ namespace OBLENIA
                                                                 vertical = vertical + 7;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(DetailItem.orientation) == 360 || Convert.ToSingle(DetailItem.orientation) == 0)
+                                                        else
                                                         {
                                                             horizontal = 0;
                                                             vertical = 0;
@@ -1140,9 +1136,8 @@ namespace OBLENIA
             }
             catch (Exception ex)
             {
+                str = ex.Message;
             }
-            // The same empty string is returned whether the PDF and images were made or an
-            // exception stopped the run.
             return str;
         }
     }

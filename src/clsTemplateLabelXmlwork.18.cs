@@ -88,9 +88,9 @@ namespace OBLENIA
                 type = obj.GetType();
                 {
                     printfilepath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
-                    if (!Directory.Exists("ZPLPrint"))
+                    if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                     {
-                        Directory.CreateDirectory("ZPLPrint");
+                        Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                     }
                     // The page is sized from the template in inches at 96 units per inch, with
                     // zero margins. A 4 x 6 inch template gives a 384 x 576 page.
@@ -487,11 +487,10 @@ namespace OBLENIA
                                                                 fieldvalue = propertyInfo.GetValue(lobjcusagentlist[j],
                                                                     null);
                                                             }
-                                                            // A property that is not a string makes this cast
-                                                            // throw, so such a part falls back to the
-                                                            // lobjDataExtension lookup by the part name. Null or
+                                                            // A property of any type is appended as its text.
+                                                            // Null or
                                                             // empty parts are left out, delimiter included.
-                                                            if (!string.IsNullOrEmpty((string)fieldvalue))
+                                                            if (!string.IsNullOrEmpty(Convert.ToString(fieldvalue)))
                                                             {
                                                                 works.Append(fieldvalue);
                                                                 works.Append(punctuation1);
@@ -508,7 +507,7 @@ namespace OBLENIA
                                                                 {
                                                                     lobjDataExtension.TryGetValue(word.ToString().Trim().ToUpper(), out customFielValue);
                                                                     fieldvalue = customFielValue;
-                                                                    if (!string.IsNullOrEmpty((string)fieldvalue))
+                                                                    if (!string.IsNullOrEmpty(Convert.ToString(fieldvalue)))
                                                                     {
                                                                         works.Append(fieldvalue);
                                                                         works.Append(punctuation1);
@@ -525,7 +524,7 @@ namespace OBLENIA
                                                     }
                                                     // Every appended part is followed by the delimiter,
                                                     // so the trailing one is cut off here.
-                                                    FinalBarcodeValue = works.ToString().Remove(works.Length - 1, 1);
+                                                    FinalBarcodeValue = works.Length > 0 ? works.ToString().Remove(works.Length - 1, 1) : string.Empty;
                                                 }
                                             }
                                             try
@@ -815,7 +814,7 @@ namespace OBLENIA
                                                 {
                                                     cb.ShowTextAligned(Element.ALIGN_LEFT,
                                                         Convert.ToDouble(fieldvalue.ToString()).ToString("N2"),
-                                                        xLocvalue, yLocValue, IndLblDProp.orientation != "0" ? Convert.ToSingle(IndLblDProp.orientation) : 0);
+                                                        xLocvalue, yLocValue, IndLblDProp.orientation != "" ? Convert.ToSingle(IndLblDProp.orientation) : 0);
                                                     SageHelper.WriteLog("SalesPrice Printed");
                                                 }
                                                 else
@@ -824,17 +823,16 @@ namespace OBLENIA
                                             else
                                             {
                                                 // Wrapping is used when wordwrap or orientation is
-                                                // above 0. Both must hold whole numbers for
-                                                // Convert.ToInt32.
-                                                if (Convert.ToInt32(IndLblDProp.wordwrap) > 0 ||
-                                                    Convert.ToInt32(IndLblDProp.orientation) > 0)
+                                                // above 0. An empty value counts as 0.
+                                                if ((IndLblDProp.wordwrap != "" ? Convert.ToInt32(IndLblDProp.wordwrap) : 0) > 0 ||
+                                                    (IndLblDProp.orientation != "" ? Convert.ToSingle(IndLblDProp.orientation) : 0) > 0)
                                                 {
                                                     if (fieldvalue != null)
                                                     {
                                                         // WordWrap output is split on Environment.NewLine,
                                                         // and each piece is drawn as its own line.
                                                         SGFledValue = WordWrap(fieldvalue.ToString(),
-                                                                               Convert.ToInt32(IndLblDProp.wordwrap),
+                                                                               (IndLblDProp.wordwrap != "" ? Convert.ToInt32(IndLblDProp.wordwrap) : 0),
                                                                                fontSizeValue);
                                                         string[] newline = { Environment.NewLine };
                                                         string[] newStringArray = SGFledValue.Split(newline,
@@ -844,9 +842,9 @@ namespace OBLENIA
                                                         // Each angle has its own step between lines, added
                                                         // after every piece including blank ones, so a blank
                                                         // piece still leaves its gap. At 30° each line moves
-                                                        // 5 right and 8 down. Only 0, 30, 45, 60, 90, 180,
-                                                        // 270 and 360 are laid out on this path.
-                                                        if (Convert.ToSingle(IndLblDProp.orientation) == 30)
+                                                        // 5 right and 8 down. Angles other than 30, 45,
+                                                        // 60, 90, 180 and 270 take the steps of 0.
+                                                        if ((IndLblDProp.orientation != "" ? Convert.ToSingle(IndLblDProp.orientation) : 0) == 30)
                                                         {
                                                             SGDiff = 0;
                                                             SGCurr = 0;
@@ -867,7 +865,7 @@ namespace OBLENIA
                                                                 SGCurr += 8;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(IndLblDProp.orientation) == 60)
+                                                        else if ((IndLblDProp.orientation != "" ? Convert.ToSingle(IndLblDProp.orientation) : 0) == 60)
                                                         {
                                                             // At 60° each line moves 8 right and 6 down.
                                                             SGDiff = 0;
@@ -889,7 +887,7 @@ namespace OBLENIA
                                                                 SGCurr += 6;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(IndLblDProp.orientation) == 90)
+                                                        else if ((IndLblDProp.orientation != "" ? Convert.ToSingle(IndLblDProp.orientation) : 0) == 90)
                                                         {
                                                             // At 90° the text runs upward, so each line moves 9
                                                             // to the right.
@@ -912,7 +910,7 @@ namespace OBLENIA
                                                                 SGCurr += 0;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(IndLblDProp.orientation) == 180)
+                                                        else if ((IndLblDProp.orientation != "" ? Convert.ToSingle(IndLblDProp.orientation) : 0) == 180)
                                                         {
                                                             // At 180° the pieces are reversed and each moves 9
                                                             // down. The first piece lands lowest, which is the
@@ -937,7 +935,7 @@ namespace OBLENIA
                                                                 SGCurr += 9;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(IndLblDProp.orientation) == 270)
+                                                        else if ((IndLblDProp.orientation != "" ? Convert.ToSingle(IndLblDProp.orientation) : 0) == 270)
                                                         {
                                                             // At 270° each line moves 10 to the left, the
                                                             // opposite side from 90°.
@@ -960,7 +958,7 @@ namespace OBLENIA
                                                                 SGCurr += 0;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(IndLblDProp.orientation) == 45)
+                                                        else if ((IndLblDProp.orientation != "" ? Convert.ToSingle(IndLblDProp.orientation) : 0) == 45)
                                                         {
                                                             // At 45° each line moves 7 right and 7 down.
                                                             SGDiff = 0;
@@ -982,7 +980,7 @@ namespace OBLENIA
                                                                 SGCurr += 7;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(IndLblDProp.orientation) == 360 || Convert.ToSingle(IndLblDProp.orientation) == 0)
+                                                        else
                                                         {
                                                             // At 0° or 360°, lines stack straight down 12 units
                                                             // apart.
@@ -1048,6 +1046,7 @@ namespace OBLENIA
             }
             catch (Exception ex)
             {
+                retuurnfilepath = ex.Message;
             }
             return retuurnfilepath;
         }

@@ -21,7 +21,8 @@ namespace OBLENIA
         /// <summary>
         /// For each order line whose item name matches Invsearchno, draws every template field onto
         /// a one-page PDF sized to the label, converts it through ConvertPdfToPrintImage and prints
-        /// it through PrintDateRangeUDFLabel. Template positions and sizes are read as inches at 96
+        /// it through PrintDateRangeUDFLabel. Returns the error of a label that could not be built,
+        /// or an empty string. Template positions and sizes are read as inches at 96
         /// units each.
         /// </summary>
         public string GetSalesOrderUDFFilterOrders(string Invsearchno, string Templatename, string templateheaderwidth, string templateheaderheight,
@@ -96,9 +97,9 @@ namespace OBLENIA
                             type = orderpref3.GetType();
                             // Same path as pdfilePath.
                             filename = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
-                            if (!Directory.Exists("ZPLPrint"))
+                            if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                             {
-                                Directory.CreateDirectory("ZPLPrint");
+                                Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                             }
                             // Label size in inches times 96 gives the page size, so a 4 by 6
                             // template gives 384 by 576. A non-numeric size throws and is caught
@@ -392,13 +393,12 @@ namespace OBLENIA
                                                             }
                                                             else
                                                             {
-                                                                value = pinfo.GetValue((clsSalesOrder)objdatasource[k], null);
+                                                                value = pinfo.GetValue(objlst[k], null);
                                                             }
-                                                            // The cast needs a string. A non-string property
-                                                            // throws InvalidCastException, which the empty catch
-                                                            // swallows, dropping just that part. Empty parts are
+                                                            // A property of any type is appended as its text.
+                                                            // Empty parts are
                                                             // left out, so no doubled delimiters appear.
-                                                            if (!string.IsNullOrEmpty((string)value))
+                                                            if (!string.IsNullOrEmpty(Convert.ToString(value)))
                                                             {
                                                                 sb.Append(value);
                                                                 sb.Append(qrdelimiter);
@@ -636,13 +636,12 @@ namespace OBLENIA
                                                 }
                                             }
                                             // Prices are printed with two decimals, so 12.5
-                                            // becomes "12.50". Here rotation is skipped only when
-                                            // orientation is exactly "0".
-                                            if (tempdetlist.datasourcetext.ToLower() == "salesprice")
+                                            // becomes "12.50". An empty orientation means none.
+                                            if (tempdetlist.datasourcetext.ToLower() == "salesprice" && value != null)
                                             {
                                                 if (double.TryParse(value.ToString(), out o) == true)
                                                 {
-                                                    cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(value.ToString()).ToString("N2"), xposition, yposition, tempdetlist.orientation != "0" ? Convert.ToSingle(tempdetlist.orientation) : 0);
+                                                    cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(value.ToString()).ToString("N2"), xposition, yposition, tempdetlist.orientation != "" ? Convert.ToSingle(tempdetlist.orientation) : 0);
                                                 }
                                                 else
                                                 {
@@ -651,24 +650,24 @@ namespace OBLENIA
                                             }
                                             else
                                             {
-                                                // wordwrap and orientation must parse as whole
-                                                // numbers; null counts as 0. The multi-line path is
+                                                // A null or empty wordwrap or orientation counts as
+                                                // 0. The multi-line path is
                                                 // taken when either is positive, so any rotated text
                                                 // goes through it even with wordwrap 0.
-                                                if (Convert.ToInt32(tempdetlist.wordwrap) > 0 || (Convert.ToInt32(tempdetlist.orientation)) > 0)
+                                                if ((tempdetlist.wordwrap != "" ? Convert.ToInt32(tempdetlist.wordwrap) : 0) > 0 || ((tempdetlist.orientation != "" ? Convert.ToSingle(tempdetlist.orientation) : 0)) > 0)
                                                 {
                                                     if (value != null)
                                                     {
-                                                        result = WordWrap(value.ToString(), Convert.ToInt32(tempdetlist.wordwrap), fontsize);
+                                                        result = WordWrap(value.ToString(), (tempdetlist.wordwrap != "" ? Convert.ToInt32(tempdetlist.wordwrap) : 0), fontsize);
                                                         // WordWrap's result is split on CRLF only.
                                                         string[] words = result.Split(new[] { "\r\n" }, StringSplitOptions.None);
                                                         // The step per line depends on the angle, in page
                                                         // units: 30 gives 5 right and 8 down, 60 gives 8 and
                                                         // 6, 90 gives 9 right, 180 gives 9 down, 270 gives
-                                                        // 10 left, 45 gives 7 and 7, and 0 or 360 gives 12
-                                                        // down. Blank lines are not drawn but still advance
+                                                        // 10 left, 45 gives 7 and 7, and any other angle
+                                                        // gives 12 down. Blank lines are not drawn but still advance
                                                         // the offset, so they leave a gap.
-                                                        if (Convert.ToSingle(tempdetlist.orientation) == 30)
+                                                        if ((tempdetlist.orientation != "" ? Convert.ToSingle(tempdetlist.orientation) : 0) == 30)
                                                         {
                                                             setleft = 0;
                                                             settop = 0;
@@ -682,7 +681,7 @@ namespace OBLENIA
                                                                 settop += 8;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(tempdetlist.orientation) == 60)
+                                                        else if ((tempdetlist.orientation != "" ? Convert.ToSingle(tempdetlist.orientation) : 0) == 60)
                                                         {
                                                             setleft = 0;
                                                             settop = 0;
@@ -696,7 +695,7 @@ namespace OBLENIA
                                                                 settop += 6;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(tempdetlist.orientation) == 90)
+                                                        else if ((tempdetlist.orientation != "" ? Convert.ToSingle(tempdetlist.orientation) : 0) == 90)
                                                         {
                                                             setleft = 0;
                                                             settop = 0;
@@ -712,7 +711,7 @@ namespace OBLENIA
                                                                 settop += 0;
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(tempdetlist.orientation) == 180)
+                                                        else if ((tempdetlist.orientation != "" ? Convert.ToSingle(tempdetlist.orientation) : 0) == 180)
                                                         {
                                                             setleft = 0;
                                                             settop = 0;
@@ -732,7 +731,7 @@ namespace OBLENIA
                                                             }
 
                                                         }
-                                                        else if (Convert.ToSingle(tempdetlist.orientation) == 270)
+                                                        else if ((tempdetlist.orientation != "" ? Convert.ToSingle(tempdetlist.orientation) : 0) == 270)
                                                         {
                                                             // At 270 degrees the text runs downward, so each
                                                             // following line steps 10 units left.
@@ -749,7 +748,7 @@ namespace OBLENIA
                                                             }
 
                                                         }
-                                                        else if (Convert.ToSingle(tempdetlist.orientation) == 45)
+                                                        else if ((tempdetlist.orientation != "" ? Convert.ToSingle(tempdetlist.orientation) : 0) == 45)
                                                         {
                                                             setleft = 0;
                                                             settop = 0;
@@ -765,8 +764,6 @@ namespace OBLENIA
                                                         }
                                                         else
                                                         {
-                                                            if (Convert.ToSingle(tempdetlist.orientation) == 360 || Convert.ToSingle(tempdetlist.orientation) == 0)
-                                                            {
                                                                 setleft = 0;
                                                                 settop = 0;
                                                                 foreach (string word in words)
@@ -778,7 +775,6 @@ namespace OBLENIA
                                                                     setleft += 0;
                                                                     settop += 12;
                                                                 }
-                                                            }
                                                         }
                                                     }
 
@@ -812,14 +808,17 @@ namespace OBLENIA
                         }
                         catch (Exception ex1)
                         {
+                            message = ex1.Message;
+                            continue;
                         }
                     }
                     catch (Exception ex)
                     {
-
+                        message = ex.Message;
+                        continue;
                     }
-                    // Same path as tifffilename. Printing runs even when building the PDF failed,
-                    // because every exception above is swallowed. The ordered quantity is passed
+                    // Same path as tifffilename. A line whose label could not be built is not
+                    // printed, and the error is returned. The ordered quantity is passed
                     // as the count. This call is outside the try blocks, so a quantity that will
                     // not convert to int ends the run.
                     strpdffilename = System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";

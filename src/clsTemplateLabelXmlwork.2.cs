@@ -393,9 +393,9 @@ namespace OBLENIA
         {
             int i = 0;
             var lstDetails = new List<QuickBooksField>();
-            if (!Directory.Exists("ZPLFormat"))
+            if (!Directory.Exists(Application.StartupPath + "\\ZPLFormat"))
             {
-                Directory.CreateDirectory("ZPLFormat");
+                Directory.CreateDirectory(Application.StartupPath + "\\ZPLFormat");
             }
 
             string[] fileLists = Directory.GetFiles(Application.StartupPath + "\\ZPLFormat\\", "*.pdf").Select(fileName => Path.GetFileNameWithoutExtension(fileName)).ToArray();
@@ -952,9 +952,9 @@ namespace OBLENIA
         /// </summary>
         private void pdfImageDelete(string pstrTemplatename)
         {
-            if (!Directory.Exists("PdfImagesList"))
+            if (!Directory.Exists(Application.StartupPath + "\\PdfImagesList"))
             {
-                Directory.CreateDirectory("PdfImagesList");
+                Directory.CreateDirectory(Application.StartupPath + "\\PdfImagesList");
             }
             string modifiedPathTiff = Application.StartupPath + "\\PdfImagesList\\" + pstrTemplatename + "\\" + pstrTemplatename + ".Tiff";
             string filename = Application.StartupPath + "\\ZPLFormat\\" + pstrTemplatename + ".pdf";

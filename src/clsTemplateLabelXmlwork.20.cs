@@ -22,8 +22,8 @@ namespace OBLENIA
         /// <summary>
         /// For every order line whose item name matches Invsearchno, this builds a one-page PDF
         /// from the template elements and converts it to an image. It then prints that image.
-        /// PrinterName goes to the conversion step and pstrprintername to the actual print. In this
-        /// method the returned string is always empty.
+        /// PrinterName goes to the conversion step and pstrprintername to the actual print. Returns
+        /// the error of a label that could not be built, or an empty string.
         /// </summary>
         public string GetSalesOrderUDFFilterOrders(string copies, string Invsearchno, string Templatename, string templateheaderwidth, string templateheaderheight, string TransType, List<clsTemplateLabelXmlwork> objtemplatedetailslist, ArrayList objdatasource, string pstrprintername, Dictionary<string, string> lobjDataExtension, string PrinterName)
         {
@@ -104,9 +104,9 @@ namespace OBLENIA
 
 
                             fileName = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
-                            if (!Directory.Exists("ZPLPrint"))
+                            if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                             {
-                                Directory.CreateDirectory("ZPLPrint");
+                                Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                             }
 
                             // The page is the template size times 96 points, with zero margins.
@@ -397,12 +397,11 @@ namespace OBLENIA
                                                             {
                                                                 Odtvalue = property.GetValue(objOrders[i], null);
                                                             }
-                                                            // The cast to string throws for a non-string
-                                                            // property value, such as a number. The catch then
-                                                            // leaves that field out. Empty values are also left
+                                                            // A property value of any type, such as a number,
+                                                            // is appended as its text. Empty values are left
                                                             // out, so the payload has no empty slot and later
                                                             // fields move up.
-                                                            if (!string.IsNullOrEmpty((string)Odtvalue))
+                                                            if (!string.IsNullOrEmpty(Convert.ToString(Odtvalue)))
                                                             {
                                                                 datacolumn.Append(Odtvalue);
                                                                 datacolumn.Append(splitChar);
@@ -412,11 +411,9 @@ namespace OBLENIA
                                                         {
                                                         }
                                                     }
-                                                    // This removes the trailing delimiter. At least one
-                                                    // field must have produced a value: with nothing
-                                                    // appended, Remove(-1, 1) throws and the outer catch
-                                                    // abandons the rest of this label.
-                                                    QRcodestr = datacolumn.ToString().Remove(datacolumn.Length - 1, 1);
+                                                    // This removes the trailing delimiter. With nothing
+                                                    // appended the value is empty.
+                                                    QRcodestr = datacolumn.Length > 0 ? datacolumn.ToString().Remove(datacolumn.Length - 1, 1) : string.Empty;
                                                 }
                                             }
 
@@ -630,11 +627,11 @@ namespace OBLENIA
                                                     Odtvalue = string.Empty;
                                                 }
                                             }
-                                            if (tm.datasourcetext.ToLower() == "salesprice")
+                                            if (tm.datasourcetext.ToLower() == "salesprice" && Odtvalue != null)
                                             {
                                                 if (Double.TryParse(Odtvalue.ToString(), out Num))
                                                 {
-                                                    cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(Odtvalue.ToString()).ToString("N2"), stragepointx, stragepointy, tm.orientation != "0" ? Convert.ToSingle(tm.orientation) : 0);
+                                                    cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(Odtvalue.ToString()).ToString("N2"), stragepointx, stragepointy, tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0);
                                                 }
                                                 else
                                                 {
@@ -643,15 +640,14 @@ namespace OBLENIA
                                             }
                                             else
                                             {
-                                                // wordwrap and orientation must be whole-number
-                                                // strings. Null converts to 0, but an empty or
-                                                // fractional string throws and abandons the rest of
-                                                // the label.
-                                                if (Convert.ToInt32(tm.wordwrap) > 0 || Convert.ToInt32(tm.orientation) > 0)
+                                                // A null or empty wordwrap or orientation counts as
+                                                // 0, and the orientation may be any angle, fractions
+                                                // included.
+                                                if ((tm.wordwrap != "" ? Convert.ToInt32(tm.wordwrap) : 0) > 0 || (tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0) > 0)
                                                 {
                                                     if (Odtvalue != null)
                                                     {
-                                                        mystr = WordWrap(Odtvalue.ToString(), Convert.ToInt32(tm.wordwrap), stragefontsize);
+                                                        mystr = WordWrap(Odtvalue.ToString(), (tm.wordwrap != "" ? Convert.ToInt32(tm.wordwrap) : 0), stragefontsize);
                                                         string[] arrrows = new string[] { "\r\n" };
                                                         string[] split = mystr.Split(arrrows, StringSplitOptions.None);
                                                         // Each wrapped line is stepped roughly one line
@@ -659,8 +655,8 @@ namespace OBLENIA
                                                         // the step is (+5, -8) ≈ 10 × (sin 30°, -cos 30°).
                                                         // The step is in fixed points and does not follow
                                                         // the font size. An angle not matched by any branch
-                                                        // draws nothing.
-                                                        if (Convert.ToSingle(tm.orientation) == 30)
+                                                        // takes the steps of 0°.
+                                                        if ((tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0) == 30)
                                                         {
                                                             az = 0;
                                                             bz = 0;
@@ -675,7 +671,7 @@ namespace OBLENIA
 
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(tm.orientation) == 60)
+                                                        else if ((tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0) == 60)
                                                         {
                                                             az = 0;
                                                             bz = 0;
@@ -690,7 +686,7 @@ namespace OBLENIA
 
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(tm.orientation) == 90)
+                                                        else if ((tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0) == 90)
                                                         {
                                                             az = 0;
                                                             bz = 0;
@@ -705,7 +701,7 @@ namespace OBLENIA
 
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(tm.orientation) == 180)
+                                                        else if ((tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0) == 180)
                                                         {
                                                             az = 0;
                                                             bz = 0;
@@ -725,7 +721,7 @@ namespace OBLENIA
 
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(tm.orientation) == 270)
+                                                        else if ((tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0) == 270)
                                                         {
                                                             az = 0;
                                                             bz = 0;
@@ -743,7 +739,7 @@ namespace OBLENIA
 
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(tm.orientation) == 45)
+                                                        else if ((tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0) == 45)
                                                         {
                                                             az = 0;
                                                             bz = 0;
@@ -758,7 +754,7 @@ namespace OBLENIA
 
                                                             }
                                                         }
-                                                        else if (Convert.ToSingle(tm.orientation) == 360 || Convert.ToSingle(tm.orientation) == 0)
+                                                        else
                                                         {
                                                             az = 0;
                                                             bz = 0;
@@ -809,17 +805,19 @@ namespace OBLENIA
                         }
                         catch (Exception ex)
                         {
-
+                            strPrintLabelError = ex.Message;
+                            continue;
                         }
 
 
                     }
                     catch (System.Exception ex)
                     {
-
+                        strPrintLabelError = ex.Message;
+                        continue;
                     }
-                    // Printing happens after both catch blocks, so it runs whether or not the
-                    // label was rebuilt for this order line.
+                    // A line whose label could not be built is not printed, and the error is
+                    // returned.
                     string filetif = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
                     // copies is the number of print jobs, and the line quantity is the printer
                     // copy count of each job. Example: copies "2" with quantity 3 yields 6 labels.

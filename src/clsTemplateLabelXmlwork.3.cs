@@ -54,9 +54,9 @@ namespace OBLENIA
             path = System.Windows.Forms.Application.StartupPath + "\\ZPLFormat\\" + Templatename + ".pdf";
 
 
-            if (!Directory.Exists("ZPLFormat"))
+            if (!Directory.Exists(System.Windows.Forms.Application.StartupPath + "\\ZPLFormat"))
             {
-                Directory.CreateDirectory("ZPLFormat");
+                Directory.CreateDirectory(System.Windows.Forms.Application.StartupPath + "\\ZPLFormat");
             }
 
             // Template sizes arrive as inch strings and become 96 units per inch, so a 2.25 x 1.25
@@ -512,18 +512,18 @@ namespace OBLENIA
                                         // A salesprice that parses as a number is shown with two
                                         // decimals and group separators in the current culture, so
                                         // "1234.5" becomes "1,234.50" in an English culture.
-                                        cb.ShowTextAligned(0, Convert.ToDouble(templatefield.testdata).ToString("N2"), Xpos, Ypos, templatefield.orientation != "0" ? Convert.ToSingle(templatefield.orientation) : 0f);
+                                        cb.ShowTextAligned(0, Convert.ToDouble(templatefield.testdata).ToString("N2"), Xpos, Ypos, templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0f);
                                     }
                                     else
                                     {
                                         cb.ShowTextAligned(0, templatefield.testdata, Xpos, Ypos, templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0f);
                                     }
                                 }
-                                else if (Convert.ToInt32(templatefield.wordwrap) > 0 || Convert.ToInt32(templatefield.orientation) > 0)
+                                else if ((templatefield.wordwrap != "" ? Convert.ToInt32(templatefield.wordwrap) : 0) > 0 || (templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) > 0)
                                 {
                                     // WordWrap's result is split only on CRLF, so any break it
                                     // returns must be "\r\n".
-                                    string CourierSentence = WordWrap(templatefield.testdata, Convert.ToInt32(templatefield.wordwrap), _FontSize);
+                                    string CourierSentence = WordWrap(templatefield.testdata, (templatefield.wordwrap != "" ? Convert.ToInt32(templatefield.wordwrap) : 0), _FontSize);
 
                                     string[] wrappedLines = CourierSentence.Split(new string[] { "\r\n" }, StringSplitOptions.None);
 
@@ -531,9 +531,8 @@ namespace OBLENIA
                                     // text's own downward direction, whatever the font size. At 30
                                     // degrees the second line starts at (Xpos + 5, Ypos - 8) and
                                     // the third at (Xpos + 10, Ypos - 16). An angle not listed
-                                    // here, such as 120, matches no case and the text is not
-                                    // drawn.
-                                    if (Convert.ToSingle(templatefield.orientation) == 30)
+                                    // here, such as 120, takes the steps of 0.
+                                    if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 30)
                                     {
                                         float gap = 0;
                                         float gap1 = 0;
@@ -551,7 +550,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 60)
+                                    else if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 60)
                                     {
 
                                         float gap = 0;
@@ -568,7 +567,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 90)
+                                    else if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 90)
                                     {
                                         float gap = 0;
                                         float gap1 = 0;
@@ -586,7 +585,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 180)
+                                    else if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 180)
                                     {
                                         float gap = 0;
                                         float gap1 = 0;
@@ -606,7 +605,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 270)
+                                    else if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 270)
                                     {
                                         float gap = 0;
                                         float gap1 = 0;
@@ -625,7 +624,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 45)
+                                    else if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 45)
                                     {
 
                                         float gap = 0;
@@ -643,7 +642,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 360 || Convert.ToSingle(templatefield.orientation) == 0)
+                                    else
                                     {
                                         float gap = 0;
                                         float gap1 = 0;
@@ -663,7 +662,7 @@ namespace OBLENIA
                                     }
 
                                 }
-                                else if (!string.IsNullOrWhiteSpace(templatefield.linebreak) || Convert.ToInt32(templatefield.orientation) > 0)
+                                else if (!string.IsNullOrWhiteSpace(templatefield.linebreak) || (templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) > 0)
                                 {
 
                                     // All whitespace, line breaks included, is removed before
@@ -675,7 +674,7 @@ namespace OBLENIA
                                     string[] CourierSentence1 = new string[] { "\r\n" };
 
                                     string[] wrappedLines = led_result_test.Split(CourierSentence1, StringSplitOptions.None);
-                                    if (Convert.ToSingle(templatefield.orientation) == 30)
+                                    if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 30)
                                     {
                                         float gap = 0;
                                         float gap1 = 0;
@@ -691,7 +690,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 60)
+                                    else if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 60)
                                     {
 
                                         float gap = 0;
@@ -708,7 +707,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 90)
+                                    else if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 90)
                                     {
                                         float gap = 0;
                                         float gap1 = 0;
@@ -724,7 +723,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 180)
+                                    else if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 180)
                                     {
                                         float gap = 0;
                                         float gap1 = 0;
@@ -741,7 +740,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 270)
+                                    else if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 270)
                                     {
                                         float gap = 0;
                                         float gap1 = 0;
@@ -757,7 +756,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 45)
+                                    else if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 45)
                                     {
 
                                         float gap = 0;
@@ -775,7 +774,7 @@ namespace OBLENIA
 
                                         }
                                     }
-                                    else if (Convert.ToSingle(templatefield.orientation) == 360 || Convert.ToSingle(templatefield.orientation) == 0)
+                                    else
                                     {
                                         float gap = 0;
                                         float gap1 = 0;
@@ -858,9 +857,9 @@ namespace OBLENIA
             string pdfpath = string.Empty;
             pdfpath = System.Windows.Forms.Application.StartupPath + "\\ZPLFormat\\" + TemplateName + ".pdf";
 
-            if (!Directory.Exists("ZPLFormat"))
+            if (!Directory.Exists(System.Windows.Forms.Application.StartupPath + "\\ZPLFormat"))
             {
-                Directory.CreateDirectory("ZPLFormat");
+                Directory.CreateDirectory(System.Windows.Forms.Application.StartupPath + "\\ZPLFormat");
             }
 
             var document = new Document(iTextSharp.text.PageSize.A4, 0, 0, 0, 0);

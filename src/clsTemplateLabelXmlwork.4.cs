@@ -59,11 +59,9 @@ namespace OBLENIA
             pdfImageDelete(Templatename); //Delete ZplFormatPdf Creation file
 
             filesPath = Application.StartupPath + "\\ZPLFormat\\" + Templatename + ".pdf";
-            // This check is relative to the current working directory, while filesPath is under
-            // Application.StartupPath. The FileStream below needs the StartupPath folder to exist,
-            // so the two must be the same directory.
-            if (!System.IO.Directory.Exists("ZPLFormat"))
-                System.IO.Directory.CreateDirectory("ZPLFormat");
+            // The FileStream below needs the folder to exist.
+            if (!System.IO.Directory.Exists(Application.StartupPath + "\\ZPLFormat"))
+                System.IO.Directory.CreateDirectory(Application.StartupPath + "\\ZPLFormat");
 
             // Page size is inches × 96: a 2 × 1 inch header gives a 192 × 96 point page.
             // templatewidth is reused here to hold the page height.
@@ -440,13 +438,13 @@ namespace OBLENIA
                                 if (scanvalue == "salesprice")
                                 {
                                     if (double.TryParse(objdetailsval.testdata.Trim(), out dc))
-                                        cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(objdetailsval.testdata).ToString("N2"), xpos, ypos, objdetailsval.orientation != "0" ? Convert.ToSingle(objdetailsval.orientation) : 0F);
+                                        cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(objdetailsval.testdata).ToString("N2"), xpos, ypos, objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0F);
                                     else
                                         cb.ShowTextAligned(Element.ALIGN_LEFT, objdetailsval.testdata, xpos, ypos, objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0F);
                                 }
-                                else if (Convert.ToInt32(objdetailsval.wordwrap) > 0 || Convert.ToInt32(objdetailsval.orientation) > 0)
+                                else if ((objdetailsval.wordwrap != "" ? Convert.ToInt32(objdetailsval.wordwrap) : 0) > 0 || (objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0) > 0)
                                 {
-                                    TestPrintData = WordWrap(objdetailsval.testdata, Convert.ToInt32(objdetailsval.wordwrap), lfptsize);
+                                    TestPrintData = WordWrap(objdetailsval.testdata, (objdetailsval.wordwrap != "" ? Convert.ToInt32(objdetailsval.wordwrap) : 0), lfptsize);
 
                                     // Only CRLF separates lines; any other break stays inside one
                                     // drawn line.
@@ -456,10 +454,9 @@ namespace OBLENIA
                                     // fixed step per orientation: at 30 degrees, 5 right and 8
                                     // down per line, so the third line sits at xpos + 10, ypos -
                                     // 16. The step is added even for blank lines, so a blank line
-                                    // still leaves a gap. Only 0, 30, 45, 60, 90, 180, 270 and 360
-                                    // have a branch; any other orientation with wordwrap or
-                                    // rotation set draws nothing for this element.
-                                    if (Convert.ToSingle(objdetailsval.orientation) == 30)
+                                    // still leaves a gap. Any orientation other than 30, 45, 60,
+                                    // 90, 180 and 270 takes the steps of 0.
+                                    if ((objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0) == 30)
                                     {
                                         x_pos = 0;
                                         y_pos = 0;
@@ -473,7 +470,7 @@ namespace OBLENIA
                                             y_pos += 8;
                                         }
                                     }
-                                    else if (Convert.ToSingle(objdetailsval.orientation) == 60)
+                                    else if ((objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0) == 60)
                                     {
                                         x_pos = 0;
                                         y_pos = 0;
@@ -487,7 +484,7 @@ namespace OBLENIA
                                             y_pos += 6;
                                         }
                                     }
-                                    else if (Convert.ToSingle(objdetailsval.orientation) == 90)
+                                    else if ((objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0) == 90)
                                     {
                                         x_pos = 0;
                                         y_pos = 0;
@@ -504,7 +501,7 @@ namespace OBLENIA
                                             y_pos += 0;
                                         }
                                     }
-                                    else if (Convert.ToSingle(objdetailsval.orientation) == 180)
+                                    else if ((objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0) == 180)
                                     {
                                         x_pos = 0;
                                         y_pos = 0;
@@ -523,7 +520,7 @@ namespace OBLENIA
                                             y_pos += 9;
                                         }
                                     }
-                                    else if (Convert.ToSingle(objdetailsval.orientation) == 270)
+                                    else if ((objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0) == 270)
                                     {
                                         x_pos = 0;
                                         y_pos = 0;
@@ -540,7 +537,7 @@ namespace OBLENIA
                                             y_pos += 0;
                                         }
                                     }
-                                    else if (Convert.ToSingle(objdetailsval.orientation) == 45)
+                                    else if ((objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0) == 45)
                                     {
                                         x_pos = 0;
                                         y_pos = 0;
@@ -554,7 +551,7 @@ namespace OBLENIA
                                             y_pos += 7;
                                         }
                                     }
-                                    else if (Convert.ToSingle(objdetailsval.orientation) == 360 || Convert.ToSingle(objdetailsval.orientation) == 0)
+                                    else
                                     {
                                         x_pos = 0;
                                         y_pos = 0;
@@ -625,9 +622,7 @@ namespace OBLENIA
         public void CreateTestTemplate(string pstrTemplatename)
         {
             string DestFilePath = string.Empty;
-            // Relative to the working directory, while the TIFF is written under
-            // Application.StartupPath; the two must match for the folder to be the one used.
-            DirectoryInfo dirInfo = new DirectoryInfo("TestPrint");
+            DirectoryInfo dirInfo = new DirectoryInfo(Application.StartupPath + "\\TestPrint");
             if (!dirInfo.Exists)
                 dirInfo.Create();
             string filesPath = Application.StartupPath + "\\ZPLFormat\\" + pstrTemplatename + ".pdf";
@@ -757,7 +752,7 @@ namespace OBLENIA
         /// </summary>
         private void ConvertPdfToImage(string pstrTemplatename, float pfltImgWidth, float pfltImgHeight)
         {
-            DirectoryInfo dirInfo = new DirectoryInfo("PdfImagesList");
+            DirectoryInfo dirInfo = new DirectoryInfo(Application.StartupPath + "\\PdfImagesList");
             if (!dirInfo.Exists)
                 dirInfo.Create();
             dirInfo.CreateSubdirectory(pstrTemplatename);
@@ -789,7 +784,7 @@ namespace OBLENIA
             {
                 Directory.Delete(pdfimgPath, true);
             }
-            DirectoryInfo dirInfo = new DirectoryInfo("PdfPrintImagesList");
+            DirectoryInfo dirInfo = new DirectoryInfo(Application.StartupPath + "\\PdfPrintImagesList");
             if (!dirInfo.Exists)
                 dirInfo.Create();
             dirInfo.CreateSubdirectory(pstrTemplatename);

@@ -22,7 +22,7 @@ namespace OBLENIA
                 // longer earlier PDF stay in the folder and get printed.
                 System.IO.Directory.Delete(DeleteTemplateImagefiles, true);
             }
-            DirectoryInfo ImageSubdirInfo = new DirectoryInfo("PdfPrintImagesList");
+            DirectoryInfo ImageSubdirInfo = new DirectoryInfo(System.Windows.Forms.Application.StartupPath + "\\PdfPrintImagesList");
             if ((ImageSubdirInfo.Exists == false))
             {
                 ImageSubdirInfo.Create();

@@ -63,9 +63,9 @@ namespace OBLENIA
             LineItem item = new LineItem();
             type = item.GetType();
             str6 = Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
-            if (!Directory.Exists("ZPLPrint"))
+            if (!Directory.Exists(System.Windows.Forms.Application.StartupPath + "\\ZPLPrint"))
             {
-                Directory.CreateDirectory("ZPLPrint");
+                Directory.CreateDirectory(System.Windows.Forms.Application.StartupPath + "\\ZPLPrint");
             }
             // The page is the template size times 96, with all margins zero. A 4 by 2 template
             // gives a 384 by 192 page.
@@ -417,11 +417,10 @@ namespace OBLENIA
                                             {
                                                 obj2 = info5.GetValue(objdatasource[m], null);
                                             }
-                                            // The cast throws for a property value that is not a
-                                            // string, which sends that field to the CustomItem
-                                            // lookup. Null and empty values are left out of the QR
+                                            // A property value of any type is appended as its
+                                            // text. Null and empty values are left out of the QR
                                             // text.
-                                            if (!string.IsNullOrEmpty((string) obj2))
+                                            if (!string.IsNullOrEmpty(Convert.ToString(obj2)))
                                             {
                                                 qrBuilder.Append(obj2);
                                                 qrBuilder.Append(delimiter);
@@ -441,7 +440,7 @@ namespace OBLENIA
                                                     {
                                                         item6.CustomItem.TryGetValue(field.ToString().Trim().ToUpper(), out str25);
                                                         obj2 = str25;
-                                                        if (!string.IsNullOrEmpty((string) obj2))
+                                                        if (!string.IsNullOrEmpty(Convert.ToString(obj2)))
                                                         {
                                                             qrBuilder.Append(obj2);
                                                             qrBuilder.Append(delimiter);
@@ -719,11 +718,11 @@ namespace OBLENIA
                             }
                             // A sales price is drawn as a single string, without wrapping, line
                             // steps, or the lotno and qtyonlabel overrides.
-                            if (current.datasourcetext.ToLower() == "salesprice")
+                            if (current.datasourcetext.ToLower() == "salesprice" && obj2 != null)
                             {
                                 if (double.TryParse(obj2.ToString(), out double num10))
                                 {
-                                    directContent.ShowTextAligned(0, Convert.ToDouble(obj2.ToString()).ToString("N2"), x, y, (current.orientation != "0") ? Convert.ToSingle(current.orientation) : 0f);
+                                    directContent.ShowTextAligned(0, Convert.ToDouble(obj2.ToString()).ToString("N2"), x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                 }
                                 else
                                 {
@@ -734,19 +733,18 @@ namespace OBLENIA
                             // This block handles wrapped or rotated text and always ends the item
                             // with continue once a value exists. A null value falls through to the
                             // line-break check below.
-                            if ((Convert.ToInt32(current.wordwrap) > 0) || (Convert.ToInt32(current.orientation) > 0))
+                            if (((current.wordwrap != "" ? Convert.ToInt32(current.wordwrap) : 0) > 0) || ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) > 0))
                             {
                                 if (obj2 != null)
                                 {
-                                    originalString = this.WordWrap(obj2.ToString(), Convert.ToInt32(current.wordwrap), num8);
+                                    originalString = this.WordWrap(obj2.ToString(), (current.wordwrap != "" ? Convert.ToInt32(current.wordwrap) : 0), num8);
                                     string[] separator = new string[] { Environment.NewLine };
                                     string[] strArray2 = originalString.Split(separator, StringSplitOptions.None);
                                     // Line steps per angle, as (x, y) after each line: 30° gives
                                     // +5, −8; 45° gives +7, −7; 60° gives +8, −6; 90° gives +9, 0;
                                     // 180° gives 0, −9 with the lines reversed; 270° gives −10, 0;
-                                    // 0° or 360° gives 0, −12. Any other angle draws nothing for
-                                    // this item.
-                                    if (Convert.ToSingle(current.orientation) == 30f)
+                                    // 0°, 360° and any other angle give 0, −12.
+                                    if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 30f)
                                     {
                                         num5 = 0f;
                                         num6 = 0f;
@@ -762,7 +760,7 @@ namespace OBLENIA
                                             num6 += 8f;
                                         }
                                     }
-                                    else if (Convert.ToSingle(current.orientation) == 60f)
+                                    else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 60f)
                                     {
                                         num5 = 0f;
                                         num6 = 0f;
@@ -776,7 +774,7 @@ namespace OBLENIA
                                             num6 += 6f;
                                         }
                                     }
-                                    else if (Convert.ToSingle(current.orientation) == 90f)
+                                    else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 90f)
                                     {
                                         num5 = 0f;
                                         num6 = 0f;
@@ -790,7 +788,7 @@ namespace OBLENIA
                                             num6 += 0f;
                                         }
                                     }
-                                    else if (Convert.ToSingle(current.orientation) == 180f)
+                                    else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 180f)
                                     {
                                         num5 = 0f;
                                         num6 = 0f;
@@ -807,7 +805,7 @@ namespace OBLENIA
                                             num6 += 9f;
                                         }
                                     }
-                                    else if (Convert.ToSingle(current.orientation) == 270f)
+                                    else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 270f)
                                     {
                                         num5 = 0f;
                                         num6 = 0f;
@@ -823,7 +821,7 @@ namespace OBLENIA
                                             num6 += 0f;
                                         }
                                     }
-                                    else if (Convert.ToSingle(current.orientation) == 45f)
+                                    else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 45f)
                                     {
                                         num5 = 0f;
                                         num6 = 0f;
@@ -837,7 +835,7 @@ namespace OBLENIA
                                             num6 += 7f;
                                         }
                                     }
-                                    else if ((Convert.ToSingle(current.orientation) == 360f) || (Convert.ToSingle(current.orientation) == 0f))
+                                    else
                                     {
                                         num5 = 0f;
                                         num6 = 0f;
@@ -857,12 +855,12 @@ namespace OBLENIA
                             // Reached only when the wrap-and-rotate block did not apply. All
                             // whitespace is stripped from the value before LineBreakByChar splits
                             // it, and the same per-angle steps are used.
-                            if (!string.IsNullOrWhiteSpace(current.linebreak) || ((Convert.ToInt32(current.orientation) > 0) && (obj2 != null)))
+                            if (!string.IsNullOrWhiteSpace(current.linebreak) || (((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) > 0) && (obj2 != null)))
                             {
                                 originalString = this.LineBreakByChar(Regex.Replace(Convert.ToString(obj2), @"\s", ""), Convert.ToString(current.linebreak), num8);
                                 string[] strArray3 = new string[] { Environment.NewLine };
                                 string[] strArray4 = originalString.Split(strArray3, StringSplitOptions.None);
-                                if (Convert.ToSingle(current.orientation) == 30f)
+                                if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 30f)
                                 {
                                     num5 = 0f;
                                     num6 = 0f;
@@ -876,7 +874,7 @@ namespace OBLENIA
                                         num6 += 8f;
                                     }
                                 }
-                                else if (Convert.ToSingle(current.orientation) == 60f)
+                                else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 60f)
                                 {
                                     num5 = 0f;
                                     num6 = 0f;
@@ -890,7 +888,7 @@ namespace OBLENIA
                                         num6 += 6f;
                                     }
                                 }
-                                else if (Convert.ToSingle(current.orientation) == 90f)
+                                else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 90f)
                                 {
                                     num5 = 0f;
                                     num6 = 0f;
@@ -904,7 +902,7 @@ namespace OBLENIA
                                         num6 += 0f;
                                     }
                                 }
-                                else if (Convert.ToSingle(current.orientation) == 180f)
+                                else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 180f)
                                 {
                                     num5 = 0f;
                                     num6 = 0f;
@@ -919,7 +917,7 @@ namespace OBLENIA
                                         num6 += 9f;
                                     }
                                 }
-                                else if (Convert.ToSingle(current.orientation) == 270f)
+                                else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 270f)
                                 {
                                     num5 = 0f;
                                     num6 = 0f;
@@ -933,7 +931,7 @@ namespace OBLENIA
                                         num6 += 0f;
                                     }
                                 }
-                                else if (Convert.ToSingle(current.orientation) == 45f)
+                                else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 45f)
                                 {
                                     num5 = 0f;
                                     num6 = 0f;
@@ -947,7 +945,7 @@ namespace OBLENIA
                                         num6 += 7f;
                                     }
                                 }
-                                else if ((Convert.ToSingle(current.orientation) == 360f) || (Convert.ToSingle(current.orientation) == 0f))
+                                else
                                 {
                                     num5 = 0f;
                                     num6 = 0f;

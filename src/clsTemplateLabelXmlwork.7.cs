@@ -81,9 +81,9 @@ namespace OBLENIA
             object value = null;
             imgoutpath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
-            if (!Directory.Exists("ZPLPrint"))
+            if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
             {
-                Directory.CreateDirectory("ZPLPrint");
+                Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
             }
 
             // Template sizes are multiplied by 96 to get the PDF page size. A width of "4" gives
@@ -826,11 +826,11 @@ namespace OBLENIA
                                     }
                                 }
 
-                                if (lobjclsTemplateLabelXmlwork.datasourcetext.ToLower() == "salesprice")
+                                if (lobjclsTemplateLabelXmlwork.datasourcetext.ToLower() == "salesprice" && value != null)
                                 {
                                     if (Double.TryParse(value.ToString(), out pdouble))
                                     {
-                                        cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(value.ToString()).ToString("N2"), xPosition, yPosition, lobjclsTemplateLabelXmlwork.orientation != "0" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0);
+                                        cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(value.ToString()).ToString("N2"), xPosition, yPosition, lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0);
                                     }
                                     else
                                     {
@@ -840,22 +840,21 @@ namespace OBLENIA
                                 }
                                 else
                                 {
-                                    // wordwrap and orientation must hold integer text here.
-                                    // Convert.ToInt32 throws FormatException on an empty or
-                                    // decimal string, and nothing in this branch catches it. Any
+                                    // An empty wordwrap or orientation counts as 0, and the
+                                    // orientation may be any angle, fractions included. Any
                                     // positive orientation routes the text through WordWrap even
                                     // when wordwrap is 0.
-                                    if ((Convert.ToInt32(lobjclsTemplateLabelXmlwork.wordwrap) > 0 || Convert.ToInt32(lobjclsTemplateLabelXmlwork.orientation) > 0) && value != null)
+                                    if (((lobjclsTemplateLabelXmlwork.wordwrap != "" ? Convert.ToInt32(lobjclsTemplateLabelXmlwork.wordwrap) : 0) > 0 || (lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) > 0) && value != null)
                                     {
-                                            output = WordWrap(value.ToString(), Convert.ToInt32(lobjclsTemplateLabelXmlwork.wordwrap), fontsize);
+                                            output = WordWrap(value.ToString(), (lobjclsTemplateLabelXmlwork.wordwrap != "" ? Convert.ToInt32(lobjclsTemplateLabelXmlwork.wordwrap) : 0), fontsize);
                                             // WordWrap must separate lines with "\r\n". Any other
                                             // line ending leaves the whole value as one line.
                                             string[] someStrings = output.Split(new[] { "\r\n" }, StringSplitOptions.None);
 
-                                            // Only 30, 60, 90, 180, 270, 45, 0 and 360 are
-                                            // handled, as exact float matches. For any other angle
-                                            // this branch draws nothing.
-                                            if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 30)
+                                            // 30, 60, 90, 180, 270 and 45 have steps of their
+                                            // own, as exact float matches. Any other angle takes
+                                            // the steps of 0.
+                                            if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 30)
                                             {
                                                 // The offsets are shared by every field, so each
                                                 // angle resets them before stepping line by line.
@@ -878,7 +877,7 @@ namespace OBLENIA
                                                     llyoffset += 8;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 60)
+                                            else if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 60)
                                             {
                                                 llxoffset = 0f;
                                                 llyoffset = 0f;
@@ -896,7 +895,7 @@ namespace OBLENIA
                                                     llyoffset += 6;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 90)
+                                            else if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 90)
                                             {
                                                 llxoffset = 0f;
                                                 llyoffset = 0f;
@@ -912,7 +911,7 @@ namespace OBLENIA
                                                     llyoffset += 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 180)
+                                            else if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 180)
                                             {
                                                 llxoffset = 0f;
                                                 llyoffset = 0f;
@@ -932,7 +931,7 @@ namespace OBLENIA
                                                     llyoffset += 9;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 270)
+                                            else if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 270)
                                             {
                                                 llxoffset = 0f;
                                                 llyoffset = 0f;
@@ -950,7 +949,7 @@ namespace OBLENIA
                                                     llyoffset += 0;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 45)
+                                            else if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 45)
                                             {
                                                 llxoffset = 0f;
                                                 llyoffset = 0f;
@@ -967,7 +966,7 @@ namespace OBLENIA
                                                     llyoffset += 7;
                                                 }
                                             }
-                                            else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 360 || Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 0)
+                                            else
                                             {
                                                 llxoffset = 0f;
                                                 llyoffset = 0f;
@@ -986,7 +985,7 @@ namespace OBLENIA
                                             }
 
                                     }
-                                    else if (!string.IsNullOrWhiteSpace(lobjclsTemplateLabelXmlwork.linebreak) || (Convert.ToInt32(lobjclsTemplateLabelXmlwork.orientation) > 0 && value != null))
+                                    else if (!string.IsNullOrWhiteSpace(lobjclsTemplateLabelXmlwork.linebreak) || ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) > 0 && value != null))
                                     { 
                                         // Any positive orientation with a value already took the
                                         // word-wrap branch, so this branch is reached only through
@@ -1000,7 +999,7 @@ namespace OBLENIA
                                         // These angle steps repeat the ones in the word-wrap
                                         // branch above. The two tables must change together or
                                         // wrapped and broken text will space differently.
-                                        if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 30)
+                                        if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 30)
                                         {
                                             llxoffset = 0f;
                                             llyoffset = 0f;
@@ -1017,7 +1016,7 @@ namespace OBLENIA
                                                 llyoffset += 8;
                                             }
                                         }
-                                        else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 60)
+                                        else if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 60)
                                         {
                                             llxoffset = 0f;
                                             llyoffset = 0f;
@@ -1034,7 +1033,7 @@ namespace OBLENIA
                                                 llyoffset += 6;
                                             }
                                         }
-                                        else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 90)
+                                        else if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 90)
                                         {
                                             llxoffset = 0f;
                                             llyoffset = 0f;
@@ -1049,7 +1048,7 @@ namespace OBLENIA
                                                 llyoffset += 0;
                                             }
                                         }
-                                        else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 180)
+                                        else if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 180)
                                         {
                                             llxoffset = 0f;
                                             llyoffset = 0f;
@@ -1068,7 +1067,7 @@ namespace OBLENIA
                                                 llyoffset += 9;
                                             }
                                         }
-                                        else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 270)
+                                        else if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 270)
                                         {
                                             llxoffset = 0f;
                                             llyoffset = 0f;
@@ -1087,7 +1086,7 @@ namespace OBLENIA
                                                 llyoffset += 0;
                                             }
                                         }
-                                        else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 45)
+                                        else if ((lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) == 45)
                                         {
                                             llxoffset = 0f;
                                             llyoffset = 0f;
@@ -1103,7 +1102,7 @@ namespace OBLENIA
                                                 llyoffset += 7;
                                             }
                                         }
-                                        else if (Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 360 || Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) == 0)
+                                        else
                                         {
                                             llxoffset = 0f;
                                             llyoffset = 0f;

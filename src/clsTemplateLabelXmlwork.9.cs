@@ -91,11 +91,10 @@ namespace OBLENIA
 
                 lstrpath = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
 
-                // Must run before the FileStream below is opened. The relative path resolves
-                // against the process's current working directory.
-                if (!System.IO.Directory.Exists("ZPLPrint"))
+                // Must run before the FileStream below is opened.
+                if (!System.IO.Directory.Exists(System.Windows.Forms.Application.StartupPath + "\\ZPLPrint"))
                 {
-                    System.IO.Directory.CreateDirectory("ZPLPrint");
+                    System.IO.Directory.CreateDirectory(System.Windows.Forms.Application.StartupPath + "\\ZPLPrint");
                 }
 
 
@@ -514,12 +513,11 @@ namespace OBLENIA
                                                 {
                                                     objValue = pi.GetValue(((clsItemDetails)objdatasource[i]), null);
                                                 }
-                                                // The cast to string throws for a non-string
-                                                // property value, which sends that part to the
-                                                // CustomItem fallback. An empty value is skipped
+                                                // A property value of any type is appended as its
+                                                // text. An empty value is skipped
                                                 // together with its delimiter, so the joined text
                                                 // has no doubled delimiters.
-                                                if (!string.IsNullOrEmpty((string)objValue))
+                                                if (!string.IsNullOrEmpty(Convert.ToString(objValue)))
                                                 {
                                                     qrcodevalue.Append(objValue);
                                                     qrcodevalue.Append(delimiter);
@@ -540,7 +538,7 @@ namespace OBLENIA
                                                         {
                                                             lineItem.CustomItem.TryGetValue(ty.ToString().Trim().ToUpper(), out strValue);
                                                             objValue = strValue;
-                                                            if (!string.IsNullOrEmpty((string)objValue))
+                                                            if (!string.IsNullOrEmpty(Convert.ToString(objValue)))
                                                             {
                                                                 qrcodevalue.Append(objValue);
                                                                 qrcodevalue.Append(delimiter);
@@ -559,9 +557,8 @@ namespace OBLENIA
                                         }
 
                                         // Strips the trailing delimiter. If nothing was appended,
-                                        // Length - 1 is -1 and Remove throws. That call is outside
-                                        // the try below, so the outer catch ends the whole render.
-                                        qrCodeValue = qrcodevalue.ToString().Remove(qrcodevalue.Length - 1, 1);
+                                        // the value is empty and no QR code is drawn.
+                                        qrCodeValue = qrcodevalue.Length > 0 ? qrcodevalue.ToString().Remove(qrcodevalue.Length - 1, 1) : string.Empty;
                                     }
 
                                 }
@@ -941,7 +938,7 @@ namespace OBLENIA
                                         double result;
                                         if (double.TryParse(objValue.ToString(), out result))
                                         {
-                                            cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(objValue.ToString()).ToString("N2"), xpos, ypos, objtemplatedetailslist1.orientation != "0" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0);
+                                            cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(objValue.ToString()).ToString("N2"), xpos, ypos, objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0);
                                         }
                                         else
                                         {
@@ -951,14 +948,13 @@ namespace OBLENIA
                                 }
                                 else
                                 {
-                                    // wordwrap and orientation must be integer strings or null.
-                                    // Null converts to 0, while an empty or decimal string throws
-                                    // and the outer catch abandons the label. A non-zero
+                                    // A null or empty wordwrap or orientation counts as 0, and
+                                    // the orientation may be any angle, fractions included. A non-zero
                                     // orientation alone also routes the text through WordWrap.
-                                    if ((Convert.ToInt32(objtemplatedetailslist1.wordwrap) > 0 || Convert.ToInt32(objtemplatedetailslist1.orientation) > 0) && objValue != null)
+                                    if (((objtemplatedetailslist1.wordwrap != "" ? Convert.ToInt32(objtemplatedetailslist1.wordwrap) : 0) > 0 || (objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) > 0) && objValue != null)
                                     {
 
-                                        stringToEncode = WordWrap(objValue.ToString(), Convert.ToInt32(objtemplatedetailslist1.wordwrap), fontsize);
+                                        stringToEncode = WordWrap(objValue.ToString(), (objtemplatedetailslist1.wordwrap != "" ? Convert.ToInt32(objtemplatedetailslist1.wordwrap) : 0), fontsize);
                                         string[] seperators = { "\r\n" }; // Split
                                         // The result is split only on "\r\n"; a lone "\n" stays
                                         // inside one line.
@@ -966,9 +962,9 @@ namespace OBLENIA
                                         // Each angle has its own step between successive lines, in
                                         // PDF units. 30° moves 5 right and 8 down, 60° 8 right and
                                         // 6 down, 45° 7 and 7, 90° 9 right, 180° 9 down, 270° 10
-                                        // left, and 0 or 360 moves 12 down whatever the font size.
-                                        // Any other angle draws nothing for this field.
-                                        if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 30)
+                                        // left, and any other angle moves 12 down whatever the font
+                                        // size.
+                                        if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 30)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -984,7 +980,7 @@ namespace OBLENIA
                                                 incrementallylinepostion1 += 8f;
                                             }
                                         }
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 60)
+                                        else if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 60)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -999,7 +995,7 @@ namespace OBLENIA
                                             }
                                         }
 
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 90)
+                                        else if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 90)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1013,7 +1009,7 @@ namespace OBLENIA
                                                 incrementallylinepostion1 += 0f;
                                             }
                                         }
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 180)
+                                        else if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 180)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1027,7 +1023,7 @@ namespace OBLENIA
                                                 incrementallylinepostion1 += 9f;
                                             }
                                         }
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 270)
+                                        else if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 270)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1041,7 +1037,7 @@ namespace OBLENIA
                                                 incrementallylinepostion1 += 0f;
                                             }
                                         }
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 45)
+                                        else if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 45)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1055,7 +1051,7 @@ namespace OBLENIA
                                                 incrementallylinepostion1 += 7f;
                                             }
                                         }
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 360 || Convert.ToSingle(objtemplatedetailslist1.orientation) == 0)
+                                        else
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1071,7 +1067,7 @@ namespace OBLENIA
                                         }
 
                                     }
-                                    else if (!string.IsNullOrWhiteSpace(objtemplatedetailslist1.linebreak) || (Convert.ToInt32(objtemplatedetailslist1.orientation) > 0 && objValue != null))
+                                    else if (!string.IsNullOrWhiteSpace(objtemplatedetailslist1.linebreak) || ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) > 0 && objValue != null))
                                     {
 
                                         // All whitespace is removed before breaking, so "AB 12\tC"
@@ -1081,7 +1077,7 @@ namespace OBLENIA
 
                                         string[] seperators = { "\r\n" }; // Split
                                         string[] lines = stringToEncode.Split(seperators, StringSplitOptions.None);
-                                        if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 30)
+                                        if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 30)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1095,7 +1091,7 @@ namespace OBLENIA
                                                 incrementallylinepostion1 += 8f;
                                             }
                                         }
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 60)
+                                        else if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 60)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1110,7 +1106,7 @@ namespace OBLENIA
                                             }
                                         }
 
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 90)
+                                        else if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 90)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1124,7 +1120,7 @@ namespace OBLENIA
                                                 incrementallylinepostion1 += 0f;
                                             }
                                         }
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 180)
+                                        else if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 180)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1142,7 +1138,7 @@ namespace OBLENIA
                                                 incrementallylinepostion1 += 9f;
                                             }
                                         }
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 270)
+                                        else if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 270)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1156,7 +1152,7 @@ namespace OBLENIA
                                                 incrementallylinepostion1 += 0f;
                                             }
                                         }
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 45)
+                                        else if ((objtemplatedetailslist1.orientation != "" ? Convert.ToSingle(objtemplatedetailslist1.orientation) : 0) == 45)
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1170,7 +1166,7 @@ namespace OBLENIA
                                                 incrementallylinepostion1 += 7f;
                                             }
                                         }
-                                        else if (Convert.ToSingle(objtemplatedetailslist1.orientation) == 360 || Convert.ToSingle(objtemplatedetailslist1.orientation) == 0)
+                                        else
                                         {
                                             incrementallylinepostion = 0f;
                                             incrementallylinepostion1 = 0f;
@@ -1222,10 +1218,8 @@ namespace OBLENIA
             }
             catch (Exception ex)
             {
-
+                ZPL = ex.Message;
             }
-            // ZPL is never assigned after its start value, so this returns string.Empty whether
-            // rendering succeeded or the catch above swallowed an error.
             return ZPL;
         }
 

@@ -246,9 +246,9 @@ string txtxposition, string txtyposition)
 
    bool status = false;
 
-   if (!(Directory.Exists("TemplateImageslist")))
+   if (!(Directory.Exists(Application.StartupPath + "\\TemplateImageslist")))
    {
-    Directory.CreateDirectory("TemplateImageslist");
+    Directory.CreateDirectory(Application.StartupPath + "\\TemplateImageslist");
    }
 
    // The file is looked up by cmbTemplateName, the name it is stored under now. TemplateName is
