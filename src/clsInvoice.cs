@@ -1960,13 +1960,12 @@ namespace OBLENIA
                         {
                             // Only the first qualifying line of each invoice reaches the result.
                             var date = TextUtilities.ConvertDate(oInvoice1.GetDataObject("InvoiceDate$"));
-                            // The range is exclusive at the start and inclusive at the end. A
-                            // from-date of day 1 and a to-date of day 5 selects invoices dated day
-                            // 2 through day 5. Convert.ToDateTime parses with the current culture
+                            // The range includes both ends. A from-date of day 1 and a to-date of
+                            // day 5 selects invoices dated day 1 through day 5. Convert.ToDateTime parses with the current culture
                             // and throws FormatException on text it cannot read. A null string
                             // becomes DateTime.MinValue, so a null from-date admits every earlier
                             // date.
-                            if (date > Convert.ToDateTime(pInvfromdate) && date <= Convert.ToDateTime(pInvtodate))
+                            if (date >= Convert.ToDateTime(pInvfromdate) && date <= Convert.ToDateTime(pInvtodate))
                             {
                                 var line = new clsInvoice();
                                 line.InvoiceNo = oInvoice1.GetDataObject("InvoiceNo$");
@@ -2076,11 +2075,11 @@ namespace OBLENIA
                     do
                     {
                         var date = TextUtilities.ConvertDate(oInvoice1.GetDataObject("InvoiceDate$"));
-                        // This uses the same exclusive-start, inclusive-end range as the packaging
-                        // list: a start of day 1 and an end of day 5 keep days 2 to 5. There is no
+                        // This uses the same range as the packaging list, both ends included: a
+                        // start of day 1 and an end of day 5 keep days 1 to 5. There is no
                         // duplicate check here, so every qualifying line of every invoice is
                         // returned.
-                        if (date > Convert.ToDateTime(strstartdate) && date <= Convert.ToDateTime(strenddate))
+                        if (date >= Convert.ToDateTime(strstartdate) && date <= Convert.ToDateTime(strenddate))
                         {
                             var line = new clsInvoice();
                             line.InvoiceNo = oInvoice1.GetDataObject("InvoiceNo$");

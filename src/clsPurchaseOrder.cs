@@ -76,7 +76,7 @@ namespace OBLENIA
         public string PurchaseOrderLineUseTax { get; set; }
         public decimal PurchaseOrderLineRate { get; set; }
         public int QuantityBackordered { get; set; }
-        public int PurchaseOrderLineAmount { get; set; }
+        public decimal PurchaseOrderLineAmount { get; set; }
         public string PurchaseOrderLineRequiredDate { get; set; }
         public int PurchaseOrderLineDiscountPercent { get; set; }
         public int Reccount { get => _intrecount; set => _intrecount = value; }
@@ -115,9 +115,8 @@ namespace OBLENIA
                 using (var o = new DispatchObject(scriptObj.InvokeMethod("NewObject", new object[] { "PO_PurchaseOrder_bus", oSS.GetObject() })))
                 {
 
-                    // The key value is set and the record is read by purchase order number. Return
-                    // codes from these calls are stored but not checked, so an unknown number
-                    // still yields one entry built from whatever fields the object returns.
+                    // The key value is set and the record is read by purchase order number. nSetKey
+                    // gives 1 for an order on file; an unknown number yields no entry.
                     o.InvokeMethod("nSetKeyValue", new object[] { "PurchaseOrderNo$", strRefNumber });
                     int nSetKey = (int)o.InvokeMethod("nSetKey");
 
@@ -126,7 +125,7 @@ namespace OBLENIA
 
 
 
-                    // Exactly one header entry is built per call, so the list always has one item.
+                    // At most one header entry is built per call.
                     clsPurchaseOrder po = new clsPurchaseOrder();
                     po.RefNumber = o.GetDataObject("PurchaseOrderNo$");
 
@@ -150,7 +149,10 @@ namespace OBLENIA
                     po.APDivisionNo = o.GetDataObject("APDivisionNo$");
                     po.OrderStatus = o.GetDataObject("OrderStatus$");
 
-                    poList.Add(po);
+                    if (nSetKey == 1)
+                    {
+                        poList.Add(po);
+                    }
 
                 }
                 return poList;
@@ -251,7 +253,7 @@ namespace OBLENIA
                                 po.OrderType = o.GetDataObject("OrderType$");
                                 po.APDivisionNo = o.GetDataObject("APDivisionNo$");
                                 po.OrderStatus = o.GetDataObject("OrderStatus$");
-                                po.NonTaxablePurchasesAmt  = o.GetDataNumericObject("NonTaxablePurchasesAmt");
+                                po.NonTaxablePurchasesAmt  = o.GetDataDecimalObject("NonTaxablePurchasesAmt");
                                 po.TermsCode = o.GetDataObject("TermsCode$");
                                 po.ReceivedAmt = o.GetDataDecimalObject("ReceivedAmt");
                                 po.InvoicedAmt = o.GetDataDecimalObject("InvoicedAmt");
@@ -302,9 +304,7 @@ namespace OBLENIA
                                 po.PurchaseOrderLineUseTax = oLines.GetDataObject("UseTax$");
                                 po.PurchaseOrderLineRate = oLines.GetDataDecimalObject("UnitCost");
                                 po.QuantityBackordered = oLines.GetDataNumericObject("QuantityBackordered");
-                                // ExtensionAmt is read through the numeric accessor into an int,
-                                // unlike the other money fields, which are read as decimals.
-                                po.PurchaseOrderLineAmount = oLines.GetDataNumericObject("ExtensionAmt");
+                                po.PurchaseOrderLineAmount = oLines.GetDataDecimalObject("ExtensionAmt");
                                 // Lines whose quantity is still zero are never added, so the
                                 // returned list can be shorter than the order's line count, or
                                 // empty.

@@ -81,7 +81,7 @@ namespace OBLENIA
         public string SalesOrderLineWarehouseCode { get; set; }
         public string SalesOrderLineTaxClass { get; set; }
         public int QuantityBackordered { get; set; }
-        public int SalesOrderLineExtensionAmt { get; set; }
+        public decimal SalesOrderLineExtensionAmt { get; set; }
         public int PurchaseOrderLineDiscountPercent { get; set; }
 
         public string ShipAddressMethod { get; set; }
@@ -96,8 +96,8 @@ namespace OBLENIA
         #endregion
 
         /// <summary>
-        /// Returns a list with exactly one entry for the requested order, holding only its number,
-        /// customer and order date. The session must already be signed in through
+        /// Returns a list with one entry for the requested order, holding only its number,
+        /// customer and order date, or an empty list when the order is not on file. The session must already be signed in through
         /// SageAuthentication.
         /// </summary>
         public ArrayList GetSOList(string strRefNumber)
@@ -125,7 +125,9 @@ namespace OBLENIA
                 using (DispatchObject objSalesorder = new DispatchObject(objScript.InvokeMethod("NewObject", "SO_SalesOrder_bus", objSS.GetObject())))
                 {
                     objSalesorder.InvokeMethod("nSetKeyValue", "SalesOrderNo$", strRefNumber);
+                    // nSetKey gives 1 for an order on file; 2 is a new, blank record and 0 an error.
                     Int32 result = (Int32)objSalesorder.InvokeMethod("nSetKey");
+                    Int32 found = result;
 
                     // nGetRecord is called by reference with the key name and value. It loads the
                     // record whose fields the GetDataObject calls below read.
@@ -150,7 +152,10 @@ namespace OBLENIA
                     objSOrder.RefNumber = objSalesorder.GetDataObject("SalesOrderNo$");
                     objSOrder.CustomerNo = objSalesorder.GetDataObject("CustomerNo$");
                     objSOrder.OrderDate = strOrderDate;
-                    objSalesorderList.Add(objSOrder);
+                    if (found == 1)
+                    {
+                        objSalesorderList.Add(objSOrder);
+                    }
                 }
 
                 return objSalesorderList;
@@ -264,8 +269,8 @@ namespace OBLENIA
                                 objSOrder.SalesOrderLineItemRefFullName = objLines.GetDataObject("ItemCode$");
                                 objSOrder.SalesOrderLineDesc = objLines.GetDataObject("ItemCodeDesc$");
                                 objSOrder.SalesOrderLineUnitOfMeasure = objLines.GetDataObject("UnitOfMeasure$");
-                                // The quantities, the discount percent and the extension amount
-                                // are stored as int, through GetDataNumericObject.
+                                // The quantities and the discount percent are stored as int,
+                                // through GetDataNumericObject.
                                 objSOrder.SalesOrderLineQuantity = objLines.GetDataNumericObject("QuantityOrdered");
                                 objSOrder.SalesOrderLineQuantityShipped = objLines.GetDataNumericObject("QuantityShipped");
                                 // The unit price is read as a decimal and kept as text formatted
@@ -277,7 +282,7 @@ namespace OBLENIA
                                 objSOrder.SalesOrderLineSalesAcctKey = objLines.GetDataObject("SalesAcctKey$");
                                 objSOrder.SalesOrderLineTaxClass = objLines.GetDataObject("TaxClass$");
                                 objSOrder.QuantityBackordered = objLines.GetDataNumericObject("QuantityBackordered");
-                                objSOrder.SalesOrderLineExtensionAmt = objLines.GetDataNumericObject("ExtensionAmt");
+                                objSOrder.SalesOrderLineExtensionAmt = objLines.GetDataDecimalObject("ExtensionAmt");
                                 // The markup comes from this instance's MarkUpPrice property, not
                                 // from the line. It is null unless the caller set that property
                                 // first.
@@ -410,7 +415,7 @@ namespace OBLENIA
                                         objSOrder.SalesOrderLineSalesAcctKey = objLines.GetDataObject("SalesAcctKey$");
                                         objSOrder.SalesOrderLineTaxClass = objLines.GetDataObject("TaxClass$");
                                         objSOrder.QuantityBackordered = objLines.GetDataNumericObject("QuantityBackordered");
-                                        objSOrder.SalesOrderLineExtensionAmt = objLines.GetDataNumericObject("ExtensionAmt");
+                                        objSOrder.SalesOrderLineExtensionAmt = objLines.GetDataDecimalObject("ExtensionAmt");
                                         objSOrder.SalesOrderLineMarkUpPrice = MarkUpPrice;
 
 
@@ -547,7 +552,7 @@ namespace OBLENIA
                                 objSOrder.SalesOrderLineSalesAcctKey = objLines.GetDataObject("SalesAcctKey$");
                                 objSOrder.SalesOrderLineTaxClass = objLines.GetDataObject("TaxClass$");
                                 objSOrder.QuantityBackordered = objLines.GetDataNumericObject("QuantityBackordered");
-                                objSOrder.SalesOrderLineExtensionAmt = objLines.GetDataNumericObject("ExtensionAmt");
+                                objSOrder.SalesOrderLineExtensionAmt = objLines.GetDataDecimalObject("ExtensionAmt");
 
                                 //Get routing number from the item code
                                 if (!string.IsNullOrWhiteSpace(objSOrder.SalesOrderLineItemRefFullName))
@@ -682,8 +687,8 @@ namespace OBLENIA
         }
 
         /// <summary>
-        /// The numbers of the sales orders whose OrderDate$ is after the from-date and not after
-        /// the to-date, the range the invoice readers use.
+        /// The numbers of the sales orders whose OrderDate$ is from the from-date to the to-date,
+        /// both included, the range the invoice readers use.
         /// </summary>
         private List<string> GetSalesOrderNumbers(string pstrfromdate, string pstrtodate)
         {
@@ -701,7 +706,7 @@ namespace OBLENIA
                 do
                 {
                     DateTime dtOrderDate = TextUtilities.ConvertDate(objSalesorder.GetDataObject("OrderDate$"));
-                    if (dtOrderDate > Convert.ToDateTime(pstrfromdate) && dtOrderDate <= Convert.ToDateTime(pstrtodate))
+                    if (dtOrderDate >= Convert.ToDateTime(pstrfromdate) && dtOrderDate <= Convert.ToDateTime(pstrtodate))
                     {
                         lstSalesOrderNo.Add(objSalesorder.GetDataObject("SalesOrderNo$"));
                     }

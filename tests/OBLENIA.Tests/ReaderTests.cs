@@ -37,9 +37,10 @@ namespace OBLENIA.Tests
         {
             Sage.Invoices().LogOn();
             var reader = new clsInvoice();
-            Assert.Equal(new[] { "INV1" }, reader.GetFilteredInvoices("2026-12-01", "2026-12-05").Cast<clsInvoice>().Select(i => i.InvoiceNo));
+            // Both ends of the range are included.
+            Assert.Equal(new[] { "INV1" }, reader.GetFilteredInvoices("2026-12-02", "2026-12-05").Cast<clsInvoice>().Select(i => i.InvoiceNo));
             Dictionary<string, string> extensions;
-            List<clsInvoice> lines = reader.GetFilterInvoiceForPrint("2026-12-02", "2026-12-31", out extensions).Cast<clsInvoice>().ToList();
+            List<clsInvoice> lines = reader.GetFilterInvoiceForPrint("2026-12-03", "2026-12-11", out extensions).Cast<clsInvoice>().ToList();
             Assert.Equal(new[] { "PIPE-9" }, lines.Select(l => l.InvoiceLineItemCode));
         }
 
@@ -55,8 +56,10 @@ namespace OBLENIA.Tests
             List<clsSalesOrder> lines = reader.GetSOLine("SO1").Cast<clsSalesOrder>().ToList();
             Assert.Equal(new[] { "BOLT-1", "NUT-2" }, lines.Select(l => l.SalesOrderLineItemRefFullName));
             Assert.Equal(new[] { 3, 5 }, lines.Select(l => l.SalesOrderLineQuantity));
+            Assert.Equal(3.75m, lines[0].SalesOrderLineExtensionAmt);
             Assert.Equal("Austin,TX,78701", lines[0].citystatezip);
 
+            Assert.Empty(reader.GetSOList("NOPE"));
             Assert.Throws<ApplicationException>(() => reader.GetSOLine("NOPE"));
         }
 
@@ -65,7 +68,7 @@ namespace OBLENIA.Tests
         {
             Sage.SalesOrders().LogOn();
             var reader = new clsSalesOrder();
-            Assert.Equal(new[] { "SO2" }, reader.GetFilteredSalesOrders("2026-12-01", "2026-12-31").Cast<clsSalesOrder>().Select(o => o.RefNumber));
+            Assert.Equal(new[] { "SO2" }, reader.GetFilteredSalesOrders("2026-12-10", "2026-12-31").Cast<clsSalesOrder>().Select(o => o.RefNumber));
             Dictionary<string, string> extensions;
             List<clsSalesOrder> lines = reader.GetFilterSalesOrderForPrint("2026-11-30", "2026-12-01", out extensions).Cast<clsSalesOrder>().ToList();
             Assert.Equal(new[] { "BOLT-1", "NUT-2" }, lines.Select(l => l.SalesOrderLineItemRefFullName));
@@ -85,8 +88,11 @@ namespace OBLENIA.Tests
             Assert.Equal(new[] { "BOLT-1", "SPECIAL" }, lines.Select(l => l.PurchaseOrderLineItemRefFullName));
             Assert.Equal(new[] { 100, 4 }, lines.Select(l => l.PurchaseOrderLineQuantity));
             Assert.Equal("Austin,TX,78701", lines[0].cityStateZip);
+            Assert.Equal(new[] { 40.5m, 8m }, lines.Select(l => l.PurchaseOrderLineAmount));
+            Assert.Equal(12.25m, lines[0].NonTaxablePurchasesAmt);
             Assert.Equal("SPECIAL", reader.GetPOLine("PO1", "SPECIAL").Cast<clsPurchaseOrder>().Single().PurchaseOrderLineItemRefFullName);
 
+            Assert.Empty(reader.GetPOList("NOPE"));
             Assert.Throws<ApplicationException>(() => reader.GetPOLine("NOPE"));
         }
 

@@ -70,12 +70,12 @@ namespace OBLENIA.Tests
         {
             return new Sage()
                 .Table("PO_PurchaseOrder_bus",
-                    "PurchaseOrderNo$|PurchaseOrderDate$|PurchaseName$|ShipToName$|ShipToCity$|ShipToState$|ShipToZipcode$",
-                    "PO1|20261203|Steel Supply|Main Warehouse|Austin|TX|78701",
-                    "PO2|20261204|Pipe Supply|Main Warehouse|Austin|TX|78701")
+                    "PurchaseOrderNo$|PurchaseOrderDate$|PurchaseName$|ShipToName$|ShipToCity$|ShipToState$|ShipToZipcode$|NonTaxablePurchasesAmt",
+                    "PO1|20261203|Steel Supply|Main Warehouse|Austin|TX|78701|12.25",
+                    "PO2|20261204|Pipe Supply|Main Warehouse|Austin|TX|78701|0")
                 .Table("PO_PurchaseOrder_bus.lines",
                     "PurchaseOrderNo$|ItemCode$|ItemCodeDesc$|QuantityOrdered|MasterOriginalQty|UnitCost|ExtensionAmt",
-                    "PO1|BOLT-1|Hex bolt|100|100|0.40|40",
+                    "PO1|BOLT-1|Hex bolt|100|100|0.405|40.50",
                     "PO1|SPECIAL|Non-stock bracket|0|4|2.00|8",
                     "PO1|NUT-2|Hex nut|0|0|0.20|0",
                     "PO2|PIPE-9|Copper pipe|10|10|6.00|60");
