@@ -13,7 +13,7 @@ namespace OBLENIA
         /// <summary>
         /// Updates one text field of a template, found by Id, after checking that a changed field
         /// name is not already used by another field. Returns false on a duplicate name or an
-        /// XmlException. Otherwise it returns true when the template holds at least one field. The
+        /// XmlException. Otherwise it returns true when a text field with that Id was updated. The
         /// file is saved after the checks, also when nothing changed.
         /// </summary>
         public bool UpdateResizeImageDetails(clsTemplateLabelXmlwork pobjTemplatexml, string pstrgridfieldname)
@@ -73,18 +73,18 @@ namespace OBLENIA
                                     node["xposition"].InnerText = pobjTemplatexml.xposition.ToString();
                                     node["yposition"].InnerText = pobjTemplatexml.yposition.ToString();
                                     node["fontsize"].InnerText = pobjTemplatexml.fontsize.ToString();
+                                    flag = true;
                                 }
-                                flag = true;
                             }
                         }
                     }
                 }
+                xmldoc.Save(templateName);
             }
             catch (XmlException ex)
             {
                 flag = false;
             }
-            xmldoc.Save(templateName);
             return flag;
         }
         #endregion
@@ -275,8 +275,9 @@ namespace OBLENIA
                         else if (reader.Name == "field")
                         {
                             // "field" is compared as written, so unlike the other names it must be
-                            // lowercase.
-                            getheadervalue.Add(new QuickBooksField(5, reader.ReadString())); // "field";
+                            // lowercase. Its value is not read, so that its first child, id, is
+                            // reported next.
+                            getheadervalue.Add(new QuickBooksField(5, reader.Value)); // "field";
                         }
                         else if (reader.Name.ToLower().Trim() == "id")
                         {
@@ -654,12 +655,12 @@ namespace OBLENIA
                     }
 
                 }
+                xmldoc.Save(path);
             }
             catch (XmlException ex)
             {
                 flag = false;
             }
-            xmldoc.Save(path);
             return flag;
         }
         #endregion
@@ -727,7 +728,7 @@ namespace OBLENIA
                 toxml = toxml.Replace("&", "&amp;");
                 toxml = toxml.Replace("'", "&apos;");
                 toxml = toxml.Replace("\"", "&quot;");
-                toxml = toxml.Replace("/", "&quot;");
+                toxml = toxml.Replace("/", "&#47;");
                 toxml = toxml.Replace(">", "&gt;");
                 toxml = toxml.Replace("<", "&lt;");
 
@@ -747,6 +748,7 @@ namespace OBLENIA
                 //replace in specific order
                 unxml = unxml.Replace("&apos;", "'");
                 unxml = unxml.Replace("&quot;", "\"");
+                unxml = unxml.Replace("&#47;", "/");
                 unxml = unxml.Replace("&gt;", ">");
                 unxml = unxml.Replace("&lt;", "<");
                 // &amp; is decoded last so that text escaped once is decoded only once. For
@@ -822,7 +824,7 @@ namespace OBLENIA
             {
                 xmldoc.Load(pstrfilepath);
                 var nodelist = xmldoc.SelectNodes("//Sage100/CustomItemFields");
-                foreach (XmlNode node in nodelist)
+                foreach (XmlNode node in nodelist.Cast<XmlNode>().ToList())
                 {
                     node.ParentNode.RemoveChild(node);
                 }

@@ -321,10 +321,8 @@ string txtxposition, string txtyposition)
    {
     _doc.Load(var_FilePath);
 
-    // The template name is placed inside single quotes in the XPath text. A name containing an
-    // apostrophe makes the expression invalid, and the exception raised for that is not an
-    // XmlException. A name that matches no template leaves root null and the result false.
-    XmlElement root = (XmlElement)_doc.SelectSingleNode("/Sage100/template[@templatename='" + pobjTemplatexml.TemplateName.ToString() + "']");
+    // A name that matches no template leaves root null and the result false.
+    XmlElement root = (XmlElement)_doc.SelectSingleNode("/Sage100/template[@templatename=" + XPathLiteral(pobjTemplatexml.TemplateName.ToString()) + "]");
 
     if (root != null)
     {
@@ -451,15 +449,15 @@ string txtxposition, string txtyposition)
       status = true;
      }
     }
+    // This runs on every path once the file is loaded, including a duplicate name or a missing
+    // template, so the file is rewritten from the in-memory document even when nothing was added.
+    _doc.Save(var_FilePath);
    }
    catch (XmlException ex)
    {
     status = false;
    }
 
-   // This runs on every path, including a duplicate name or a missing template, so the file is
-   // rewritten from the in-memory document even when nothing was added.
-   _doc.Save(var_FilePath);
 
 
 
@@ -487,7 +485,7 @@ string txtxposition, string txtyposition)
    {
     _doc.Load(var_FilePath);
 
-    XmlElement root = (XmlElement)_doc.SelectSingleNode("/Sage100/template[@templatename='" + pobjTemplatexml.TemplateName.ToString() + "']");
+    XmlElement root = (XmlElement)_doc.SelectSingleNode("/Sage100/template[@templatename=" + XPathLiteral(pobjTemplatexml.TemplateName.ToString()) + "]");
 
     if (root != null)
     {
@@ -561,13 +559,13 @@ string txtxposition, string txtyposition)
       status = true;
      }
     }
+    _doc.Save(var_FilePath);
    }
    catch (XmlException ex)
    {
     status = false;
    }
 
-   _doc.Save(var_FilePath);
 
 
 
@@ -594,7 +592,7 @@ string txtxposition, string txtyposition)
    {
     _doc.Load(var_FilePath);
 
-    XmlElement root = (XmlElement)_doc.SelectSingleNode("/Sage100/template[@templatename='" + pobjTemplatexml.TemplateName.ToString() + "']");
+    XmlElement root = (XmlElement)_doc.SelectSingleNode("/Sage100/template[@templatename=" + XPathLiteral(pobjTemplatexml.TemplateName.ToString()) + "]");
 
     if (root != null)
     {
@@ -664,13 +662,13 @@ string txtxposition, string txtyposition)
       status = true;
      }
     }
+    _doc.Save(var_FilePath);
    }
    catch (XmlException ex)
    {
     status = false;
    }
 
-   _doc.Save(var_FilePath);
 
 
 
@@ -683,7 +681,7 @@ string txtxposition, string txtyposition)
         /// Adds an empty linebreak element to a field whose datasource matches, because
         /// UpdateTemplateDetails writes childNode["linebreak"] without a null check for item list
         /// description fields. Returns true only when an element was added. Every exception is
-        /// swallowed, and the file is saved on every path.
+        /// swallowed, and the file is saved once it has been loaded.
         /// </summary>
         public bool LineBreakNodeExist(clsTemplateLabelXmlwork pobjTemplatexml, string pstrdatasourcename, string pstrchangedatasource)
         {
@@ -698,13 +696,14 @@ string txtxposition, string txtyposition)
             {
                 _doc.Load(var_FilePath);
 
-                XmlElement root = (XmlElement)_doc.SelectSingleNode("/Sage100/template[@templatename='" + pobjTemplatexml.TemplateName.ToString() + "']");
+                XmlElement root = (XmlElement)_doc.SelectSingleNode("/Sage100/template[@templatename=" + XPathLiteral(pobjTemplatexml.TemplateName.ToString()) + "]");
 
                 if (root != null)
                 {
                     foreach (XmlNode childNode in _doc.SelectNodes(".//field"))
                     {
-                        if (childNode != null)
+                        // Image and line fields have no datasource element.
+                        if (childNode != null && childNode["datasource"] != null)
                         {
                             // The first test lowercases and trims both sides. The second compares
                             // against pstrchangedatasource as given, so that argument only matches
@@ -737,13 +736,13 @@ string txtxposition, string txtyposition)
                     }
 
                 }
+                _doc.Save(var_FilePath);
             }
             catch (Exception ex)
             {
                 status = false;
             }
 
-            _doc.Save(var_FilePath);
 
 
 
@@ -787,7 +786,7 @@ string txtxposition, string txtyposition)
    {
     _doc.Load(var_FilePath);
 
-    XmlElement root = (XmlElement)_doc.SelectSingleNode("/Sage100/template[@templatename='" + pobjTemplatexml.TemplateName.ToString() + "']");
+    XmlElement root = (XmlElement)_doc.SelectSingleNode("/Sage100/template[@templatename=" + XPathLiteral(pobjTemplatexml.TemplateName.ToString()) + "]");
 
     if (root != null)
     {
@@ -860,7 +859,7 @@ string txtxposition, string txtyposition)
           // here, not created.
           if (childNode["delimiter"] != null)
           {
-           childNode["delimiter"].InnerText = pobjTemplatexml.delimiter != "" ? pobjTemplatexml.delimiter.ToString() : "0";
+           childNode["delimiter"].InnerText = pobjTemplatexml.delimiter != "" ? pobjTemplatexml.delimiter.ToString() : ",";
           }
           childNode["orientation"].InnerText = pobjTemplatexml.orientation != "" ? pobjTemplatexml.orientation.ToString() : "0";
           childNode["xposition"].InnerText = pobjTemplatexml.xposition.ToString();
@@ -898,8 +897,8 @@ string txtxposition, string txtyposition)
           childNode["xposition"].InnerText = pobjTemplatexml.xposition.ToString();
           childNode["yposition"].InnerText = pobjTemplatexml.yposition.ToString();
          }
+         status = true;
         }
-        status = true;
        }
 
       }
@@ -908,13 +907,13 @@ string txtxposition, string txtyposition)
 
 
     }
+    _doc.Save(var_FilePath);
    }
    catch (XmlException ex)
    {
     status = false;
    }
 
-   _doc.Save(var_FilePath);
 
 
 

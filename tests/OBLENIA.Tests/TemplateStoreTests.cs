@@ -36,8 +36,46 @@ namespace OBLENIA.Tests
             clsTemplateLabelXmlwork read = store.GetFieldPropertiesList(renamed, text.Id).Single();
             Assert.Equal(new[] { "Item name", "Bolts", "12", "0.4" }, new[] { read.fieldname, read.testdata, read.wordwrap, read.yposition });
 
+            // An id that no field has updates nothing.
+            Assert.False(store.UpdateTemplateDetails(new clsTemplateLabelXmlwork(renamed, "none", "text", "Other", "X", "X", "", "", "0", "", "0", "", "", "", "0", "0", "8", ""), "Other", "", "item list"));
+            Assert.False(store.UpdateResizeImageDetails(new clsTemplateLabelXmlwork(renamed, "none", "text", "Other", "X", "X", "", "", "0", "", "0", "", "", "", "0", "0", "8", ""), "Other"));
+
+            // A barcode field updated with no delimiter keeps the comma it was added with.
+            clsTemplateLabelXmlwork code = fields[1];
+            Assert.True(store.UpdateTemplateDetails(new clsTemplateLabelXmlwork(renamed, code.Id, "barcode", "Code", "ItemCode", "ItemCode", "A-100", "code128", "0", "", "0", "1.5", "0.5", "", "0.2", "0.2", "10", ""), "Code", "", "item list"));
+            Assert.Equal(",", store.GetFieldPropertiesList(renamed, code.Id).Single().delimiter);
+
             store.DeletePropertiesField(Labels.TemplateFile(renamed), text.Id);
             Assert.Equal(3, store.GetFieldPropertiesList(renamed, "").Count);
+        }
+
+        [Fact]
+        public void TemplateNamedWithAnApostropheTakesFieldsAndLineBreaks()
+        {
+            string name = Labels.NewName("o'brien");
+            var store = Labels.Create(name);
+            Labels.AddImage(name, "Logo");
+            Labels.AddField(name, "Item", "ItemCode", "A-100");
+            Assert.Equal(new[] { "Logo", "Item" }, Labels.Fields(name).Select(f => f.fieldname));
+
+            // The item field, behind an image field that has no data source, gets its line break.
+            var item = Labels.Fields(name)[1];
+            Assert.True(store.LineBreakNodeExist(item, "ItemCode", "description"));
+            Assert.True(store.UpdateTemplateDetails(new clsTemplateLabelXmlwork(name, item.Id, "text", "Item", "Description", "Description", "A-100", "", "0", "|", "0", "", "", "", "0.2", "0.2", "10", ""), "Item", "", "item list"));
+            Assert.Equal("|", store.GetFieldPropertiesList(name, item.Id).Single().linebreak);
+        }
+
+        [Fact]
+        public void UpdatesOfAMalformedTemplateFileFail()
+        {
+            string name = Labels.NewName("broken");
+            File.WriteAllText(Labels.TemplateFile(name), "<Sage100><template");
+            var store = new clsTemplateLabelXmlwork();
+            var field = new clsTemplateLabelXmlwork(name, "1", "text", "Item", "X", "X", "", "", "0", "", "0", "", "", "", "0", "0", "8", "");
+            Assert.False(store.UpdateTemplateAttribute(name));
+            Assert.False(store.UpdateResizeImageDetails(field, "Item"));
+            Assert.False(store.UpdateTemplateDetails(field, "Item", "", "item list"));
+            Assert.False(store.AddTemplateDetails(field, "", "item list"));
         }
 
         [Fact]
@@ -71,6 +109,7 @@ namespace OBLENIA.Tests
             var store = Labels.Create(name);
             string file = Labels.TemplateFile(name);
             store.ItemFieldList(new List<QuickBooksField> { new QuickBooksField(1, "Item Code/2"), new QuickBooksField(2, "Color") }, file);
+            Assert.Equal("Item Code/2", clsTemplateLabelXmlwork.UnescapeXml(store.EscapeXml("Item Code/2")));
 
             List<QuickBooksField> read = store.GetItemFieldListfromxml(file);
             Assert.Equal(new[] { "---Select field---", "item list", "3", "2", "Item Code/2", "Color" }, read.Select(f => f.ItemFieldName));
@@ -81,6 +120,9 @@ namespace OBLENIA.Tests
             store.ItemFieldList(new List<QuickBooksField> { new QuickBooksField(1, "!!") }, file);
             Assert.Equal(6, store.GetItemFieldListfromxml(file).Count);
 
+            // Every group goes, however many calls added one.
+            store.ItemFieldList(new List<QuickBooksField> { new QuickBooksField(1, "Size") }, file);
+            store.ItemFieldList(new List<QuickBooksField> { new QuickBooksField(1, "Weight") }, file);
             store.Deletecustomfieldxmlnode(file);
             Assert.Equal(4, store.GetItemFieldListfromxml(file).Count);
         }
@@ -94,6 +136,7 @@ namespace OBLENIA.Tests
             List<QuickBooksField> format = store.CheckImportXmlFormat(name);
             Assert.Equal(1, format.Count(f => f.ItemFieldId == 1));
             Assert.Contains(format, f => f.ItemFieldId == 8 && f.ItemFieldName == "Item");
+            Assert.Contains(format, f => f.ItemFieldId == 6 && f.ItemFieldName == Labels.Fields(name)[0].Id);
             Assert.Single(store.CheckPrintImportXmlFormat(name));
 
             string report = Labels.NewName("report");
