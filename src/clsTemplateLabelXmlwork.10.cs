@@ -306,6 +306,10 @@ namespace OBLENIA
                                 {
                                     //defining GS1 barcode 
                                     iTextSharp.text.pdf.Barcode128 gs1 = new iTextSharp.text.pdf.Barcode128();
+                                    // CODE128_UCC makes iTextSharp treat the text as GS1-128 data
+                                    // with application identifiers, unlike the plain Code 128
+                                    // branch.
+                                    gs1.CodeType = Barcode128.CODE128_UCC;
                                     gs1.TextAlignment = Element.ALIGN_CENTER;
                                     iTextSharp.text.pdf.BaseFont bf = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, BaseFont.NOT_EMBEDDED);
                                     cb.SetFontAndSize(bf, fontsize);
@@ -400,10 +404,6 @@ namespace OBLENIA
                                     gs1.StartStopText = false;
                                     gs1.ChecksumText = true;
                                     gs1.GenerateChecksum = true;
-                                    // CODE128_UCC makes iTextSharp treat the text as GS1-128 data
-                                    // with application identifiers, unlike the plain Code 128
-                                    // branch.
-                                    gs1.CodeType = Barcode128.CODE128_UCC;
                                     gs1.Extended = true;
                                     try
                                     {

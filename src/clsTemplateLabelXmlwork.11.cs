@@ -272,6 +272,8 @@ namespace OBLENIA
                             if (item.barcodetype.ToString().ToLower() == "gs1")
                             {
                                 Barcode128 barcode1281 = new Barcode128();
+                                // CODE128_UCC makes Barcode128 build a GS1-128 symbol.
+                                barcode1281.CodeType = Barcode.CODE128_UCC;
                                 barcode1281.TextAlignment = Element.ALIGN_CENTER;
                                 for (int i = 0; i < objdatasource.Count; i++)
                                 {
@@ -358,8 +360,6 @@ namespace OBLENIA
                                 barcode1281.StartStopText = false;
                                 barcode1281.ChecksumText = true;
                                 barcode1281.GenerateChecksum = true;
-                                // CODE128_UCC makes Barcode128 build a GS1-128 symbol.
-                                barcode1281.CodeType = Barcode.CODE128_UCC;
                                 barcode1281.Extended = true;
                                 // As with Code 128, a failure here only drops this field.
                                 try

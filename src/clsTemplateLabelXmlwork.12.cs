@@ -331,6 +331,7 @@ namespace OBLENIA
                                 {
 
                                     Barcode128 gs1128 = new Barcode128();
+                                    gs1128.CodeType = Barcode.CODE128_UCC;
                                     gs1128.TextAlignment = (Element.ALIGN_CENTER);
 
                                     for (int ct = 0; ct < objdatasource.Count; ct++)
@@ -340,7 +341,7 @@ namespace OBLENIA
                                         {
                                             if (publicprintcontroldetail.datasourcetext.ToString().ToLower() == "static")
                                             {
-                                                string test = testdata.Substring(testdata.Length - 1);
+                                                string test = publicprintcontroldetail.testdata.Substring(publicprintcontroldetail.testdata.Length - 1);
                                                 test.Remove(test.Length - 1);
 
                                                 string barcodevaluess = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
@@ -434,7 +435,6 @@ namespace OBLENIA
                                     gs1128.StartStopText = false;
                                     gs1128.ChecksumText = true;
                                     gs1128.GenerateChecksum = true;
-                                    gs1128.CodeType = Barcode.CODE128_UCC;
 
                                     gs1128.Extended = true;
                                     try

@@ -294,6 +294,8 @@ namespace OBLENIA
                                 if (objism.barcodetype.ToString().ToLower() == "gs1")
                                 {
                                     iTextSharp.text.pdf.Barcode128 lobjBarcode = new iTextSharp.text.pdf.Barcode128();
+                                    // The value is encoded in the UCC/EAN-128 form.
+                                    lobjBarcode.CodeType = iTextSharp.text.pdf.Barcode.CODE128_UCC;
                                     lobjBarcode.TextAlignment = iTextSharp.text.Element.ALIGN_CENTER;
                                     for (int i = 0; i < objdatasource.Count; i++)
                                     {
@@ -373,8 +375,6 @@ namespace OBLENIA
                                             lobjBarcode.Code = temp != null ? temp.ToString() : string.Empty;
                                     }
                                     lobjBarcode.StartStopText = false;
-                                    // The value is encoded in the UCC/EAN-128 form.
-                                    lobjBarcode.CodeType = iTextSharp.text.pdf.Barcode.CODE128_UCC;
                                     lobjBarcode.ChecksumText = true;
                                     lobjBarcode.GenerateChecksum = true;
                                     lobjBarcode.Extended = true;

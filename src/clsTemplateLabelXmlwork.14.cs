@@ -263,13 +263,11 @@ namespace OBLENIA
                                 {
                                     if (barcodeObject.Code != null && barcodeObject.Code != string.Empty)
                                     {
-                                        // With no font size the whole code is cleared. UPC-A, Code
-                                        // 39 and Interleaved 2 of 5 below behave differently: they
-                                        // keep the bars and only drop the human-readable text by
-                                        // setting Font to null.
+                                        // With no font size the bars are drawn without the
+                                        // human-readable text.
                                         if (pdffontsize == 0)
                                         {
-                                            barcodeObject.Code = string.Empty;
+                                            barcodeObject.Font = null;
                                         }
                                         else
                                         {
@@ -302,6 +300,10 @@ namespace OBLENIA
                             else if (lobjtemplatedetailslist.barcodetype.ToString().ToLower() == "gs1")
                             {
                                 Barcode128 barcodeObject = new Barcode128();
+                                // CODE128_UCC lets iText read application identifiers written in
+                                // parentheses inside Code, such as "(01)…". The parentheses appear
+                                // only in the printed text.
+                                barcodeObject.CodeType = Barcode128.CODE128_UCC;// Set Barcode Type
                                 barcodeObject.TextAlignment = Element.ALIGN_CENTER;
 
                                 for (int i = 0; i < objdatasource.Count; ++i)
@@ -395,10 +397,6 @@ namespace OBLENIA
 
                                 //Add Barcode Parameter
                                 barcodeObject.StartStopText = false;
-                                // CODE128_UCC lets iText read application identifiers written in
-                                // parentheses inside Code, such as "(01)…". The parentheses appear
-                                // only in the printed text.
-                                barcodeObject.CodeType = Barcode128.CODE128_UCC;// Set Barcode Type
                                 barcodeObject.ChecksumText = true;
                                 barcodeObject.GenerateChecksum = true;
                                 barcodeObject.Extended = true;
@@ -408,7 +406,7 @@ namespace OBLENIA
                                     {
                                         if (pdffontsize == 0)
                                         {
-                                            barcodeObject.Code = string.Empty;
+                                            barcodeObject.Font = null;
                                         }
                                         else
                                         {

@@ -321,6 +321,7 @@ namespace OBLENIA
                                 else if (objTemplateLabelsettings.barcodetype.ToString().ToLower() == "gs1")
                                 {
                                     iTextSharp.text.pdf.Barcode128 code128 = new iTextSharp.text.pdf.Barcode128();
+                                    code128.CodeType = iTextSharp.text.pdf.Barcode.CODE128_UCC;
                                     code128.TextAlignment = iTextSharp.text.Element.ALIGN_CENTER;
 
                                     //update the code128 variable from the available data source
@@ -332,7 +333,7 @@ namespace OBLENIA
                                         {
                                             if (objTemplateLabelsettings.datasourcetext.ToString().ToLower() == "static")
                                             {
-                                                var numbertest = testdata.Substring(testdata.Length - 1);
+                                                var numbertest = objTemplateLabelsettings.testdata.Substring(objTemplateLabelsettings.testdata.Length - 1);
                                                 numbertest.Remove(numbertest.Length - 1);
                                                 // For a static GS1 source, the configured
                                                 // "labelincrement" text is appended to testdata
@@ -411,7 +412,6 @@ namespace OBLENIA
                                     }
 
                                     code128.StartStopText = false;
-                                    code128.CodeType = iTextSharp.text.pdf.Barcode.CODE128_UCC;
                                     code128.ChecksumText = true;
                                     code128.GenerateChecksum = true;
                                     code128.Extended = true;

@@ -306,6 +306,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                 else if (objdetails.barcodetype.ToString().ToLower() == "gs1")
                                 {
                                     Barcode128 gs1 = new Barcode128();
+                                    ((Barcode)gs1).CodeType = Barcode.CODE128_UCC;
                                     ((Barcode)gs1).TextAlignment = Element.ALIGN_CENTER;
                                     // Same lookup order as the Code 128 branch. Only the "static"
                                     // case differs: it builds a new number and check digit from
@@ -407,7 +408,6 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
 
                                     }
                                     ((Barcode)gs1).StartStopText = false;
-                                    ((Barcode)gs1).CodeType = Barcode.CODE128_UCC;
                                     ((Barcode)gs1).ChecksumText = true;
                                     ((Barcode)gs1).GenerateChecksum = true;
                                     ((Barcode)gs1).Extended = true;

@@ -345,6 +345,7 @@ namespace OBLENIA
                                         else if (DetailItem.barcodetype.ToString().ToLower() == "gs1")
                                         {
                                             iTextSharp.text.pdf.Barcode128 gs1128 = new iTextSharp.text.pdf.Barcode128();
+                                            gs1128.CodeType = Barcode.CODE128_UCC;
 
                                             gs1128.TextAlignment = Element.ALIGN_CENTER;
 
@@ -439,7 +440,6 @@ namespace OBLENIA
                                             }
 
                                             gs1128.StartStopText = false;
-                                            gs1128.CodeType = Barcode.CODE128_UCC;
                                             gs1128.ChecksumText = true;
                                             gs1128.GenerateChecksum = true;
                                             gs1128.Extended = true;

@@ -325,6 +325,7 @@ namespace OBLENIA
                                             // except that "static" gets a freshly computed check
                                             // digit.
                                             Barcode128 gs128Barcode = new Barcode128 { TextAlignment = Element.ALIGN_CENTER };
+                                            gs128Barcode.CodeType = Barcode.CODE128_UCC;
 
                                             for (int i = 0; i < lobjcusagentlist.Count; i++)
                                             {
@@ -410,7 +411,6 @@ namespace OBLENIA
                                                     gs128Barcode.Code = fieldvalue != null ? fieldvalue.ToString() : string.Empty;
                                             }
                                             gs128Barcode.StartStopText = false;
-                                            gs128Barcode.CodeType = Barcode.CODE128_UCC;
                                             gs128Barcode.ChecksumText = true;
                                             gs128Barcode.GenerateChecksum = true;
                                             gs128Barcode.Extended = true;

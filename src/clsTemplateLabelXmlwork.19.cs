@@ -261,6 +261,8 @@ namespace OBLENIA
                                         else if (tempdetlist.barcodetype.ToString().ToLower() == "gs1")
                                         {
                                             Barcode128 Code128 = new Barcode128();
+                                            // CODE128_UCC produces a GS1-128 symbol.
+                                            Code128.CodeType = Barcode.CODE128_UCC;
                                             Code128.TextAlignment = Element.ALIGN_CENTER;
                                             for (int k = 0; k < objlst.Count; k++)
                                             {
@@ -325,8 +327,6 @@ namespace OBLENIA
                                                 }
                                             }
                                             Code128.StartStopText = false;
-                                            // CODE128_UCC produces a GS1-128 symbol.
-                                            Code128.CodeType = Barcode.CODE128_UCC;
                                             Code128.ChecksumText = true;
                                             Code128.GenerateChecksum = true;
                                             Code128.Extended = true;

@@ -266,6 +266,7 @@ namespace OBLENIA
                                         else if (tm.barcodetype.ToString().ToLower() == "gs1")
                                         {
                                             iTextSharp.text.pdf.Barcode128 code128 = new iTextSharp.text.pdf.Barcode128();
+                                            code128.CodeType = Barcode.CODE128_UCC;
                                             code128.TextAlignment = Element.ALIGN_CENTER;
                                             for (int i = 0; i < objOrders.Count; i++)
                                             {
@@ -332,7 +333,6 @@ namespace OBLENIA
                                                 }
                                             }
                                             code128.StartStopText = false;
-                                            code128.CodeType = Barcode.CODE128_UCC;
                                             code128.ChecksumText = true;
                                             code128.GenerateChecksum = true;
                                             code128.Extended = true;

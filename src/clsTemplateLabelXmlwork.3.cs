@@ -215,6 +215,7 @@ namespace OBLENIA
                             // Uses the same data lookup and font rules as the code128 branch; only
                             // the code type differs.
                             Barcode128 code128Bar = new Barcode128();
+                            code128Bar.CodeType = Barcode.CODE128_UCC;
                             code128Bar.TextAlignment = Element.ALIGN_CENTER;
                             for (int j = 0; j < objdatasource.Count; j++)
                             {
@@ -248,7 +249,6 @@ namespace OBLENIA
                             {
                             if (code128Bar.Code != null && code128Bar.Code != string.Empty)
                             {
-                                code128Bar.CodeType = Barcode.CODE128_UCC;
                                 code128Bar.Extended = true;
                                 if (fieldTypeName.ToLower() == "barcode" && Rowdata_str == "")
                                 {
@@ -354,9 +354,10 @@ namespace OBLENIA
                             code128Bar.CodeType = Barcode.UPCA;
                             code128Bar.Extended = true;
 
-                            // Unlike the other barcode kinds, nothing here is caught. A code UPC-A
-                            // cannot encode throws out of this method before the document is
-                            // closed.
+                            // As with the other barcode kinds, a code UPC-A cannot encode drops only
+                            // this field.
+                            try
+                            {
                             if (code128Bar.Code != null && code128Bar.Code != string.Empty)
                             {
                                 // UPC-A always prints its human-readable text. The size comes from
@@ -370,6 +371,8 @@ namespace OBLENIA
                                 img.RotationDegrees = templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0;
                                 cb.AddImage(img);
                             }
+                            }
+                            catch (Exception ex) { }
                         }
                         else if (templatefield.barcodetype.ToString().ToLower() == "code39")
                         {

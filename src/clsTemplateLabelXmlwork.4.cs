@@ -194,6 +194,7 @@ namespace OBLENIA
                         if (objdetailsval.barcodetype.ToString().ToLower() == "gs1")
                         {
                             Barcode128 BarcodeGs = new Barcode128();
+                            BarcodeGs.CodeType = Barcode.CODE128_UCC;
                             BarcodeGs.TextAlignment = Element.ALIGN_CENTER;
                             for (int i = 0; i < objdatasource.Count; i++)
                             {
@@ -216,7 +217,6 @@ namespace OBLENIA
                             {
                                 if (BarcodeGs.Code != null && BarcodeGs.Code != string.Empty)
                                 {
-                                    BarcodeGs.CodeType = Barcode.CODE128_UCC;
                                     BarcodeGs.Extended = true;
                                     BarcodeGs.Font = BaseFont.CreateFont("Helvetica", BaseFont.CP1252, false);
                                     BarcodeGs.Size = lfptsize;
@@ -331,8 +331,10 @@ namespace OBLENIA
                             upcbarcode.StartStopText = false;
                             upcbarcode.CodeType = Barcode.UPCA;
                             upcbarcode.Extended = true;
-                            // Unlike the other barcode kinds, this block has no try, so an
-                            // exception from CreateImageWithBarcode leaves the method.
+                            // As with the other barcode kinds, a code UPC-A cannot encode drops only
+                            // this field.
+                            try
+                            {
                             if (upcbarcode.Code != null && upcbarcode.Code != string.Empty)
                             {
                                 upcbarcode.Font = BaseFont.CreateFont("Helvetica", BaseFont.CP1252, false);
@@ -344,6 +346,8 @@ namespace OBLENIA
                                 imageupc.RotationDegrees = objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0F;
                                 cb.AddImage(imageupc);
                             }
+                            }
+                            catch (Exception ex) { }
                         }
                         else if (objdetailsval.barcodetype.ToString().ToLower() == "code39")
                         {

@@ -260,6 +260,9 @@ namespace OBLENIA
                             Barcode128 gs1Code = new Barcode128 {
                                 TextAlignment = 1
                             };
+                            // 10 is Barcode.CODE128_UCC, so Barcode128 starts the symbol with FNC1
+                            // and the text reads as GS1-128 with application identifiers.
+                            gs1Code.CodeType = 10;
                             for (int n = 0; n < objdatasource.Count; n++)
                             {
                                 PropertyInfo info4 = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
@@ -343,9 +346,6 @@ namespace OBLENIA
                                 }
                             }
                             gs1Code.StartStopText = false;
-                            // 10 is Barcode.CODE128_UCC, so Barcode128 starts the symbol with FNC1
-                            // and the text reads as GS1-128 with application identifiers.
-                            gs1Code.CodeType = 10;
                             gs1Code.ChecksumText = true;
                             gs1Code.GenerateChecksum = true;
                             gs1Code.Extended = true;
@@ -540,18 +540,18 @@ namespace OBLENIA
                                     }
                                     if (current.datasourcetext.ToLower().Trim() == "salesprice")
                                     {
-                                        if (double.TryParse(obj2.ToString().Trim(), out double num13))
+                                        if (double.TryParse(Convert.ToString(obj2).Trim(), out double num13))
                                         {
                                             eanCode.Code = Convert.ToDouble(obj2.ToString()).ToString("N2");
                                         }
                                         else
                                         {
-                                            eanCode.Code = obj2.ToString();
+                                            eanCode.Code = Convert.ToString(obj2);
                                         }
                                     }
                                     else
                                     {
-                                        eanCode.Code = obj2.ToString();
+                                        eanCode.Code = Convert.ToString(obj2);
                                     }
                                 }
                                 eanCode.StartStopText = false;

@@ -305,6 +305,7 @@ namespace OBLENIA
                             else if (lobjclsTemplateLabelXmlwork.barcodetype.ToString().ToLower() == "gs1")
                             {
                                 Barcode128 gs1 = new Barcode128();
+                                gs1.CodeType = Barcode.CODE128_UCC;
                                 gs1.TextAlignment = Element.ALIGN_CENTER;
                                 BaseFont baseFont = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
                                 cb.SetFontAndSize(baseFont, fontsize);
@@ -404,7 +405,6 @@ namespace OBLENIA
                                 }
 
                                 gs1.StartStopText = false;
-                                gs1.CodeType = Barcode.CODE128_UCC;
                                 gs1.ChecksumText = true;
                                 gs1.GenerateChecksum = true;
                                 gs1.Extended = true;
@@ -447,6 +447,10 @@ namespace OBLENIA
                                         else if (lobjclsTemplateLabelXmlwork.datasourcetext.ToString().ToLower() == "routingno")
                                         {
                                             value = lobjclsTemplateLabelXmlwork.testdata.ToString();
+                                        }
+                                        else if (lobjclsTemplateLabelXmlwork.datasourcetext.ToString().ToLower() == "itemincrement")
+                                        {
+                                            value = labelincrement.ToString();
                                         }
                                         else
                                         {
@@ -609,19 +613,19 @@ namespace OBLENIA
 
                                         if (lobjclsTemplateLabelXmlwork.datasourcetext.ToLower().Trim() == "salesprice")
                                         {
-                                            if (Double.TryParse(value.ToString().Trim(), out pdouble))
+                                            if (Double.TryParse(Convert.ToString(value).Trim(), out pdouble))
                                             {
                                                 upca.Code = (Convert.ToDouble(value.ToString())).ToString("N2");
                                             }
                                             else
                                             {
-                                                upca.Code = value.ToString();
+                                                upca.Code = Convert.ToString(value);
                                             }
 
                                         }
                                         else
                                         {
-                                            upca.Code = value.ToString();
+                                            upca.Code = Convert.ToString(value);
                                         }
                                     }
 

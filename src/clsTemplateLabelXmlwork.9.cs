@@ -332,6 +332,10 @@ namespace OBLENIA
                             if (objtemplatedetailslist1.barcodetype.ToString().ToLower() == "gs1")
                             {
                                 Barcode128 barcode = new Barcode128();
+                                // CODE128_UCC makes iTextSharp encode the value as GS1-128 with a
+                                // leading FNC1. It is set before Code, so that application
+                                // identifiers in parentheses are read.
+                                barcode.CodeType = Barcode128.CODE128_UCC;
                                 barcode.TextAlignment = Element.ALIGN_CENTER;
                                 for (int i = 0; i < objdatasource.Count; i++)
                                 {
@@ -428,10 +432,6 @@ namespace OBLENIA
                                 barcode.StartStopText = false;
                                 barcode.ChecksumText = true;
                                 barcode.GenerateChecksum = true;
-                                // CODE128_UCC makes iTextSharp encode the value as GS1-128 with a
-                                // leading FNC1. It is set after the loop, together with the other
-                                // settings, and applies to the final Code.
-                                barcode.CodeType = Barcode128.CODE128_UCC;
                                 barcode.Extended = true;
                                 try
                                 {
