@@ -119,8 +119,8 @@ namespace OBLENIA
                         // one at the same place.
                         foreach (clsTemplateLabelXmlwork objclstemplateload in objtemplatedetailslist)
                         {
-                            xposition = Convert.ToSingle(objclstemplateload.xposition);
-                            yposition = Convert.ToSingle(objclstemplateload.yposition);
+                            xposition = Convert.ToSingle(objclstemplateload.xposition) / pwdfontsize;
+                            yposition = Convert.ToSingle(objclstemplateload.yposition) / pwdfontsize;
                             // An empty font size becomes 0. An empty xposition or yposition makes
                             // Convert.ToSingle throw, and the outer catch then ends the whole
                             // print.

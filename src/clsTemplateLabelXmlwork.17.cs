@@ -145,11 +145,11 @@ namespace OBLENIA
                                 foreach (var DetailItem in objtemplatedetailslist)
                                 {
                                     SageHelper.WriteLog("Step9: In for each getting dimensions start");
-                                    // Positions are used as given, with no empty check. An empty
+                                    // Positions are in inches, with no empty check. An empty
                                     // or non-numeric value throws and the outer catch ends the
                                     // whole run. A null value converts to 0.
-                                    xposition = Convert.ToSingle(DetailItem.xposition);
-                                    yposition = Convert.ToSingle(DetailItem.yposition);
+                                    xposition = Convert.ToSingle(DetailItem.xposition) / imgHandlered;
+                                    yposition = Convert.ToSingle(DetailItem.yposition) / imgHandlered;
                                     // An empty fontsize gives 0. That hides the text under
                                     // barcodes and sets zero-size text in the text branch.
                                     fontSize = DetailItem.fontsize != "" ? Convert.ToSingle(DetailItem.fontsize) : 0;

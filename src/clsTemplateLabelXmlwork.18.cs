@@ -805,9 +805,10 @@ namespace OBLENIA
 
                                                 }
                                             }
-                                            // Salesprice text is drawn on one line and never goes
-                                            // through the wrapping path.
-                                            if (IndLblDProp.datasourcetext.ToLower() == "salesprice")
+                                            // A salesprice is drawn on one line and never goes
+                                            // through the wrapping path; a missing one is drawn as
+                                            // other text is.
+                                            if (IndLblDProp.datasourcetext.ToLower() == "salesprice" && fieldvalue != null)
                                             {
                                                 double resultdata;
                                                 if (double.TryParse(fieldvalue.ToString(), out resultdata))

@@ -115,8 +115,8 @@ namespace OBLENIA
                     // where they overlap.
                     foreach (OBLENIA.clsTemplateLabelXmlwork lobjclsTemplateLabelXmlwork in objtemplatedetailslist)
                         {
-                        xPosition = Convert.ToSingle(lobjclsTemplateLabelXmlwork.xposition);
-                        yPosition = Convert.ToSingle(lobjclsTemplateLabelXmlwork.yposition);
+                        xPosition = Convert.ToSingle(lobjclsTemplateLabelXmlwork.xposition) / pixel;
+                        yPosition = Convert.ToSingle(lobjclsTemplateLabelXmlwork.yposition) / pixel;
                         fontsize = Convert.ToSingle(lobjclsTemplateLabelXmlwork.fontsize);
                         // The ?: fallback means these nullable sizes are never null, so the
                         // (float) casts below cannot throw. A blank size gives 0, which flattens

@@ -1,5 +1,8 @@
 using System.Diagnostics;
 using System.Drawing;
+using System.IO;
+using System.Linq;
+using ZXing;
 
 namespace OBLENIA.Tests
 {
@@ -19,6 +22,18 @@ namespace OBLENIA.Tests
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 return output;
+            }
+        }
+
+        /// <summary>The texts of the barcodes and QR codes that a reader finds on the PDF's first page.</summary>
+        public static string[] Barcodes(string pdfFile)
+        {
+            string png = Path.GetTempFileName();
+            Run("pdftoppm", "-r 300 -png -singlefile \"" + pdfFile.Replace('\\', '/') + "\" \"" + png + "\"");
+            using (var page = new Bitmap(png + ".png"))
+            {
+                Result[] found = new BarcodeReader { Options = { TryHarder = true } }.DecodeMultiple(page);
+                return found == null ? new string[0] : found.Select(r => r.Text).ToArray();
             }
         }
 
