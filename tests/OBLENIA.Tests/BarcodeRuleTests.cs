@@ -37,6 +37,57 @@ namespace OBLENIA.Tests
         }
 
         [Fact]
+        public void Gs1AndCode128BarcodesCarryTheirValues()
+        {
+            Sage.PurchaseOrders().LogOn();
+            ArrayList rows = new clsPurchaseOrder().GetPOLine("PO2");
+            string name = Labels.NewName("gs1");
+            Labels.Create(name, "order", "3", "2");
+            Labels.AddField(name, "Gtin", "GTIN", "0", "gs1", "0.2", "1.2", "order");
+            Labels.AddField(name, "Lot", "static", "123", "gs1", "0.2", "0.2", "order");
+            var labels = new clsTemplateLabelXmlwork();
+
+            // Application identifiers in parentheses are read as such.
+            labels.PrintTemplateForPOMultiple(name, "3", "2", "order", 1, Labels.Fields(name), rows, new Dictionary<string, string> { { "GTIN", "(01)09501101530003" } }, "Label");
+            Assert.Contains("0109501101530003", Pdf.Barcodes(Labels.PdfFile(name)));
+
+            // A static GS1 value is the field's test data and its check digit.
+            labels.PrintTemplateForPOIncrementCounter(name, "3", "2", "order", 1, 1, Labels.Fields(name), rows, new Dictionary<string, string>());
+            Assert.Contains("1236", Pdf.Barcodes(Labels.PdfFile(name)));
+            Sage.SalesOrders().LogOn();
+            labels.PrintTemplateForSalesOrderIncrementCounter(name, "3", "2", "order", 1, 1, Labels.Fields(name), new clsSalesOrder().GetSOLine("SO2"), "0", "", "", "", "", new Dictionary<string, string>());
+            Assert.Contains("1236", Pdf.Barcodes(Labels.PdfFile(name)));
+
+            // A Code 128 field without a font size keeps its bars.
+            name = Labels.OrderTemplate("SalesOrderLineItemRefFullName", "code128");
+            var fields = Labels.Fields(name);
+            fields[1].fontsize = "";
+            labels.PrintTemplateForSalesOrderMultiple(name, "3", "2", "order", 1, fields, new clsSalesOrder().GetSOLine("SO2"), "0", "", "", "", "", new Dictionary<string, string>(), "Label");
+            Assert.Equal(new[] { "PIPE-9" }, Pdf.Barcodes(Labels.PdfFile(name)));
+        }
+
+        [Fact]
+        public void ItemCounterLabelsEncodeThePageAndSkipAMissingUpc()
+        {
+            string name = Labels.NewName("counter");
+            Labels.Create(name, "item list", "3", "2");
+            Labels.AddField(name, "Page", "itemincrement", "1", "datamatrix", "0.2", "0.2");
+            Labels.AddField(name, "Upc", "Upc", "036000291452", "upc-a", "1.6", "0.2");
+            Labels.AddField(name, "Item", "ItemCode", "X-1", "", "0.2", "1.6");
+            var items = new ArrayList { new LineItem { CustomItem = new Dictionary<string, string> { { "ITEMCODE", "BOLT-1" }, { "UPC", null } } } };
+            var labels = new clsTemplateLabelXmlwork();
+
+            var fields = Labels.Fields(name);
+            fields[0].imgnewwidth = "0.6";
+            labels.PrintTemplateForItemIncrementCounter(name, "3", "2", "item list", "", "", 1, fields, items);
+            Assert.Equal(new[] { "1" }, Pdf.Barcodes(Labels.PdfFile(name)));
+            Assert.Contains("BOLT-1", Labels.PrintedText(name));
+
+            labels.PrintTemplateForItems(name, "3", "2", "item list", "", "", 1, Labels.Fields(name), items, "Label");
+            Assert.Contains("BOLT-1", Labels.PrintedText(name));
+        }
+
+        [Fact]
         public void InterleavedTwoOfFivePadsAnOddCountOfDigits()
         {
             string name = Labels.NewName("itf");

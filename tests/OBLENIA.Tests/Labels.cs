@@ -24,10 +24,16 @@ namespace OBLENIA.Tests
             return new clsTemplateLabelXmlwork().GetFieldPropertiesList(name, "");
         }
 
+        /// <summary>The label PDF a label job wrote for the template.</summary>
+        public static string PdfFile(string name)
+        {
+            return Path.Combine(Application.StartupPath, "ZPLPrint", name + ".pdf");
+        }
+
         /// <summary>The text of the label PDF a label job wrote for the template.</summary>
         public static string PrintedText(string name)
         {
-            return Pdf.Text(Path.Combine(Application.StartupPath, "ZPLPrint", name + ".pdf"));
+            return Pdf.Text(PdfFile(name));
         }
 
         /// <summary>An order template: the row property as text and as a barcode of the given type.</summary>

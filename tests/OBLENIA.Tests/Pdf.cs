@@ -1,5 +1,7 @@
 using System.Diagnostics;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using ZXing;
@@ -25,16 +27,42 @@ namespace OBLENIA.Tests
             }
         }
 
-        /// <summary>The texts of the barcodes and QR codes that a reader finds on the PDF's first page.</summary>
+        /// <summary>
+        /// The texts of the barcodes that a reader finds on the PDF's first page, and of the codes
+        /// drawn there as images (QR, DataMatrix), each read from the image enlarged.
+        /// </summary>
         public static string[] Barcodes(string pdfFile)
         {
-            string png = Path.GetTempFileName();
-            Run("pdftoppm", "-r 300 -png -singlefile \"" + pdfFile.Replace('\\', '/') + "\" \"" + png + "\"");
-            using (var page = new Bitmap(png + ".png"))
+            string prefix = Path.GetTempFileName();
+            string pdf = "\"" + pdfFile.Replace('\\', '/') + "\" \"" + prefix + "\"";
+            Run("pdftoppm", "-r 300 -png -singlefile " + pdf);
+            Run("pdfimages", "-png -f 1 -l 1 " + pdf);
+            var reader = new BarcodeReader { Options = { TryHarder = true } };
+            var texts = new List<string>();
+            using (var page = new Bitmap(prefix + ".png"))
             {
-                Result[] found = new BarcodeReader { Options = { TryHarder = true } }.DecodeMultiple(page);
-                return found == null ? new string[0] : found.Select(r => r.Text).ToArray();
+                texts.AddRange((reader.DecodeMultiple(page) ?? new Result[0]).Select(r => r.Text));
             }
+            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(prefix), Path.GetFileName(prefix) + "-*.png"))
+            {
+                using (var image = new Bitmap(file))
+                using (var enlarged = new Bitmap(image.Width * 8 + 40, image.Height * 8 + 40))
+                {
+                    using (Graphics g = Graphics.FromImage(enlarged))
+                    {
+                        g.Clear(Color.White);
+                        g.InterpolationMode = InterpolationMode.NearestNeighbor;
+                        g.PixelOffsetMode = PixelOffsetMode.Half;
+                        g.DrawImage(image, 20, 20, image.Width * 8, image.Height * 8);
+                    }
+                    Result code = reader.Decode(enlarged);
+                    if (code != null && !texts.Contains(code.Text))
+                    {
+                        texts.Add(code.Text);
+                    }
+                }
+            }
+            return texts.ToArray();
         }
 
         public static Size ImageSize(string file)
