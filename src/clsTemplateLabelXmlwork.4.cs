@@ -26,8 +26,8 @@ namespace OBLENIA
         #region Start Release 5.12.1-Pos Report
         /// <summary>
         /// Builds a one-page PDF of the template in ZPLFormat from the element list, then renders
-        /// it to a TIFF preview via ConvertPdfToImage. Positions and sizes in the list are inches
-        /// given as strings.
+        /// it to a TIFF preview via ConvertPdfToImage. Positions and barcode sizes in the list are
+        /// inches given as strings; image and line sizes are page units, as the resized image is.
         /// </summary>
         public string InsertImageToPDF(string Templatename, string templateheaderwidth, string templateheaderheight, string TransType, string resizeImagePath, float imgaddwidth, float imgaddheight
                                             , float imgxpos, float imgypos, List<clsTemplateLabelXmlwork> objtemplatedetailslist, List<QuickBooksField> objdatasource)

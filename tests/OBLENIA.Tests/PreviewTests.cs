@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -36,6 +38,42 @@ namespace OBLENIA.Tests
             Assert.Equal(new Size(576, 384), Pdf.ImageSize(tiff));
         }
     
+
+        [Fact]
+        public void LabelFilesLandInTheProgramFolderWhateverTheWorkingFolder()
+        {
+            string name = Labels.NewName("where");
+            var store = Labels.Create(name, "order", "3", "2");
+            Labels.AddField(name, "Item", "SalesOrderLineItemRefFullName", "A-100", "", "0.2", "1.6", "order");
+            Sage.SalesOrders().LogOn();
+            var rows = new clsSalesOrder().GetSOLine("SO1");
+            string home = Environment.CurrentDirectory;
+            foreach (string folder in new[] { "ZPLFormat", "PdfImagesList", "ZPLPrint", "PdfPrintImagesList" })
+            {
+                string path = Path.Combine(Application.StartupPath, folder);
+                if (Directory.Exists(path))
+                {
+                    Directory.Delete(path, true);
+                }
+            }
+            Environment.CurrentDirectory = Path.GetTempPath();
+            try
+            {
+                Assert.Equal(new[] { "---Select Template---" }, store.GetTemplateNameList().Select(t => t.ItemFieldName));
+                store.CreateUpdateTemplatePDF(name, "3", "2", "2", "", Labels.Fields(name), new List<QuickBooksField> { new QuickBooksField(1, "SalesOrderLineItemRefFullName") });
+                Assert.True(File.Exists(Path.Combine(Application.StartupPath, "PdfImagesList", name, name + ".Tiff")));
+                Assert.Contains(name, store.GetTemplateNameList().Select(t => t.ItemFieldName));
+
+                Assert.Equal("", store.GetSalesOrderUDFFilterOrders("NUT-2", name, "3", "2", "order", Labels.Fields(name), rows, "Label", new Dictionary<string, string>(), "Label"));
+                Assert.Contains("NUT-2", Labels.PrintedText(name));
+                Assert.Equal("", store.PrintTemplateForSalesOrderIncrementCounter(name, "3", "2", "order", 1, 1, Labels.Fields(name), rows, "0", "", "", "", "", new Dictionary<string, string>()));
+                Assert.NotEmpty(Directory.GetFiles(Path.Combine(Application.StartupPath, "PdfPrintImagesList", name)));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = home;
+            }
+        }
 
         [Fact]
         public void ImageFieldIsDrawnFromItsResizedImageWhichCanBeDeleted()
