@@ -35,8 +35,9 @@ namespace OBLENIA.Tests
         }
 
         /// <summary>
-        /// The job draws every field (the QR codes where it draws them), with the price it is given; with no price it still draws the
-        /// item; a field it cannot place makes it fail, by its result or by throwing.
+        /// The job draws every field (the QR codes where it draws them) with the price it is given;
+        /// with no price it still draws the item; a field it cannot place makes it fail, by its
+        /// result or by throwing.
         /// </summary>
         private static void AssertDrawn(string folder, string name, List<clsTemplateLabelXmlwork> fields, Func<List<clsTemplateLabelXmlwork>, string, string> job, string item, string qr)
         {

@@ -34,9 +34,9 @@ namespace OBLENIA.Tests
         public static string[] Barcodes(string pdfFile)
         {
             string prefix = Path.GetTempFileName();
-            string pdf = "\"" + pdfFile.Replace('\\', '/') + "\" \"" + prefix + "\"";
-            Run("pdftoppm", "-r 300 -png -singlefile " + pdf);
-            Run("pdfimages", "-png -f 1 -l 1 " + pdf);
+            string pdfAndPrefix = "\"" + pdfFile.Replace('\\', '/') + "\" \"" + prefix + "\"";
+            Run("pdftoppm", "-r 300 -png -singlefile " + pdfAndPrefix);
+            Run("pdfimages", "-png -f 1 -l 1 " + pdfAndPrefix);
             var reader = new BarcodeReader { Options = { TryHarder = true } };
             var texts = new List<string>();
             using (var page = new Bitmap(prefix + ".png"))
