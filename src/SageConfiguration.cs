@@ -25,13 +25,3 @@ namespace OBLENIA
         }
     }
 }
-
-namespace LabelConnector
-{
-    /// <summary>
-    /// The label settings under the name the label pieces use.
-    /// </summary>
-    public class QBConfiguration : OBLENIA.SageConfiguration
-    {
-    }
-}

@@ -41,7 +41,6 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
             double y = 0;
             int pixelsForQRcode1 = 0;
 
-            SageConfiguration objsconfig = new SageConfiguration();
             // Both outputs are named after Templatename, so a later run for the same template
             // replaces the earlier files.
             string outputPdfPath1 = System.Windows.Forms.Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
@@ -329,8 +328,8 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                 // catch below falls back to the lookup data. An
                                                 // empty testdata, for example, makes Substring
                                                 // throw.
-                                                string labelincrement = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
-                                                string tempdata = GTIN_14 + labelincrement;
+                                                string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
+                                                string tempdata = GTIN_14 + labelIncrement;
 
                                                 //Calculate the check digit of new appended number
                                                 char[] chars = tempdata.ToArray();

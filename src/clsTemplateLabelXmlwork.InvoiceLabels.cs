@@ -50,7 +50,6 @@ namespace OBLENIA
             float x = 48;
             string strMidatro_label_datan_folder_path = String.Empty;
             string strPdfFilePath = string.Empty;
-            OBLENIA.SageConfiguration objDefault = new OBLENIA.SageConfiguration();
             // Templatename goes straight into the file paths, so it must be a valid file name.
             strMidatro_label_datan_folder_path = System.Windows.Forms.Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
             strPdfFilePath = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
@@ -317,8 +316,8 @@ namespace OBLENIA
                                                 // in its place, and a new check digit goes on the
                                                 // end.
                                                 string chartinRemoved = objism.testdata.Remove(objism.testdata.Length - 1);
-                                                string strlabelincrnument = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
-                                                string cursIncrementedValue = chartinRemoved + strlabelincrnument;
+                                                string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
+                                                string cursIncrementedValue = chartinRemoved + labelIncrement;
                                                 // Check digit over the incremented value, counted
                                                 // from the right. The rightmost digit gets weight 3
                                                 // and the next gets weight 1, alternating. Example:

@@ -51,7 +51,6 @@ namespace OBLENIA
             string SGFledValue = string.Empty;
             string pdfimgfilename = string.Empty;
             string resultpdfpath = string.Empty;
-            new SageConfiguration();
             List<clsInvoice> lobjcusagentlist;
             // Both paths sit under the application folder and are keyed only by template name, so
             // every run of the same template writes to the same files.
@@ -343,8 +342,8 @@ namespace OBLENIA
                                                         // makes Remove throw, and the value then comes from
                                                         // the lookup in the catch below.
                                                         var testvalue = (IndLblDProp.testdata).Remove((IndLblDProp.testdata).Length - 1);
-                                                        var lableincrement = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
-                                                        var modvalue = testvalue + lableincrement;
+                                                        var labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
+                                                        var modvalue = testvalue + labelIncrement;
                                                         // Weights start at the rightmost digit and alternate
                                                         // 3, 1, 3, and so on. For "12345" the sum is 5×3 +
                                                         // 4×1 + 3×3 + 2×1 + 1×3 = 33.

@@ -46,7 +46,6 @@ namespace OBLENIA
             List<clsInvoice> p_dtlst = null;
              
             
-            SageConfiguration objSageConfiguration = new SageConfiguration();
             List<clsInvoice> filterinv = null;
             
             // The PDF is named after the template, so each run replaces the previous file for that
@@ -366,9 +365,9 @@ namespace OBLENIA
                                                         // so the catch falls back to the data-extension
                                                         // lookup under "STATIC".
                                                         string stat = DetailItem.testdata.Remove(DetailItem.testdata.Length - 1);
-                                                        string labelincrement = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
+                                                        string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
 
-                                                        string sumoriginal = stat + labelincrement;
+                                                        string sumoriginal = stat + labelIncrement;
                                                         char[] reversed = sumoriginal.Reverse()
                                               .ToArray();
                                                         // Digits are weighted 3, 1, 3, 1, ... starting from

@@ -54,7 +54,6 @@ namespace OBLENIA
 
             outputpath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
-            new SageConfiguration();
 
             if (File.Exists(outputpath))
             {
@@ -325,12 +324,12 @@ namespace OBLENIA
                                             lastdigit = lobjclsTemplateLabelXmlwork.testdata.Substring(lobjclsTemplateLabelXmlwork.testdata.Length - 1);
                                             string subValue = lobjclsTemplateLabelXmlwork.testdata.Remove(lobjclsTemplateLabelXmlwork.testdata.Length - 1); // subValue = 123456
 
-                                            string labelincrementsetting;
+                                            string labelIncrement;
                                             // The digits appended here come from the
                                             // "labelincrement" label setting, not from the local
                                             // labelincrement page counter.
-                                            labelincrementsetting = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
-                                            string valueplus1 = subValue + labelincrementsetting; // value = 1234567
+                                            labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
+                                            string valueplus1 = subValue + labelIncrement; // value = 1234567
                                             char[] reversed = valueplus1.Reverse().ToArray();
                                             // Weights run from the rightmost digit: positions 0,
                                             // 2, 4… count three times and positions 1, 3, 5… count

@@ -42,7 +42,6 @@ namespace OBLENIA
             // str4 and str6 below name the same PDF file.
             path = Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";
             str4 = Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
-            SageConfiguration configuration = new SageConfiguration();
             if (File.Exists(str4))
             {
                 // Forcing a collection and running pending finalizers releases file handles still
@@ -275,10 +274,10 @@ namespace OBLENIA
                                         // Remove throw, which sends this field to the CustomItem
                                         // lookup in the catch block.
                                         string baseValue = current.testdata.Remove(current.testdata.Length - 1);
-                                        string increment = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
+                                        string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
                                         // The configured increment is joined as text, not added as
                                         // a number, so "1234" followed by "5" becomes "12345".
-                                        string labelValue = baseValue + increment;
+                                        string labelValue = baseValue + labelIncrement;
                                         char[] reversed = labelValue.Reverse().ToArray();
                                         // Weights count from the rightmost character: positions 0,
                                         // 2, 4 and so on from the right count three times, the

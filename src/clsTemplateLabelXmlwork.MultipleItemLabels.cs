@@ -50,7 +50,6 @@ namespace OBLENIA
             float incrementallylinepostion1 = 48f;
             string Imagedownloadpath = "";
             string imagedestinationpath = "";
-            SageConfiguration lobjSageConfiguration = new SageConfiguration();
             Imagedownloadpath = System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";
             imagedestinationpath = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
             // Every exception up to the return is swallowed by the catch at the end, and the
@@ -351,7 +350,7 @@ namespace OBLENIA
                                             // Substring above, throw; the catch then tries the
                                             // CustomItem lookup instead.
                                             var withoutLastDigit = objtemplatedetailslist1.testdata.Remove(objtemplatedetailslist1.testdata.Length - 1);
-                                            string labelIncrement = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
+                                            string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
                                             var digits = withoutLastDigit + labelIncrement;
                                             char[] reversed = digits.ToArray().Reverse().ToArray();
                                             // Weights run 3, 1, 3, … starting from the rightmost

@@ -46,7 +46,6 @@ namespace OBLENIA
             float newxposition = 48f; float newyposition = 48f;
             string pdfpath = string.Empty;
             string pdfTiffpath = string.Empty;
-            SageConfiguration objconfigpath = new SageConfiguration();
             // Only the TIFF file is deleted before printing. Its per-template folder is left in
             // place.
             pdfTiffpath = (Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff");
@@ -331,8 +330,8 @@ namespace OBLENIA
                                                 // The value returned for "labelincrement" is
                                                 // appended as text. This branch does not read
                                                 // lstritemincr.
-                                                string lstrincrement = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
-                                                string lstrncrementdata = lstrtestdata + lstrincrement;
+                                                string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
+                                                string lstrncrementdata = lstrtestdata + labelIncrement;
 
                                                 char[] reversed = lstrncrementdata.Reverse().ToArray();
                                                 // Weights run 3,1,3,1 from the rightmost character,

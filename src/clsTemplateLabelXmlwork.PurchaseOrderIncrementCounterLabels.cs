@@ -52,7 +52,6 @@ namespace OBLENIA
 
             float lineSpacing = 48;
             float lineSpacing2 = 48;
-            SageConfiguration sgcon  = new SageConfiguration();
 
 
 
@@ -344,12 +343,12 @@ namespace OBLENIA
                                                 string test = publicprintcontroldetail.testdata.Substring(publicprintcontroldetail.testdata.Length - 1);
                                                 test.Remove(test.Length - 1);
 
-                                                string barcodevaluess = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
+                                                string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
 
                                                 // The static GS1 value is testdata followed by the
                                                 // configured labelincrement setting. The check digit
                                                 // covers that whole joined string.
-                                                string gs1_barcodevalues = publicprintcontroldetail.testdata.ToString() + barcodevaluess;
+                                                string gs1_barcodevalues = publicprintcontroldetail.testdata.ToString() + labelIncrement;
                                                 var reversed = gs1_barcodevalues.Reverse().ToArray();
                                                 // Check digit by the mod-10 weighting used for GS1
                                                 // numbers. Digits are read from the right, the

@@ -11,7 +11,6 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System.Windows.Forms;
 using System.Collections;
-using LabelConnector;
 using NReco.PdfRenderer;
 
 namespace OBLENIA
@@ -45,7 +44,6 @@ namespace OBLENIA
             float x2 = 48;
             string fullandResultFilepath = string.Empty;
             string fullAndResultPdf = string.Empty;
-            SageConfiguration lobjQBconfig = new SageConfiguration();
             // The TIFF and PDF from an earlier run of the same template are removed first, so
             // neither is left over if this run stops before writing new ones.
             fullandResultFilepath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
@@ -291,8 +289,8 @@ namespace OBLENIA
                                             string input = item.testdata.Remove(item.testdata.Length - 1);
                                             // The increment is joined as text, not added: input
                                             // "1234" with "labelincrement" "7" becomes "12347".
-                                            string INCR = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
-                                            string inputIncr = input + INCR;
+                                            string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
+                                            string inputIncr = input + labelIncrement;
                                             // Char.GetNumericValue returns -1 for a non-digit, so
                                             // letters or separators in inputIncr still count
                                             // toward the total, each with the value -1.

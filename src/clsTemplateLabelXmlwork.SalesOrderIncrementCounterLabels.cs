@@ -34,7 +34,6 @@ namespace OBLENIA
             float barcodetest_x_counter = 48, barcodetest_y_counter = 48;
             string txtimagepath = string.Empty;
             string zplpath = string.Empty;
-            new SageConfiguration();
 
             // Both output names depend only on Templatename, so every print with the same template
             // replaces the same files. zplpath and pdffilepath name the same PDF.
@@ -339,8 +338,8 @@ namespace OBLENIA
                                                 // "labelincrement" text is appended to testdata
                                                 // before the check digit, so the printed value is
                                                 // longer than testdata itself.
-                                                var increval = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
-                                                var datanew = objTemplateLabelsettings.testdata.ToString() + increval;
+                                                var labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
+                                                var datanew = objTemplateLabelsettings.testdata.ToString() + labelIncrement;
                                                 var reversed = datanew.Reverse().ToArray();
                                                 // This is a mod-10 check digit. Digits are weighted
                                                 // 3, 1, 3, … starting from the rightmost one, and

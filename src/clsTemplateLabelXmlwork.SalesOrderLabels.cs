@@ -50,7 +50,6 @@ namespace OBLENIA
             string zPLFile = string.Empty;
 
             int salesorderbarcodequantity = 0;
-            new SageConfiguration();
             // Both paths depend only on Templatename. Two labels printed from the same template
             // therefore share these files, and each run replaces the last.
             tiffFile = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
@@ -322,9 +321,9 @@ namespace OBLENIA
                                             var datavalue = lobjtemplatedetailslist.testdata.Substring(lobjtemplatedetailslist.testdata.Length - 1);
                                             var data = lobjtemplatedetailslist.testdata.Remove(lobjtemplatedetailslist.testdata.Length - 1);
 
-                                            string a = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
+                                            string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
 
-                                            string b = data + a;
+                                            string b = data + labelIncrement;
                                             char[] reversed = b.Reverse().ToArray();
                                             // GS1 mod-10 check digit. Digits are weighted 3, 1, 3,
                                             // 1, … starting from the rightmost digit of b.

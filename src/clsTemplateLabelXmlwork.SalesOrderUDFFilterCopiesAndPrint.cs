@@ -46,7 +46,6 @@ namespace OBLENIA
             float az = 48;
             float bz = 48;
             int Num1 = 0;
-            SageConfiguration lobjSageConfiguration = new SageConfiguration();
 
             List<clsSalesOrder> objOrders = null;
             // Both output paths depend only on Templatename. Each matching order line overwrites
@@ -285,8 +284,8 @@ namespace OBLENIA
                                                         // result is "123457".
                                                         string Lastchar = tm.testdata.Substring(tm.testdata.Length - 1);
                                                         string strtestdata = tm.testdata.Remove(tm.testdata.Length - 1);
-                                                        string iSuffix = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
-                                                        string fullsix1 = strtestdata + iSuffix;
+                                                        string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
+                                                        string fullsix1 = strtestdata + labelIncrement;
                                                         var reversed = fullsix1.Reverse().ToArray();
 
                                                         // char.GetNumericValue returns -1 for a non-digit,

@@ -51,7 +51,6 @@ namespace OBLENIA
             string pdfilePath = string.Empty;
             string tifffilename = string.Empty;
             int scale = 0;
-            SageConfiguration pobjSQLConfig = new SageConfiguration();
             List<clsSalesOrder> objlst = null;
             // Both output files are named after the template, so each template has its own files.
             tifffilename = System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";
@@ -279,8 +278,8 @@ namespace OBLENIA
                                                         // drawn.
                                                         string stt_1 = tempdetlist.testdata.Substring(tempdetlist.testdata.Length - 1); //checkDegit
                                                         string stt_2 = tempdetlist.testdata.Remove(tempdetlist.testdata.Length - 1);
-                                                        string strLabelIncvalue = lobjQBConfiguration.GetLabelConfigSettings("labelincrement").ToString();
-                                                        string fullstr = stt_2 + strLabelIncvalue;
+                                                        string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
+                                                        string fullstr = stt_2 + labelIncrement;
                                                         char[] arry = fullstr.ToCharArray().Reverse().ToArray();
                                                         // Standard GS1 mod-10 check digit, with digits
                                                         // weighted 3,1,3,1… starting from the rightmost one.

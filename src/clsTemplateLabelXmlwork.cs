@@ -191,8 +191,7 @@ string txtxposition, string txtyposition)
 
 
         private ArrayList arrPropertyfield = new ArrayList();
-    LabelConnector.QBConfiguration lobjQBConfiguration = new LabelConnector.QBConfiguration();
-    SageConfiguration lobjQBConfiguration1 = new SageConfiguration();
+    SageConfiguration lobjSageConfiguration = new SageConfiguration();
 
 
         public void CreateTemplateXml(clsTemplateLabelXmlwork pobjTemplatexml, string pstrtemplatefilepath)
