@@ -40,7 +40,7 @@ namespace OBLENIA
             // inch. For example, 1.5 / 0.010416 ≈ 144.01. The page size below multiplies by
             // exactly 96, so positions come out a little larger than sizes taken from the same
             // inch value.
-            float ptml = 0.010416F;
+            float inchesPerPoint = 0.010416F;
             float xpos;
             float ypos;
             float lfptsize;
@@ -65,8 +65,8 @@ namespace OBLENIA
 
             // Page size is inches × 96: a 2 × 1 inch header gives a 192 × 96 point page.
             // templatewidth is reused here to hold the page height.
-            float pt_width = Convert.ToSingle(templateheaderwidth) * 96;
-            templatewidth = Convert.ToSingle(templateheaderheight) * 96;
+            float pt_width = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+            templatewidth = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
             // With zero margins, absolute positions are measured from the page's bottom-left
             // corner, where iText places the origin with y growing upward.
@@ -78,21 +78,21 @@ namespace OBLENIA
             {
                 foreach (clsTemplateLabelXmlwork objdetailsval in objtemplatedetailslist)
                 {
-                    xpos = Convert.ToSingle(objdetailsval.xposition) / ptml;
-                    ypos = Convert.ToSingle(objdetailsval.yposition) / ptml;
+                    xpos = Convert.ToSingle(objdetailsval.xposition) / inchesPerPoint;
+                    ypos = Convert.ToSingle(objdetailsval.yposition) / inchesPerPoint;
                     // An empty field becomes 0. A non-numeric value throws FormatException, which
                     // is not caught and ends the whole call with the PDF still open.
                     lfptsize = objdetailsval.fontsize != "" ? Convert.ToSingle(objdetailsval.fontsize) : 0F;
-                    imgheight = objdetailsval.imgheight != "" ? Convert.ToSingle(objdetailsval.imgheight) / ptml : 0F;
-                    imgwidth = objdetailsval.imgwidth != "" ? Convert.ToSingle(objdetailsval.imgwidth) / ptml : 0F;
-                    imgnewwidth = objdetailsval.imgnewwidth != "" ? Convert.ToSingle(objdetailsval.imgnewwidth) / ptml : 0F;
+                    imgheight = objdetailsval.imgheight != "" ? Convert.ToSingle(objdetailsval.imgheight) / inchesPerPoint : 0F;
+                    imgwidth = objdetailsval.imgwidth != "" ? Convert.ToSingle(objdetailsval.imgwidth) / inchesPerPoint : 0F;
+                    imgnewwidth = objdetailsval.imgnewwidth != "" ? Convert.ToSingle(objdetailsval.imgnewwidth) / inchesPerPoint : 0F;
 
                     // fieldtype is compared trimmed and lowercased. Anything other than image,
                     // line or barcode is drawn as text.
                     if (objdetailsval.fieldtype.ToLower().Trim() == "image" || objdetailsval.fieldtype.ToLower().Trim() == "line")
                     {
-                        float? x = Convert.ToSingle(objdetailsval.xposition) / ptml;
-                        float? y = Convert.ToSingle(objdetailsval.yposition) / ptml;
+                        float? x = Convert.ToSingle(objdetailsval.xposition) / inchesPerPoint;
+                        float? y = Convert.ToSingle(objdetailsval.yposition) / inchesPerPoint;
                         iTextSharp.text.Image img;
 
                         if (System.IO.File.Exists(objdetailsval.resizeimgpath))
@@ -605,14 +605,14 @@ namespace OBLENIA
             {
                 // The preview image is twice the page size in pixels: a 2-inch wide label renders
                 // 2 × 2 × 96 = 384 pixels wide.
-                templatetestwidth = Convert.ToSingle(templateheaderwidth) * 2 * 96;
-                templatetestheight = Convert.ToSingle(templateheaderheight) * 2 * 96;
+                templatetestwidth = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
+                templatetestheight = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
                 ConvertPdfToImage(Templatename, templatetestwidth, templatetestheight);
             }
             if (objtemplatedetailslist.Count > 0)
             {
-                templatewidth = Convert.ToSingle(templateheaderwidth) * 2 * 96;
-                templatetestheight = Convert.ToSingle(templateheaderheight) * 2 * 96;
+                templatewidth = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
+                templatetestheight = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
                 ConvertPdfToImage(Templatename, templatewidth, templatetestheight);
             }
             return outputFile;

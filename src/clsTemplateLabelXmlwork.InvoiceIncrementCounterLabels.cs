@@ -27,7 +27,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
             float imageHeight = 48F;
             // Dividing by this value multiplies by about 96.0061 rather than exactly 96, so 2
             // inches become about 192.01.
-            float units = 0.010416F;
+            float inchesPerPoint = 0.010416F;
             float textX;
             float textY;
             float textFont;
@@ -82,8 +82,8 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                 // The page uses an exact factor of 96, so a template 4 inches wide gives a page
                 // 384 units wide, and the PDF takes these as points. The margins are zero, so
                 // positions from 90-91 are measured from the page's lower-left corner.
-                float pWidth1 = Convert.ToSingle(templateheaderwidth) * 96;
-                imageHeight = Convert.ToSingle(templateheaderheight) * 96;
+                float pWidth1 = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                imageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                 Rectangle pg = new Rectangle(pWidth1, imageHeight);
                 Document document = new Document(pg, 0.0f, 0.0f, 0, 0); //Width,Height
                 PdfWriter pdfwriter = PdfWriter.GetInstance(document, new FileStream(outputPdfPath, FileMode.Create));
@@ -106,20 +106,20 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                     {
                         foreach (clsTemplateLabelXmlwork objdetails in objtemplatedetailslist)
                         {
-                            // Template positions are in inches. Dividing by units, which is about
+                            // Template positions are in inches. Dividing by inchesPerPoint, which is about
                             // 1/96, gives about 96 units per inch and matches the page built at
                             // 68-69. Example: xposition "0.5" gives 0.5 / 0.010416 ≈ 48.
-                            textX = Convert.ToSingle(objdetails.xposition) / units;
-                            textY = Convert.ToSingle(objdetails.yposition) / units;
+                            textX = Convert.ToSingle(objdetails.xposition) / inchesPerPoint;
+                            textY = Convert.ToSingle(objdetails.yposition) / inchesPerPoint;
 
                             textFont = objdetails.fontsize != "" ? Convert.ToSingle(objdetails.fontsize) : 0;
-                            ImageHeightinch = objdetails.imgheight != "" ? Convert.ToSingle(objdetails.imgheight) / units : 0;
+                            ImageHeightinch = objdetails.imgheight != "" ? Convert.ToSingle(objdetails.imgheight) / inchesPerPoint : 0;
 
-                            ImageWidthinch = objdetails.imgwidth != "" ? Convert.ToSingle(objdetails.imgwidth) / units : 0;
+                            ImageWidthinch = objdetails.imgwidth != "" ? Convert.ToSingle(objdetails.imgwidth) / inchesPerPoint : 0;
 
                             if (objdetails.imgnewwidth != "")
                             {
-                                float imgnewWidth = Convert.ToSingle(objdetails.imgnewwidth) / units;
+                                float imgnewWidth = Convert.ToSingle(objdetails.imgnewwidth) / inchesPerPoint;
                             }
 
                             // Images and lines are drawn the same way. resizeimgpath is used when
@@ -133,7 +133,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                     image1.ScaleToFit(Convert.ToSingle(objdetails.imgwidth), Convert.ToSingle(objdetails.imgheight));
                                     // ScaleAbsolute replaces the size set by ScaleToFit, so the
                                     // final size is imgwidth by imgheight as stored, without the
-                                    // division by units used for positions.
+                                    // division by inchesPerPoint used for positions.
                                     image1.ScaleAbsolute(Convert.ToSingle(objdetails.imgwidth), Convert.ToSingle(objdetails.imgheight));
                                     image1.SetAbsolutePosition((float)textX, (float)textY);
                                     // An empty orientation means no rotation. A value that is not
@@ -558,7 +558,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                         // Example: imgwidth "1" gives 1.25 / 0.010416 ≈
                                                         // 120.01, which rounds to 120.
                                                         y = Convert.ToDouble(objdetails1.imgwidth) + 0.25;
-                                                        pixelsForQRcode1 = (int)Math.Round(Convert.ToDecimal(objdetails1.imgwidth != "" ? y / units : 0));
+                                                        pixelsForQRcode1 = (int)Math.Round(Convert.ToDecimal(objdetails1.imgwidth != "" ? y / inchesPerPoint : 0));
                                                         break;
                                                     }
                                                 }
@@ -1136,8 +1136,8 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                 // With no template elements no conversion is attempted.
                 if (objtemplatedetailslist.Count > 0)
                 {
-                    pWidth1 = Convert.ToSingle(templateheaderwidth) * 96;
-                    imageHeight = Convert.ToSingle(templateheaderheight) * 96;
+                    pWidth1 = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                    imageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                     // Sizes are recomputed with the same factor of 96, so the images match the PDF
                     // page size.
                     ConvertPdfToPrintMultipleImageCopies(Templatename, pWidth1, imageHeight);

@@ -33,7 +33,7 @@ namespace OBLENIA
             // Dividing by this factor is close to multiplying by 96. Example: an x position of
             // "0.5" becomes 0.5 / 0.010416 ≈ 48.0 page units. It must stay in step with the * 96
             // used for the page size, or elements drift from their places on the page.
-            float convertValue = 0.010416f;//  1/96;
+            float inchesPerPoint = 0.010416f;//  1/96;
             float XPositionValue, YPositionValue, ImgwidthValue;
             float? ImgheightValue;
             string valueLenght = string.Empty;
@@ -89,8 +89,8 @@ namespace OBLENIA
 
                 // Page size uses the same factor of 96. Example: a width of "2" gives 192 units.
                 // Empty or non-numeric text throws here and ends the method with no PDF.
-                float resWidth = Convert.ToSingle(templateheaderwidth) * 96;
-                templateheaderheights = Convert.ToSingle(templateheaderheight) * 96;
+                float resWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                templateheaderheights = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                 iTextSharp.text.Rectangle blankSizes = new iTextSharp.text.Rectangle(resWidth, templateheaderheights);  //paper size also pg width & height
                 iTextSharp.text.Document document1 = new iTextSharp.text.Document(blankSizes);
                 document1.SetMargins(0, 0, 0, 0);
@@ -114,8 +114,8 @@ namespace OBLENIA
                         {
                             // PDF coordinates start at the bottom-left of the page, so a larger y
                             // position moves an element up.
-                            XPositionValue = Convert.ToSingle(objism.xposition) / convertValue;
-                            YPositionValue = Convert.ToSingle(objism.yposition) / convertValue;
+                            XPositionValue = Convert.ToSingle(objism.xposition) / inchesPerPoint;
+                            YPositionValue = Convert.ToSingle(objism.yposition) / inchesPerPoint;
 
                             // fontsize serves two purposes: the text size for plain text fields,
                             // and the caption size and baseline for barcodes. Empty text gives 0,
@@ -123,11 +123,11 @@ namespace OBLENIA
                             float HeightofTextforBarcode = (objism.fontsize != "" ? Convert.ToSingle(objism.fontsize) : 0);
                             // Always assigned a value, so the later ImgheightValue.Value calls
                             // never fail on null. An empty imgheight gives 0.
-                            ImgheightValue = (objism.imgheight != "" ? Convert.ToSingle(objism.imgheight) / convertValue : 0);
-                            ImgwidthValue = Convert.ToSingle(objism.imgwidth != "" ? Convert.ToSingle(objism.imgwidth) / convertValue : 0);
+                            ImgheightValue = (objism.imgheight != "" ? Convert.ToSingle(objism.imgheight) / inchesPerPoint : 0);
+                            ImgwidthValue = Convert.ToSingle(objism.imgwidth != "" ? Convert.ToSingle(objism.imgwidth) / inchesPerPoint : 0);
                             if (objism.imgnewwidth != "")
                             {
-                                var newWidthValue = Convert.ToSingle(objism.imgnewwidth) / convertValue;
+                                var newWidthValue = Convert.ToSingle(objism.imgnewwidth) / inchesPerPoint;
                             }
 
                             // Images and lines share one path. A line with an existing
@@ -501,7 +501,7 @@ namespace OBLENIA
                                                 if (objQrTemplate.barcodetype != null && objQrTemplate.barcodetype.ToLower().Trim() == "qrcode")
                                                 {
                                                     ImgNewwidthValue = Convert.ToDouble(objQrTemplate.imgwidth) + 0.25;
-                                                    intSizeModulusQRCode = Convert.ToInt32(Math.Round(Convert.ToDecimal(objQrTemplate.imgwidth != "" ? ImgNewwidthValue / convertValue : 0)));
+                                                    intSizeModulusQRCode = Convert.ToInt32(Math.Round(Convert.ToDecimal(objQrTemplate.imgwidth != "" ? ImgNewwidthValue / inchesPerPoint : 0)));
                                                     break;
                                                 }
                                             }
@@ -899,8 +899,8 @@ namespace OBLENIA
                     // same page size, in units of 96, that the PDF was built with.
                     if (objtemplatedetailslist.Count > 0)
                     {
-                        templateheaderwidths = Convert.ToSingle(templateheaderwidth) * 96;
-                        templateheaderheights = Convert.ToSingle(templateheaderheight)  * 96 ; 
+                        templateheaderwidths = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                        templateheaderheights = Convert.ToSingle(templateheaderheight)  * pointmultiplier ; 
                         ConvertPdfToPrintImage(Templatename, templateheaderwidths, templateheaderheights, PrinterName);
                     }
             }

@@ -41,7 +41,7 @@ namespace OBLENIA
             // This is the inches-to-units divisor. 1 / 0.010416 is about 96.006, so a position of
             // 1.5 inches becomes about 144.0 units, in line with the 96-per-inch page size built
             // below.
-            float SGInch2Dots = 0.010416F;
+            float inchesPerPoint = 0.010416F;
             float xLocvalue, yLocValue, fontSizeValue;
             float? imgHeight, imgWidth;
             string printfilepath = string.Empty;
@@ -93,7 +93,7 @@ namespace OBLENIA
                     }
                     // The page is sized from the template in inches at 96 units per inch, with
                     // zero margins. A 4 x 6 inch template gives a 384 x 576 page.
-                    Document document = new Document(new Rectangle(Convert.ToSingle(templateheaderwidth) * 96, Convert.ToSingle(templateheaderheight) * 96), 0, 0, 0, 0);
+                    Document document = new Document(new Rectangle(Convert.ToSingle(templateheaderwidth) * pointmultiplier, Convert.ToSingle(templateheaderheight) * pointmultiplier), 0, 0, 0, 0);
                     // FileMode.Create replaces any existing file at printfilepath.
                     PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(printfilepath, FileMode.Create));
                     document.Open();
@@ -132,19 +132,19 @@ namespace OBLENIA
                                     SageHelper.WriteLog("Step9: In for each getting dimensions start");
                                     // PDF y grows upward from the bottom edge, so the template y
                                     // is the distance from the bottom of the label.
-                                    xLocvalue = Convert.ToSingle(IndLblDProp.xposition) / SGInch2Dots;
-                                    yLocValue = Convert.ToSingle(IndLblDProp.yposition) / SGInch2Dots;
+                                    xLocvalue = Convert.ToSingle(IndLblDProp.xposition) / inchesPerPoint;
+                                    yLocValue = Convert.ToSingle(IndLblDProp.yposition) / inchesPerPoint;
                                     // An empty font size becomes 0. For Code 128, GS1-128 and Code
                                     // 39 this turns off the text line under the bars.
                                     fontSizeValue = IndLblDProp.fontsize != "" ? Convert.ToSingle(IndLblDProp.fontsize) : 0;
                                     // An empty image size becomes 0. Barcodes are stretched to
                                     // these sizes, so a 0 leaves that barcode with no visible
                                     // extent in that direction.
-                                    imgHeight = IndLblDProp.imgheight != "" ? Convert.ToSingle(IndLblDProp.imgheight) / SGInch2Dots : 0;
-                                    imgWidth = IndLblDProp.imgwidth != "" ? Convert.ToSingle(IndLblDProp.imgwidth) / SGInch2Dots : 0;
+                                    imgHeight = IndLblDProp.imgheight != "" ? Convert.ToSingle(IndLblDProp.imgheight) / inchesPerPoint : 0;
+                                    imgWidth = IndLblDProp.imgwidth != "" ? Convert.ToSingle(IndLblDProp.imgwidth) / inchesPerPoint : 0;
                                     float? imgNewWidth;
                                     if (IndLblDProp.imgnewwidth != "")
-                                        imgNewWidth = Convert.ToSingle(IndLblDProp.imgnewwidth) / SGInch2Dots;
+                                        imgNewWidth = Convert.ToSingle(IndLblDProp.imgnewwidth) / inchesPerPoint;
                                     SageHelper.WriteLog("Step:10 getting dimenstions end");
                                     // Image and line fields both draw a picture file. They differ
                                     // only in which stock picture is used when resizeimgpath does
@@ -545,7 +545,7 @@ namespace OBLENIA
                                                             // which rounds to 120. Math.Round on a decimal
                                                             // rounds halves to even.
                                                             imageMargin = Convert.ToDouble(IndLblDPropQ.imgwidth) + .25;
-                                                            newimageMargin = (int)Math.Round(Convert.ToDecimal((IndLblDPropQ.imgwidth != "" ? imageMargin / SGInch2Dots : 0)));
+                                                            newimageMargin = (int)Math.Round(Convert.ToDecimal((IndLblDPropQ.imgwidth != "" ? imageMargin / inchesPerPoint : 0)));
                                                             break;
                                                         }
                                                     }
@@ -1038,8 +1038,8 @@ namespace OBLENIA
                     {
                         // These now carry the page width and height in PDF units, so 4 x 6 inches
                         // gives 384 and 576.
-                        SGDiff = Convert.ToSingle(templateheaderwidth) * 96;
-                        SGCurr = Convert.ToSingle(templateheaderheight) * 96;
+                        SGDiff = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                        SGCurr = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                         ConvertPdfToPrintMultipleImageCopies(Templatename, SGDiff, SGCurr);
                     }
                 }

@@ -30,7 +30,7 @@ namespace OBLENIA
             float templateheaderheightvalue = 48;
             // Barcode sizes are divided by this value, which scales them by about 96.0: an
             // imgheight of "0.5" becomes about 48.0.
-            float imgHandlered = 0.010416f;
+            float inchesPerPoint = 0.010416f;
             float xposition, yposition, fontSize;
             float? settingsImgHandlerHeight, settingsImgHandlerWidth;
             float? settingsImgHandlerNewWidth;
@@ -86,9 +86,9 @@ namespace OBLENIA
                         // Template sizes are multiplied by 96: a width of "2" gives a page 192
                         // units wide. A non-numeric size throws, and the outer catch ends the run
                         // with no PDF written.
-                        float in_headerWidthPDF = Convert.ToSingle(templateheaderwidth) * 96;
+                        float in_headerWidthPDF = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
 
-                        pageHeight = Convert.ToSingle(templateheaderheight) * 96;
+                        pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                         // Margins are 0, so field positions are measured from the page edges.
                         Document doc = new Document(new iTextSharp.text.Rectangle(in_headerWidthPDF, pageHeight), 0, 0, 0, 0);
                             // FileMode.Create overwrites any file that survived the delete above.
@@ -147,15 +147,15 @@ namespace OBLENIA
                                     // Positions are in inches, with no empty check. An empty
                                     // or non-numeric value throws and the outer catch ends the
                                     // whole run. A null value converts to 0.
-                                    xposition = Convert.ToSingle(DetailItem.xposition) / imgHandlered;
-                                    yposition = Convert.ToSingle(DetailItem.yposition) / imgHandlered;
+                                    xposition = Convert.ToSingle(DetailItem.xposition) / inchesPerPoint;
+                                    yposition = Convert.ToSingle(DetailItem.yposition) / inchesPerPoint;
                                     // An empty fontsize gives 0. That hides the text under
                                     // barcodes and sets zero-size text in the text branch.
                                     fontSize = DetailItem.fontsize != "" ? Convert.ToSingle(DetailItem.fontsize) : 0;
                                     // An empty string gives 0 without dividing.
-                                    settingsImgHandlerHeight = DetailItem.imgheight != "" ? Convert.ToSingle(DetailItem.imgheight) / imgHandlered : 0;
-                                    settingsImgHandlerWidth = DetailItem.imgwidth != "" ? Convert.ToSingle(DetailItem.imgwidth) / imgHandlered : 0;
-                                    settingsImgHandlerNewWidth = DetailItem.imgnewwidth != "" ? Convert.ToSingle(DetailItem.imgnewwidth) / imgHandlered : 0;
+                                    settingsImgHandlerHeight = DetailItem.imgheight != "" ? Convert.ToSingle(DetailItem.imgheight) / inchesPerPoint : 0;
+                                    settingsImgHandlerWidth = DetailItem.imgwidth != "" ? Convert.ToSingle(DetailItem.imgwidth) / inchesPerPoint : 0;
+                                    settingsImgHandlerNewWidth = DetailItem.imgnewwidth != "" ? Convert.ToSingle(DetailItem.imgnewwidth) / inchesPerPoint : 0;
 
                                     SageHelper.WriteLog("Step:10 getting dimenstions end");
                                     #region for Image Logo
@@ -172,7 +172,7 @@ namespace OBLENIA
                                             // ScaleAbsolute overrides ScaleToFit, so the image
                                             // always ends up exactly imgwidth by imgheight,
                                             // without keeping its aspect ratio. Unlike barcodes,
-                                            // these sizes are not divided by imgHandlered.
+                                            // these sizes are not divided by inchesPerPoint.
                                             imgBarcode_jpg.ScaleToFit(Convert.ToSingle(DetailItem.imgwidth), Convert.ToSingle(DetailItem.imgheight));
                                             imgBarcode_jpg.ScaleAbsolute(Convert.ToSingle(DetailItem.imgwidth), Convert.ToSingle(DetailItem.imgheight));
                                             // SetAbsolutePosition places the lower-left corner of
@@ -579,7 +579,7 @@ namespace OBLENIA
                                                         if (DetailItem2D.barcodetype != null && DetailItem2D.barcodetype.ToLower().Trim() == "qrcode")
                                                         {
                                                             width = Convert.ToDouble(DetailItem2D.imgwidth) + 0.25;
-                                                            QRwidth = Convert.ToInt32(Math.Round((Convert.ToDecimal(DetailItem2D.imgwidth != "" ? width / imgHandlered : 0))));
+                                                            QRwidth = Convert.ToInt32(Math.Round((Convert.ToDecimal(DetailItem2D.imgwidth != "" ? width / inchesPerPoint : 0))));
                                                             break;
                                                         }
                                                     }
@@ -1126,8 +1126,8 @@ namespace OBLENIA
 
                 if (objtemplatedetailslist.Count > 0)
                 {
-                            templateheaderwidthvalue = Convert.ToSingle(templateheaderwidth) * 96;
-                            templateheaderheightvalue = Convert.ToSingle(templateheaderheight) * 96;
+                            templateheaderwidthvalue = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                            templateheaderheightvalue = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                             // Runs only after doc.Close has written the PDF, and only when the
                             // template has fields.
                             ConvertPdfToPrintMultipleImageCopies(Templatename, templateheaderwidthvalue, templateheaderheightvalue);

@@ -30,7 +30,7 @@ namespace OBLENIA
             float llx = 48;
             // Dividing by this value multiplies by about 96.006. An imgheight of "1" becomes about
             // 96.0 units, and a blank size becomes 0.
-            float pixel = 0.010416f;
+            float inchesPerPoint = 0.010416f;
             float xPosition, yPosition;
             float fontsize;
             float? imgnewheight;
@@ -87,9 +87,9 @@ namespace OBLENIA
 
             // Template sizes are multiplied by 96 to get the PDF page size. A width of "4" gives
             // 384 PDF points.
-            System.Single templateheaderwidthint = Convert.ToSingle(templateheaderwidth) * 96;
+            System.Single templateheaderwidthint = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
             // llx is reused here as the page height. A height of "2" gives 192.
-            llx = Convert.ToSingle(templateheaderheight) * 96;
+            llx = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
             Document pdfDoc = new Document(new iTextSharp.text.Rectangle(templateheaderwidthint, llx), 0, 0, 0, 0);
             PdfWriter writer = PdfWriter.GetInstance(pdfDoc, new FileStream(imgoutpath, FileMode.Create));
@@ -114,17 +114,17 @@ namespace OBLENIA
                     // where they overlap.
                     foreach (OBLENIA.clsTemplateLabelXmlwork lobjclsTemplateLabelXmlwork in objtemplatedetailslist)
                         {
-                        xPosition = Convert.ToSingle(lobjclsTemplateLabelXmlwork.xposition) / pixel;
-                        yPosition = Convert.ToSingle(lobjclsTemplateLabelXmlwork.yposition) / pixel;
+                        xPosition = Convert.ToSingle(lobjclsTemplateLabelXmlwork.xposition) / inchesPerPoint;
+                        yPosition = Convert.ToSingle(lobjclsTemplateLabelXmlwork.yposition) / inchesPerPoint;
                         fontsize = Convert.ToSingle(lobjclsTemplateLabelXmlwork.fontsize);
                         // The ?: fallback means these nullable sizes are never null, so the
                         // (float) casts below cannot throw. A blank size gives 0, which flattens
                         // the barcode image.
-                        imgheight = lobjclsTemplateLabelXmlwork.imgheight != "" ? (System.Single?)Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgheight) / pixel : 0;
-                        imgwidth = lobjclsTemplateLabelXmlwork.imgwidth != "" ? (System.Single?)Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgwidth) / pixel : 0;
+                        imgheight = lobjclsTemplateLabelXmlwork.imgheight != "" ? (System.Single?)Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgheight) / inchesPerPoint : 0;
+                        imgwidth = lobjclsTemplateLabelXmlwork.imgwidth != "" ? (System.Single?)Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgwidth) / inchesPerPoint : 0;
                         // This value comes from imgnewwidth and is used as both sides of the
                         // square DataMatrix image.
-                        imgnewheight = lobjclsTemplateLabelXmlwork.imgnewwidth != "" ? (System.Single?)Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgnewwidth) / pixel : 0;
+                        imgnewheight = lobjclsTemplateLabelXmlwork.imgnewwidth != "" ? (System.Single?)Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgnewwidth) / inchesPerPoint : 0;
 
 
                         // fieldtype is trimmed and lower-cased before matching. Anything other
@@ -140,7 +140,7 @@ namespace OBLENIA
                                 imageLalone.ScaleToFit(Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgwidth), Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgheight));
                                 // ScaleAbsolute overrides ScaleToFit, so the final size is exactly
                                 // imgwidth by imgheight as entered. Unlike the barcode sizes,
-                                // these are not divided by pixel, and an empty string is not
+                                // these are not divided by inchesPerPoint, and an empty string is not
                                 // mapped to 0.
                                 imageLalone.ScaleAbsolute(Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgwidth), Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgheight));
                                 imageLalone.SetAbsolutePosition(xPosition, yPosition);//bottom left position
@@ -1171,8 +1171,8 @@ namespace OBLENIA
             if (objtemplatedetailslist.Count > 0)
             {
                 // Same page size as the PDF, so the printed images match the label dimensions.
-                templateheaderwidthint = Convert.ToSingle(templateheaderwidth) * 96;
-                llx = Convert.ToSingle(templateheaderheight) * 96;
+                templateheaderwidthint = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                llx = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
                 // Runs only after the PDF is fully written and closed.
                 ConvertPdfToPrintMultipleImageCopies(Templatename, templateheaderwidthint, llx);

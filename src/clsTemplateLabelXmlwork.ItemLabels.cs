@@ -27,7 +27,7 @@ namespace OBLENIA
             float height = 48f;
             float width = 48f;
             float margin = 48f;
-            float num4 = 0.010416f;
+            float inchesPerPoint = 0.010416f;
             double qrWidth = 0d;
             string path = string.Empty;
             string str2 = string.Empty;
@@ -86,14 +86,14 @@ namespace OBLENIA
                     // Positions are divided by 0.010416 (about 1/96), so they are scaled by
                     // roughly 96 like the page size. An x of 1.5 lands at about 144. iText
                     // measures y upward from the bottom edge of the page.
-                    float x = Convert.ToSingle(current.xposition) / num4;
-                    float y = Convert.ToSingle(current.yposition) / num4;
+                    float x = Convert.ToSingle(current.xposition) / inchesPerPoint;
+                    float y = Convert.ToSingle(current.yposition) / inchesPerPoint;
                     float num8 = Convert.ToSingle(current.fontsize);
                     // Both sizes always hold a value, 0 when the template leaves them empty, so
                     // .Value below never throws. A zero size gives a zero-sized image instead of
                     // an error.
-                    float? nullable = new float?((current.imgheight != "") ? (Convert.ToSingle(current.imgheight) / num4) : 0f);
-                    float? nullable2 = new float?((current.imgwidth != "") ? (Convert.ToSingle(current.imgwidth) / num4) : 0f);
+                    float? nullable = new float?((current.imgheight != "") ? (Convert.ToSingle(current.imgheight) / inchesPerPoint) : 0f);
+                    float? nullable2 = new float?((current.imgwidth != "") ? (Convert.ToSingle(current.imgwidth) / inchesPerPoint) : 0f);
                     if (current.imgnewwidth != "")
                     {
                         Convert.ToSingle(current.imgnewwidth);
@@ -107,7 +107,7 @@ namespace OBLENIA
                         {
                             Image instance = Image.GetInstance(current.resizeimgpath);
                             // ScaleAbsolute replaces whatever ScaleToFit set. Sizes here are used
-                            // as stored, not divided by num4 as the barcode sizes are.
+                            // as stored, not divided by inchesPerPoint as the barcode sizes are.
                             instance.ScaleToFit(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
                             instance.ScaleAbsolute(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
                             instance.SetAbsolutePosition(x, y);
@@ -474,7 +474,7 @@ namespace OBLENIA
                                             // imgwidth of 1 gives 1.25 / 0.010416, which rounds to
                                             // 120.
                                             qrWidth = Convert.ToDouble(detail.imgwidth) + 0.25;
-                                            qrSize = (int) Math.Round(Convert.ToDecimal((detail.imgwidth != "") ? (qrWidth / num4) : 0d));
+                                            qrSize = (int) Math.Round(Convert.ToDecimal((detail.imgwidth != "") ? (qrWidth / inchesPerPoint) : 0d));
                                             break;
                                         }
                                     }

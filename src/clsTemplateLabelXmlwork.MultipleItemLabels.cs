@@ -40,7 +40,7 @@ namespace OBLENIA
             // About 1/96 inch. Dividing by it scales template inches to PDF units at roughly
             // 96.006 per inch. An xposition of "1.5" becomes about 144.01, while the page size
             // below uses exactly 96.
-            float inch = 0.010416f;
+            float inchesPerPoint = 0.010416f;
             string lstrpath = "";
             string ZPL = string.Empty;
             string stringToEncode = string.Empty;
@@ -120,14 +120,14 @@ namespace OBLENIA
                         // PDF coordinates start at the lower-left corner, so yposition is measured
                         // up from the bottom edge. An empty position string makes Convert.ToSingle
                         // throw, and the outer catch abandons the whole label.
-                        float xpos = Convert.ToSingle(objtemplatedetailslist1.xposition) / inch;
-                        float ypos = Convert.ToSingle(objtemplatedetailslist1.yposition) / inch;
+                        float xpos = Convert.ToSingle(objtemplatedetailslist1.xposition) / inchesPerPoint;
+                        float ypos = Convert.ToSingle(objtemplatedetailslist1.yposition) / inchesPerPoint;
                         // Empty size strings become 0. A zero fontsize gives barcodes without text
                         // and text at size 0.
                         float fontsize = objtemplatedetailslist1.fontsize != "" ? Convert.ToSingle(objtemplatedetailslist1.fontsize) : 0;
-                        float? height = objtemplatedetailslist1.imgheight != "" ? Convert.ToSingle(objtemplatedetailslist1.imgheight) / inch : 0;
-                        float? width = objtemplatedetailslist1.imgwidth != "" ? Convert.ToSingle(objtemplatedetailslist1.imgwidth) / inch : 0;
-                        float? newwidth = objtemplatedetailslist1.imgnewwidth != "" ? Convert.ToSingle(objtemplatedetailslist1.imgnewwidth) / inch : 0;
+                        float? height = objtemplatedetailslist1.imgheight != "" ? Convert.ToSingle(objtemplatedetailslist1.imgheight) / inchesPerPoint : 0;
+                        float? width = objtemplatedetailslist1.imgwidth != "" ? Convert.ToSingle(objtemplatedetailslist1.imgwidth) / inchesPerPoint : 0;
+                        float? newwidth = objtemplatedetailslist1.imgnewwidth != "" ? Convert.ToSingle(objtemplatedetailslist1.imgnewwidth) / inchesPerPoint : 0;
 
 
                         if (objtemplatedetailslist1.fieldtype.ToLower().Trim() == "image" || objtemplatedetailslist1.fieldtype.ToLower().Trim() == "line")
@@ -307,7 +307,7 @@ namespace OBLENIA
                                         }
 
                                         Image img = barcode.CreateImageWithBarcode(cb, BaseColor.BLACK, BaseColor.BLACK);
-                                        // width and height were divided by inch, so the barcode is
+                                        // width and height were divided by inchesPerPoint, so the barcode is
                                         // stretched to the template box whatever the code length.
                                         // A zero size from an empty string collapses the image.
                                         img.ScaleAbsolute(Convert.ToSingle(width), Convert.ToSingle(height));
@@ -581,7 +581,7 @@ namespace OBLENIA
                                                     // here, before the check on the next line, and the
                                                     // catch below skips the QR code.
                                                     tempqrimgsize = Convert.ToDouble(objtemplatedetailslist0.imgwidth) + 0.25;
-                                                    qrimgsize = (int)Math.Round(Convert.ToDecimal(objtemplatedetailslist0.imgwidth != "" ? tempqrimgsize / inch : 0));
+                                                    qrimgsize = (int)Math.Round(Convert.ToDecimal(objtemplatedetailslist0.imgwidth != "" ? tempqrimgsize / inchesPerPoint : 0));
                                                     break;
                                                 }
 

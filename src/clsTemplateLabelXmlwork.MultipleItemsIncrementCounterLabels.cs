@@ -33,7 +33,7 @@ namespace OBLENIA
             float pageHeightpwd = 48f;
             // This is close to 1/96, so dividing by it scales by about 96, the same factor used
             // for the page size. A template size of 1.5 becomes 1.5 / 0.010416 ≈ 144.01.
-            float pwdfontsize = (float)0.010416;
+            float inchesPerPoint = 0.010416f;
             float xposition, yposition, fontsize;
             int error_level = 0;
 
@@ -87,8 +87,8 @@ namespace OBLENIA
                 // Template sizes are multiplied by 96 to give PDF units, so a 2 × 1 template gives
                 // a 192 × 96 page. Convert.ToSingle parses with the current culture's decimal
                 // separator.
-                float width = Convert.ToSingle(templateheaderwidth) * (float)96;
-                pageHeightpwd = Convert.ToSingle(templateheaderheight) * (float)96;
+                float width = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                pageHeightpwd = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                 // Margins are zero, so the margin adjustments below leave pdfpageWidth equal to
                 // the page size.
                 Document document = new Document(new iTextSharp.text.Rectangle(width, pageHeightpwd), 0, 0, 0, 0);
@@ -118,8 +118,8 @@ namespace OBLENIA
                         // one at the same place.
                         foreach (clsTemplateLabelXmlwork objclstemplateload in objtemplatedetailslist)
                         {
-                            xposition = Convert.ToSingle(objclstemplateload.xposition) / pwdfontsize;
-                            yposition = Convert.ToSingle(objclstemplateload.yposition) / pwdfontsize;
+                            xposition = Convert.ToSingle(objclstemplateload.xposition) / inchesPerPoint;
+                            yposition = Convert.ToSingle(objclstemplateload.yposition) / inchesPerPoint;
                             // An empty font size becomes 0. An empty xposition or yposition makes
                             // Convert.ToSingle throw, and the outer catch then ends the whole
                             // print.
@@ -130,9 +130,9 @@ namespace OBLENIA
 
                             // Only the barcode branches use these scaled sizes. Image and line
                             // fields use the raw template strings for width and height.
-                            imgheight = objclstemplateload.imgheight != "" ? Convert.ToSingle(objclstemplateload.imgheight) / pwdfontsize : 0;
-                            imgwidth = objclstemplateload.imgwidth != "" ? Convert.ToSingle(objclstemplateload.imgwidth) / pwdfontsize : 0;
-                            imgnewwidth = objclstemplateload.imgnewwidth != "" ? Convert.ToSingle(objclstemplateload.imgnewwidth) / pwdfontsize : 0;
+                            imgheight = objclstemplateload.imgheight != "" ? Convert.ToSingle(objclstemplateload.imgheight) / inchesPerPoint : 0;
+                            imgwidth = objclstemplateload.imgwidth != "" ? Convert.ToSingle(objclstemplateload.imgwidth) / inchesPerPoint : 0;
+                            imgnewwidth = objclstemplateload.imgnewwidth != "" ? Convert.ToSingle(objclstemplateload.imgnewwidth) / inchesPerPoint : 0;
                             // Images and lines share one path. An existing resizeimgpath file is
                             // used for both; only when it is absent does a line fall back to
                             // bar.jpg and an image to default.png.
@@ -1084,8 +1084,8 @@ namespace OBLENIA
                 // passed is the same 96-scaled size used for the PDF.
                 if (objtemplatedetailslist.Count > 0)
                 {
-                    pageWidthpwd = Convert.ToSingle(templateheaderwidth) * (float)96;
-                    pageHeightpwd = Convert.ToSingle(templateheaderheight) * (float)96;
+                    pageWidthpwd = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                    pageHeightpwd = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                     ConvertPdfToPrintMultipleImageCopies(Templatename, pageWidthpwd, pageHeightpwd);
 
                 }

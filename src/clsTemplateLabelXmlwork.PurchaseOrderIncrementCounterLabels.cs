@@ -30,7 +30,7 @@ namespace OBLENIA
             float templatewidth = 4 * 12;
             // Inches per unit at 96 units per inch. Dividing an inch value by it multiplies by
             // about 96.006, e.g. 1.5 inches becomes about 144.01.
-            float LINEINCH = (float)0.010416;
+            float inchesPerPoint = 0.010416f;
 
             float printXPosition;
             float printYPosition;
@@ -101,8 +101,8 @@ namespace OBLENIA
                 // Page size uses the same 96-per-inch scale, e.g. a 4 by 6 inch template gives a
                 // 384 by 576 page. templatewidth holds the page height from here on despite its
                 // name.
-                float templatewidthcal = Convert.ToSingle(templateheaderwidth) * 96;
-                templatewidth = Convert.ToSingle(templateheaderheight) * 96;
+                float templatewidthcal = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                templatewidth = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                 Document document = new Document(new iTextSharp.text.Rectangle(templatewidthcal, templatewidth), 0, 0, 0, 0);
 
                 PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(fn, FileMode.Create));
@@ -125,20 +125,20 @@ namespace OBLENIA
 
                             // Template positions are in inches. PDF coordinates start at the
                             // bottom-left corner, so yposition counts up from the bottom edge.
-                            printXPosition = (Convert.ToSingle(publicprintcontroldetail.xposition) / LINEINCH);
-                            printYPosition = (Convert.ToSingle(publicprintcontroldetail.yposition) / LINEINCH);
+                            printXPosition = (Convert.ToSingle(publicprintcontroldetail.xposition) / inchesPerPoint);
+                            printYPosition = (Convert.ToSingle(publicprintcontroldetail.yposition) / inchesPerPoint);
 
                             // An empty font size or image size becomes 0; any other value must
                             // parse as a number.
                             prrintfontsize = (publicprintcontroldetail.fontsize != "" ? Convert.ToSingle(publicprintcontroldetail.fontsize) : 0);
 
-                            pimageheight = (publicprintcontroldetail.imgheight != "" ? Convert.ToSingle(publicprintcontroldetail.imgheight) / LINEINCH : 0);
-                            pimagewidth = (publicprintcontroldetail.imgwidth != "" ? Convert.ToSingle(publicprintcontroldetail.imgwidth) / LINEINCH : 0);
+                            pimageheight = (publicprintcontroldetail.imgheight != "" ? Convert.ToSingle(publicprintcontroldetail.imgheight) / inchesPerPoint : 0);
+                            pimagewidth = (publicprintcontroldetail.imgwidth != "" ? Convert.ToSingle(publicprintcontroldetail.imgwidth) / inchesPerPoint : 0);
 
 
                             if (publicprintcontroldetail.imgnewwidth != "")
                             {
-                                pimagenewwidth = Convert.ToSingle(publicprintcontroldetail.imgnewwidth) / LINEINCH;
+                                pimagenewwidth = Convert.ToSingle(publicprintcontroldetail.imgnewwidth) / inchesPerPoint;
                             }
 
 
@@ -151,7 +151,7 @@ namespace OBLENIA
                                 {
                                     Image headerimgs = Image.GetInstance(publicprintcontroldetail.resizeimgpath);
                                     // Image sizes use imgwidth and imgheight as given, without the
-                                    // LINEINCH conversion applied to positions and barcodes. After
+                                    // inchesPerPoint conversion applied to positions and barcodes. After
                                     // ScaleAbsolute the image is exactly that size, and the aspect
                                     // ratio is not kept.
                                     headerimgs.ScaleToFit(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
@@ -311,7 +311,7 @@ namespace OBLENIA
 
                                             iTextSharp.text.Image imagecode128 = code128.CreateImageWithBarcode(cb, BaseColor.BLACK, BaseColor.BLACK);
                                             // The generated symbol is stretched to exactly the
-                                            // element's width and height after LINEINCH
+                                            // element's width and height after inchesPerPoint
                                             // conversion, whatever its natural size. An empty
                                             // imgwidth or imgheight gives 0 here.
                                             imagecode128.ScaleAbsolute(((float)pimagewidth), ((float)pimageheight));
@@ -591,7 +591,7 @@ namespace OBLENIA
                                                     // Example: imgwidth "1" gives 1.25 / 0.010416 ≈
                                                     // 120.01, so 120.
                                                     resizeNumberqrcode = Convert.ToDouble(publicprintcontroldetail555.imgwidth) + .25;
-                                                    pqrWidth = (int)Math.Round(Convert.ToDecimal(publicprintcontroldetail555.imgwidth != "" ? resizeNumberqrcode / LINEINCH : 0));
+                                                    pqrWidth = (int)Math.Round(Convert.ToDecimal(publicprintcontroldetail555.imgwidth != "" ? resizeNumberqrcode / inchesPerPoint : 0));
                                                     break;
                                                 }
                                             }
@@ -1080,8 +1080,8 @@ namespace OBLENIA
                 if (objtemplatedetailslist.Count > 0)
                 {
                     // Conversion uses the same 96-per-inch size as the PDF page.
-                    printwidth = Convert.ToSingle(templateheaderwidth) * 96;
-                    printheight = Convert.ToSingle(templateheaderheight) * 96;
+                    printwidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                    printheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                     ConvertPdfToPrintMultipleImageCopies(Templatename, printwidth, printheight);
                 }
 

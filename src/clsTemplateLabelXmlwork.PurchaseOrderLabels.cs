@@ -31,7 +31,7 @@ namespace OBLENIA
             float HeaderWidth = 48;
             float HeaderHeight = 48;
             float PL_Height = 48;
-            float Tdpi = (float)0.010416;
+            float inchesPerPoint = 0.010416f;
             float x_coordinate, y_coordinate, FontSize;
             float? barHeight;
             float? barWidth;
@@ -83,8 +83,8 @@ namespace OBLENIA
                 // The page is the template size times 96 in PDF units, so a width of "2" gives a
                 // 192-unit page. Margins are zero so field coordinates are absolute page
                 // positions.
-                HeaderWidth = Convert.ToSingle(templateheaderwidth) * 96;
-                HeaderHeight = Convert.ToSingle(templateheaderheight) * 96;
+                HeaderWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                HeaderHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                 iTextSharp.text.Rectangle oPageSizeRectangle = new iTextSharp.text.Rectangle(HeaderWidth, HeaderHeight);
                 Document document = new Document(oPageSizeRectangle, 0.0f, 0.0f, 0.0f, 0.0f);
                 // FileMode.Create overwrites any existing file of the same name.
@@ -95,19 +95,19 @@ namespace OBLENIA
                 {
                     foreach (clsTemplateLabelXmlwork item in objtemplatedetailslist)
                     {
-                        // Dividing by Tdpi, about 1/96, multiplies by roughly 96: xposition "0.5"
+                        // Dividing by inchesPerPoint, about 1/96, multiplies by roughly 96: xposition "0.5"
                         // gives 0.5 / 0.010416 ≈ 48.0. iTextSharp measures y from the bottom edge
                         // of the page, so yposition counts upward.
-                        x_coordinate = Convert.ToSingle(item.xposition) / Tdpi;
-                        y_coordinate = Convert.ToSingle(item.yposition) / Tdpi;
+                        x_coordinate = Convert.ToSingle(item.xposition) / inchesPerPoint;
+                        y_coordinate = Convert.ToSingle(item.yposition) / inchesPerPoint;
                         // Empty fontsize, imgheight or imgwidth become 0. Any other non-numeric
                         // value throws and ends the whole run in the outer catch.
                         FontSize = item.fontsize != "" ? Convert.ToSingle(item.fontsize) : 0;
-                        barHeight = item.imgheight != "" ? Convert.ToSingle(item.imgheight) / Tdpi : 0;
-                        barWidth = item.imgwidth != "" ? Convert.ToSingle(item.imgwidth) / Tdpi : 0;
+                        barHeight = item.imgheight != "" ? Convert.ToSingle(item.imgheight) / inchesPerPoint : 0;
+                        barWidth = item.imgwidth != "" ? Convert.ToSingle(item.imgwidth) / inchesPerPoint : 0;
                         if (item.imgnewwidth != "")
                         {
-                            PL_Height = Convert.ToSingle(item.imgnewwidth) / Tdpi;
+                            PL_Height = Convert.ToSingle(item.imgnewwidth) / inchesPerPoint;
                         }
                         // "image" and "line" fields both draw the file at resizeimgpath when it
                         // exists. Otherwise a line falls back to Images\bar.jpg and an image to
@@ -119,7 +119,7 @@ namespace OBLENIA
                                 iTextSharp.text.Image image_Company_Logoqrcode = iTextSharp.text.Image.GetInstance(item.resizeimgpath);
                                 // ScaleAbsolute replaces the ScaleToFit result, so the image ends
                                 // up exactly imgwidth by imgheight. These sizes use the template
-                                // values as they stand, not divided by Tdpi like the position.
+                                // values as they stand, not divided by inchesPerPoint like the position.
                                 image_Company_Logoqrcode.ScaleToFit(Convert.ToSingle(item.imgwidth), Convert.ToSingle(item.imgheight));
                                 image_Company_Logoqrcode.ScaleAbsolute(Convert.ToSingle(item.imgwidth), Convert.ToSingle(item.imgheight));
                                 image_Company_Logoqrcode.SetAbsolutePosition(x_coordinate, y_coordinate);
@@ -471,7 +471,7 @@ namespace OBLENIA
                                             if (str.barcodetype != null && str.barcodetype.ToLower().Trim() == "qrcode")
                                             {
                                                 minValue = Convert.ToDouble(str.imgwidth) + 0.25;
-                                                barcodewidth = Convert.ToInt32(Math.Round(Convert.ToDecimal(str.imgwidth != "" ? minValue/Tdpi: 0),0));
+                                                barcodewidth = Convert.ToInt32(Math.Round(Convert.ToDecimal(str.imgwidth != "" ? minValue/inchesPerPoint: 0),0));
                                                 break;
                                             }
                                         }
@@ -872,8 +872,8 @@ namespace OBLENIA
                 // With no template fields, nothing is converted or printed.
                 if (objtemplatedetailslist.Count > 0)
                 {
-                    HeaderWidth = Convert.ToSingle(templateheaderwidth) * 96;
-                    HeaderHeight = Convert.ToSingle(templateheaderheight) * 96;
+                    HeaderWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                    HeaderHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                     ConvertPdfToPrintImage(Templatename,HeaderWidth, HeaderHeight,PrinterName);
                 }
             }

@@ -18,10 +18,10 @@ namespace OBLENIA
             // Writes one PDF page per copy for Templatename and then converts that PDF into print
             // images. The return value carries no result; only the files written show whether the
             // run succeeded. The value 1 / 0.010416 is about 96.006, so dividing a template value
-            // by sensor_offsetinches comes out almost the same as multiplying it by UNITS: 0.5
+            // by inchesPerPoint comes out almost the same as multiplying it by pointmultiplier: 0.5
             // gives about 48.003 against 48. The starting values of 48 are always overwritten
             // before they are read.
-            float pageheight = 48, pagewidth = 48, UNITS = 96, sensor_offsetinches = 0.010416f;
+            float pageheight = 48, pagewidth = 48, inchesPerPoint = 0.010416f;
             float Xposition;
             float Yposition;
             float? FontSize, imgshrinkwidth = null, imgshrinkheight = null, imgnewwidth = null;
@@ -80,11 +80,11 @@ namespace OBLENIA
                     Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                 }
 
-                // The header size is multiplied by UNITS to give the page size in PDF points, so a
+                // The header size is multiplied by pointmultiplier to give the page size in PDF points, so a
                 // 4 by 6 header makes a 384 by 576 page. A non-numeric header value throws, and
                 // the outer catch then ends the run with no output.
-                pagewidth = Convert.ToSingle(templateheaderwidth) * UNITS;
-                pageheight = Convert.ToSingle(templateheaderheight) * UNITS;
+                pagewidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                pageheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
                 var document = new iTextSharp.text.Document(new iTextSharp.text.Rectangle(pagewidth, pageheight),
                     0, 0, 0, 0);
@@ -116,11 +116,11 @@ namespace OBLENIA
                         // cover earlier ones.
                         foreach (clsTemplateLabelXmlwork objTemplateLabelsettings in objtemplatedetailslist)
                         {
-                            // Template positions are divided by sensor_offsetinches rather than
-                            // multiplied by UNITS, so x "1.25" lands at about 120.0. Positions
+                            // Template positions are divided by inchesPerPoint rather than
+                            // multiplied by pointmultiplier, so x "1.25" lands at about 120.0. Positions
                             // stay within about 0.006% of the page scale.
-                            Xposition = Convert.ToSingle(objTemplateLabelsettings.xposition) / sensor_offsetinches;
-                            Yposition = Convert.ToSingle(objTemplateLabelsettings.yposition) / sensor_offsetinches;
+                            Xposition = Convert.ToSingle(objTemplateLabelsettings.xposition) / inchesPerPoint;
+                            Yposition = Convert.ToSingle(objTemplateLabelsettings.yposition) / inchesPerPoint;
 
                             // An empty fontsize becomes 0, which the barcode branches read as "no
                             // caption". A non-numeric value throws and ends the whole run through
@@ -129,10 +129,10 @@ namespace OBLENIA
 
                             // Empty sizes become 0. These converted values size barcodes only;
                             // images and lines use the raw template numbers.
-                            imgshrinkheight = (objTemplateLabelsettings.imgheight != "") ? Convert.ToSingle(objTemplateLabelsettings.imgheight) / sensor_offsetinches : 0;
-                            imgshrinkwidth = (objTemplateLabelsettings.imgwidth != "") ? Convert.ToSingle(objTemplateLabelsettings.imgwidth) / sensor_offsetinches : 0;
+                            imgshrinkheight = (objTemplateLabelsettings.imgheight != "") ? Convert.ToSingle(objTemplateLabelsettings.imgheight) / inchesPerPoint : 0;
+                            imgshrinkwidth = (objTemplateLabelsettings.imgwidth != "") ? Convert.ToSingle(objTemplateLabelsettings.imgwidth) / inchesPerPoint : 0;
 
-                            imgnewwidth = (objTemplateLabelsettings.imgnewwidth != "") ? (Convert.ToSingle(objTemplateLabelsettings.imgnewwidth) / sensor_offsetinches) : 0;
+                            imgnewwidth = (objTemplateLabelsettings.imgnewwidth != "") ? (Convert.ToSingle(objTemplateLabelsettings.imgnewwidth) / inchesPerPoint) : 0;
 
                             // For images and lines alike, an existing resizeimgpath file is used
                             // first. A line without one falls back to Images\bar.jpg, and an image
@@ -146,7 +146,7 @@ namespace OBLENIA
                                     iTextSharp.text.Image imagn = iTextSharp.text.Image.GetInstance(objTemplateLabelsettings.resizeimgpath);
                                     // ScaleAbsolute below overrides ScaleToFit, so the image
                                     // always ends up exactly imgwidth by imgheight. Those are
-                                    // taken as raw numbers, without the sensor_offsetinches
+                                    // taken as raw numbers, without the inchesPerPoint
                                     // conversion used for positions.
                                     imagn.ScaleToFit(Convert.ToSingle(objTemplateLabelsettings.imgwidth), Convert.ToSingle(objTemplateLabelsettings.imgheight));
                                     imagn.ScaleAbsolute(Convert.ToSingle(objTemplateLabelsettings.imgwidth), Convert.ToSingle(objTemplateLabelsettings.imgheight));
@@ -543,7 +543,7 @@ namespace OBLENIA
                                                         // non-numeric imgwidth throws here, and the catch
                                                         // below leaves the QR out.
                                                         pintimgwidth = Convert.ToDouble(objtemplateLabelSettings.imgwidth) + 0.25;
-                                                        pintimgheight = (int)Math.Round(Convert.ToDecimal((objtemplateLabelSettings.imgwidth != "") ? pintimgwidth / (sensor_offsetinches) : 0));
+                                                        pintimgheight = (int)Math.Round(Convert.ToDecimal((objtemplateLabelSettings.imgwidth != "") ? pintimgwidth / (inchesPerPoint) : 0));
                                                         break;
                                                     }
                                                 }
@@ -1251,8 +1251,8 @@ namespace OBLENIA
                 if (objtemplatedetailslist.Count > 0)
                 {
                     //Convert the PDF to Image after it is formatted and labeled
-                    pagewidth = Convert.ToSingle(templateheaderwidth) * UNITS;
-                    pageheight = Convert.ToSingle(templateheaderheight) * UNITS;
+                    pagewidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                    pageheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
                     ConvertPdfToPrintMultipleImageCopies(Templatename, pagewidth, pageheight);
                 }

@@ -31,7 +31,7 @@ namespace OBLENIA
             // This is roughly 1/96, so dividing a template value by it scales the value by about
             // 96. Example: an xposition of 0.5 becomes 0.5 / 0.010416 ≈ 48.0 PDF units, in line
             // with the ×96 used for the page size.
-            float offset = 0.010416f;
+            float inchesPerPoint = 0.010416f;
             float pdfxpos;
             float pdfypos;
             float pdffontsize;
@@ -87,8 +87,8 @@ namespace OBLENIA
                 // Example: a width of "2" and a height of "1" give a 192 × 96 page.
                 // Convert.ToSingle throws on an empty or non-numeric size, and the method-level
                 // catch then skips the whole label.
-                float lobjLebel = System.Convert.ToSingle(templateheaderwidth) * 96;
-                templateheaderHeight = System.Convert.ToSingle(templateheaderheight) * 96;
+                float lobjLebel = System.Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                templateheaderHeight = System.Convert.ToSingle(templateheaderheight) * pointmultiplier;
                 Document doc = new Document(new Rectangle(lobjLebel, templateheaderHeight), 0f, 0f, 0f, 0f);
                 // FileMode.Create truncates an existing file. The stream is closed when the writer
                 // closes.
@@ -110,16 +110,16 @@ namespace OBLENIA
                     {
                        // iText measures positions from the bottom-left corner of the page, so
                        // yposition counts upward from the bottom edge.
-                       pdfxpos = System.Convert.ToSingle(lobjtemplatedetailslist.xposition) / offset;
-                        pdfypos = System.Convert.ToSingle(lobjtemplatedetailslist.yposition) / offset;
+                       pdfxpos = System.Convert.ToSingle(lobjtemplatedetailslist.xposition) / inchesPerPoint;
+                        pdfypos = System.Convert.ToSingle(lobjtemplatedetailslist.yposition) / inchesPerPoint;
                         // An empty fontsize becomes 0, which changes how barcode text is handled
                         // below. Empty image sizes become 0 as well.
                         pdffontsize = lobjtemplatedetailslist.fontsize != "" ? System.Convert.ToSingle(lobjtemplatedetailslist.fontsize) : 0;
-                        imageheight = lobjtemplatedetailslist.imgheight != "" ? (System.Convert.ToSingle(lobjtemplatedetailslist.imgheight)) / offset : 0;
-                        imagewidth = lobjtemplatedetailslist.imgwidth != "" ? (System.Convert.ToSingle(lobjtemplatedetailslist.imgwidth)) / offset : 0;
+                        imageheight = lobjtemplatedetailslist.imgheight != "" ? (System.Convert.ToSingle(lobjtemplatedetailslist.imgheight)) / inchesPerPoint : 0;
+                        imagewidth = lobjtemplatedetailslist.imgwidth != "" ? (System.Convert.ToSingle(lobjtemplatedetailslist.imgwidth)) / inchesPerPoint : 0;
                         if (lobjtemplatedetailslist.imgnewwidth != "")
                         {
-                            float imagenewwidth = System.Convert.ToSingle(lobjtemplatedetailslist.imgnewwidth) / offset;
+                            float imagenewwidth = System.Convert.ToSingle(lobjtemplatedetailslist.imgnewwidth) / inchesPerPoint;
                         }
 
                         if ((lobjtemplatedetailslist.fieldtype.ToLower().Trim() == "image" || lobjtemplatedetailslist.fieldtype.ToLower().Trim() == "line"))
@@ -131,7 +131,7 @@ namespace OBLENIA
                             {
                                 iTextSharp.text.Image imgJpeg = iTextSharp.text.Image.GetInstance(lobjtemplatedetailslist.resizeimgpath);
                                 // The final size comes from ScaleAbsolute using the raw imgwidth
-                                // and imgheight, which are not divided by offset the way positions
+                                // and imgheight, which are not divided by inchesPerPoint the way positions
                                 // are. The ScaleToFit result is replaced by it.
                                 imgJpeg.ScaleToFit(System.Convert.ToSingle(lobjtemplatedetailslist.imgwidth), System.Convert.ToSingle(lobjtemplatedetailslist.imgheight));
                                 imgJpeg.ScaleAbsolute(System.Convert.ToSingle(lobjtemplatedetailslist.imgwidth), System.Convert.ToSingle(lobjtemplatedetailslist.imgheight));
@@ -523,7 +523,7 @@ namespace OBLENIA
                                             {
                                                 double sizeval = Convert.ToDouble(ltempLabel.imgwidth) + .25;
 
-                                                salesorderbarcodequantity = ((int)(Math.Round(Convert.ToDecimal(ltempLabel.imgwidth != "" ? ((sizeval) / offset) : 0))));
+                                                salesorderbarcodequantity = ((int)(Math.Round(Convert.ToDecimal(ltempLabel.imgwidth != "" ? ((sizeval) / inchesPerPoint) : 0))));
                                                 break;
                                             }
                                         }
@@ -1116,8 +1116,8 @@ namespace OBLENIA
                 // With no template fields, nothing is converted or sent to the printer.
                 if (objtemplatedetailslist.Count > 0)
                 {
-                    doubleval = System.Convert.ToSingle(templateheaderwidth) * 96;
-                    templateheaderHeight = System.Convert.ToSingle(templateheaderheight) * 96;
+                    doubleval = System.Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                    templateheaderHeight = System.Convert.ToSingle(templateheaderheight) * pointmultiplier;
                     // This uses the same ×96 scaling as the page, so the image size matches the
                     // PDF page size.
                     ConvertPdfToPrintImage(Templatename, doubleval, templateheaderHeight,PrinterName);

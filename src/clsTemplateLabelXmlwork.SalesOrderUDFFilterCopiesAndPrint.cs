@@ -32,7 +32,7 @@ namespace OBLENIA
             // Template coordinates are divided by this factor, which is close to multiplying by
             // 96. That matches the factor applied to the page size at 95. Example: x "0.5" gives
             // 0.5 / 0.010416 ≈ 48.003 points, against 0.5 × 96 = 48.
-            float pdfscalewidth = 0.010416f;
+            float inchesPerPoint = 0.010416f;
             float stragepointx;
             float stragepointy;
             float stragefontsize;
@@ -131,16 +131,16 @@ namespace OBLENIA
                                 foreach (clsTemplateLabelXmlwork tm in objtemplatedetailslist)
 
                                 {
-                                    stragepointx = Convert.ToSingle(tm.xposition) / pdfscalewidth;
-                                    stragepointy = Convert.ToSingle(tm.yposition) / pdfscalewidth;
+                                    stragepointx = Convert.ToSingle(tm.xposition) / inchesPerPoint;
+                                    stragepointy = Convert.ToSingle(tm.yposition) / inchesPerPoint;
                                     stragefontsize = tm.fontsize != "" ? Convert.ToSingle(tm.fontsize) : 0;
                                     // An empty imgheight or imgwidth gives 0. A barcode scaled
                                     // with that value is drawn with no size.
-                                    stragebuffercodeheight = tm.imgheight != "" ? Convert.ToSingle(tm.imgheight) / pdfscalewidth : 0;
-                                    stragebuffercodewidth = tm.imgwidth != "" ? Convert.ToSingle(tm.imgwidth) / pdfscalewidth : 0;
+                                    stragebuffercodeheight = tm.imgheight != "" ? Convert.ToSingle(tm.imgheight) / inchesPerPoint : 0;
+                                    stragebuffercodewidth = tm.imgwidth != "" ? Convert.ToSingle(tm.imgwidth) / inchesPerPoint : 0;
                                     if (tm.imgnewwidth != "")
                                     {
-                                        float strnewimgwidth = Convert.ToSingle(tm.imgnewwidth) / pdfscalewidth;
+                                        float strnewimgwidth = Convert.ToSingle(tm.imgnewwidth) / inchesPerPoint;
                                     }
                                     // Any fieldtype other than image, line or barcode is drawn as
                                     // text in the final else branch.
@@ -426,7 +426,7 @@ namespace OBLENIA
                                                         if (tmpre.barcodetype != null && tmpre.barcodetype.ToLower().Trim() == "qrcode")
                                                         {
                                                             leftpadchartotalsum = Convert.ToDouble(tmpre.imgwidth) + 0.25;
-                                                            Num1 = (int)Math.Round(Convert.ToDecimal(tmpre.imgwidth != "" ? leftpadchartotalsum / pdfscalewidth : 0));
+                                                            Num1 = (int)Math.Round(Convert.ToDecimal(tmpre.imgwidth != "" ? leftpadchartotalsum / inchesPerPoint : 0));
                                                             break;
                                                         }
                                                     }

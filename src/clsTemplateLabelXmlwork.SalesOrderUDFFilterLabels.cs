@@ -30,9 +30,9 @@ namespace OBLENIA
         string PrinterName)
         {
             float intwidth = 3 * 16, intheight = 3 * 16;
-            // HP is close to 1/96, so dividing an inch value by it gives about 96 page units per
+            // inchesPerPoint is close to 1/96, so dividing an inch value by it gives about 96 page units per
             // inch, the same scale as the *96 page size. Example: 0.5 / 0.010416 ≈ 48.0.
-            float HP = 0.010416f;
+            float inchesPerPoint = 0.010416f;
             float xposition;
             float yposition;
             float fontsize;
@@ -103,8 +103,8 @@ namespace OBLENIA
                             // Label size in inches times 96 gives the page size, so a 4 by 6
                             // template gives 384 by 576. A non-numeric size throws and is caught
                             // below, leaving no PDF for this line.
-                            printwidth = Convert.ToSingle(templateheaderwidth) * 96;
-                            printheight = Convert.ToSingle(templateheaderheight) * 96;
+                            printwidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                            printheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                             iTextSharp.text.Rectangle pageSize = new iTextSharp.text.Rectangle(printwidth, printheight);
                             // Zero margins make the drawing area the whole page, so absolute
                             // positions are measured from the page edge.
@@ -124,16 +124,16 @@ namespace OBLENIA
                                     // PDF coordinates start at the bottom-left corner, so
                                     // yposition is the distance from the bottom edge. An empty
                                     // string throws FormatException here; null converts to 0.
-                                    xposition = (Convert.ToSingle(tempdetlist.xposition) / HP);
-                                    yposition = (Convert.ToSingle(tempdetlist.yposition) / HP);
+                                    xposition = (Convert.ToSingle(tempdetlist.xposition) / inchesPerPoint);
+                                    yposition = (Convert.ToSingle(tempdetlist.yposition) / inchesPerPoint);
                                     // An empty template value becomes 0, and null also converts to
                                     // 0. imgwidth and imgheight are in page units for barcodes,
                                     // while images and lines below scale with the raw template
                                     // numbers.
                                     fontsize = (tempdetlist.fontsize != string.Empty) ? Convert.ToSingle(tempdetlist.fontsize) : 0;
-                                    imgheight = (tempdetlist.imgheight != string.Empty) ? Convert.ToSingle(tempdetlist.imgheight) / HP : 0;
-                                    imgwidth = (tempdetlist.imgwidth != string.Empty) ? Convert.ToSingle(tempdetlist.imgwidth) / HP : 0;
-                                    imgNewWidth = (tempdetlist.imgnewwidth != string.Empty) ? (Convert.ToSingle(tempdetlist.imgnewwidth) / HP).ToString() : string.Empty;
+                                    imgheight = (tempdetlist.imgheight != string.Empty) ? Convert.ToSingle(tempdetlist.imgheight) / inchesPerPoint : 0;
+                                    imgwidth = (tempdetlist.imgwidth != string.Empty) ? Convert.ToSingle(tempdetlist.imgwidth) / inchesPerPoint : 0;
+                                    imgNewWidth = (tempdetlist.imgnewwidth != string.Empty) ? (Convert.ToSingle(tempdetlist.imgnewwidth) / inchesPerPoint).ToString() : string.Empty;
 
                                     // Image and line share this path. A line uses resizeimgpath
                                     // when that file exists and bar.jpg otherwise. An image with
@@ -422,7 +422,7 @@ namespace OBLENIA
                                                         if (datalist.barcodetype != null && datalist.barcodetype.ToLower().Trim() == "qrcode")
                                                         {
                                                             imgwidth1 = Convert.ToDouble(datalist.imgwidth) + 0.25;
-                                                            scale = (int)Math.Round(Convert.ToDecimal(datalist.imgwidth != string.Empty ? (imgwidth1 / HP) : 0));
+                                                            scale = (int)Math.Round(Convert.ToDecimal(datalist.imgwidth != string.Empty ? (imgwidth1 / inchesPerPoint) : 0));
                                                             break;
                                                         }
                                                     }
@@ -798,8 +798,8 @@ namespace OBLENIA
                             {
                                 // Same inch-to-unit scale as the page, so the conversion gets the
                                 // PDF's exact dimensions.
-                                intwidth = Convert.ToSingle(templateheaderwidth) * 96;
-                                intheight = Convert.ToSingle(templateheaderheight) * 96;
+                                intwidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                                intheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                                 // PrinterName goes to the conversion, while pstrprintername goes
                                 // to printing below.
                                 ConvertPdfToPrintImage(Templatename, intwidth, intheight, PrinterName);

@@ -32,7 +32,7 @@ namespace OBLENIA
 
             // Its reciprocal is about 96.006, so dividing by it turns inches into page units at
             // roughly 96 per inch, the same scale used for the page size.
-            float PointsPerInch = 0.010416f;
+            float inchesPerPoint = 0.010416f;
             float PageHeight300 = 48;
             float PageHeight600 = 48;
             float PageHeight1 = 48;
@@ -62,8 +62,8 @@ namespace OBLENIA
             // Template sizes arrive as inch strings and become 96 units per inch, so a 2.25 x 1.25
             // inch label gives a 216 x 120 page. Convert.ToSingle parses with the current culture,
             // so the decimal separator must match it.
-            float Templatewidth = Convert.ToSingle(templateheaderwidth) * 96;
-            PageHeight300 = Convert.ToSingle(templateheaderheight) * 96;
+            float Templatewidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+            PageHeight300 = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
             var document = new Document(new iTextSharp.text.Rectangle(Templatewidth, PageHeight300), 0, 0, 0, 0);
             document.SetMargins(0, 0, 0, 0);
@@ -80,14 +80,14 @@ namespace OBLENIA
                 foreach (clsTemplateLabelXmlwork templatefield in objtemplatedetailslist)
                 {
                     // An xposition of "1.5" inches becomes about 144 units from the left edge.
-                    Xpos = Convert.ToSingle(templatefield.xposition) / PointsPerInch;
-                    Ypos = Convert.ToSingle(templatefield.yposition) / PointsPerInch;
+                    Xpos = Convert.ToSingle(templatefield.xposition) / inchesPerPoint;
+                    Ypos = Convert.ToSingle(templatefield.yposition) / inchesPerPoint;
                     // An empty string gives 0, and so does null, since Convert.ToSingle(null)
                     // returns 0.
                     _FontSize = templatefield.fontsize != "" ? Convert.ToSingle(templatefield.fontsize) : 0;
-                    _imgHeight = templatefield.imgheight != "" ? Convert.ToSingle(templatefield.imgheight) / PointsPerInch : 0;
-                    _imgWidth = templatefield.imgwidth != "" ? Convert.ToSingle(templatefield.imgwidth) / PointsPerInch : 0;
-                    _imgnewwidth = templatefield.imgnewwidth != "" ? Convert.ToSingle(templatefield.imgnewwidth) / PointsPerInch : 0;
+                    _imgHeight = templatefield.imgheight != "" ? Convert.ToSingle(templatefield.imgheight) / inchesPerPoint : 0;
+                    _imgWidth = templatefield.imgwidth != "" ? Convert.ToSingle(templatefield.imgwidth) / inchesPerPoint : 0;
+                    _imgnewwidth = templatefield.imgnewwidth != "" ? Convert.ToSingle(templatefield.imgnewwidth) / inchesPerPoint : 0;
 
                     // Both "image" and "line" fields draw the file at resizeimgpath when it
                     // exists. Otherwise a line falls back to Images\bar.jpg and an image to
@@ -292,7 +292,7 @@ namespace OBLENIA
                                             // code on the page gets that one size. A quarter inch
                                             // is added before converting: imgwidth "1" gives (1 +
                                             // 0.25) / 0.010416, which rounds to 120.
-                                            qrCodeSize = (int)Math.Round(Convert.ToDecimal((s.imgwidth != "" ? pntimgWidth / PointsPerInch : 0)));
+                                            qrCodeSize = (int)Math.Round(Convert.ToDecimal((s.imgwidth != "" ? pntimgWidth / inchesPerPoint : 0)));
                                             break;
                                         }
                                     }
@@ -835,14 +835,14 @@ namespace OBLENIA
             // label gives 768 x 1152. Both branches pass the same values.
             if (objtemplatedetailslist.Count == 0)
             {
-                PageHeight600 = Convert.ToSingle(templateheaderwidth) * 2 * 96;
-                PageHeight1 = Convert.ToSingle(templateheaderheight) * 2 * 96;
+                PageHeight600 = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
+                PageHeight1 = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
                 ConvertPdfToImage(Templatename, PageHeight600, PageHeight1);
             }
             if (objtemplatedetailslist.Count > 0)
             {
-                PageHeight300 = Convert.ToSingle(templateheaderwidth) * 2 * 96;
-                PageHeight600 = Convert.ToSingle(templateheaderheight) * 2 * 96;
+                PageHeight300 = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
+                PageHeight600 = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
                 ConvertPdfToImage(Templatename, PageHeight300, PageHeight600);
             }
             // The result is always an empty string. The output is the PDF under ZPLFormat and
