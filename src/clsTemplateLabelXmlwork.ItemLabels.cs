@@ -30,26 +30,23 @@ namespace OBLENIA
             float inchesPerPoint = 0.010416f;
             double qrWidth = 0d;
             string path = string.Empty;
-            string str2 = string.Empty;
-            string str3 = string.Empty;
-            string str4 = string.Empty;
+            string result = string.Empty;
+            string pdfPath = string.Empty;
             string originalString = string.Empty;
-            string str6 = string.Empty;
             int qrSize = 0;
-            float num5 = 48f;
-            float num6 = 48f;
+            float lineOffsetX = 48f;
+            float lineOffsetY = 48f;
             // The TIFF path is StartupPath\PdfPrintImagesList\<Templatename>\<Templatename>.Tiff.
-            // str4 and str6 below name the same PDF file.
             path = Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";
-            str4 = Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
-            if (File.Exists(str4))
+            pdfPath = Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
+            if (File.Exists(pdfPath))
             {
                 // Forcing a collection and running pending finalizers releases file handles still
                 // held by unreachable streams, without which File.Delete can fail because the file
                 // is in use.
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
-                File.Delete(str4);
+                File.Delete(pdfPath);
             }
             if (File.Exists(path))
             {
@@ -58,20 +55,19 @@ namespace OBLENIA
                 File.Delete(path);
             }
             Type type;
-            object obj2 = null;
+            object fieldValue = null;
             LineItem item = new LineItem();
             type = item.GetType();
-            str6 = Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
             if (!Directory.Exists(System.Windows.Forms.Application.StartupPath + "\\ZPLPrint"))
             {
                 Directory.CreateDirectory(System.Windows.Forms.Application.StartupPath + "\\ZPLPrint");
             }
             // The page is the template size times 96, with all margins zero. A 4 by 2 template
             // gives a 384 by 192 page.
-            float width2 = Convert.ToSingle(templateheaderwidth) * 96f;
-            height = Convert.ToSingle(templateheaderheight) * 96f;
-            Document document = new Document(new Rectangle(width2, height), 0f, 0f, 0f, 0f);
-            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(str6, System.IO.FileMode.Create));
+            width = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+            height = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+            Document document = new Document(new Rectangle(width, height), 0f, 0f, 0f, 0f);
+            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfPath, System.IO.FileMode.Create));
             document.Open();
             PdfContentByte directContent = writer.DirectContent;
             Rectangle rectangle = new Rectangle(document.PageSize);
@@ -88,12 +84,12 @@ namespace OBLENIA
                     // measures y upward from the bottom edge of the page.
                     float x = Convert.ToSingle(current.xposition) / inchesPerPoint;
                     float y = Convert.ToSingle(current.yposition) / inchesPerPoint;
-                    float num8 = Convert.ToSingle(current.fontsize);
+                    float fontSize = Convert.ToSingle(current.fontsize);
                     // Both sizes always hold a value, 0 when the template leaves them empty, so
                     // .Value below never throws. A zero size gives a zero-sized image instead of
                     // an error.
-                    float? nullable = new float?((current.imgheight != "") ? (Convert.ToSingle(current.imgheight) / inchesPerPoint) : 0f);
-                    float? nullable2 = new float?((current.imgwidth != "") ? (Convert.ToSingle(current.imgwidth) / inchesPerPoint) : 0f);
+                    float? imageHeight = new float?((current.imgheight != "") ? (Convert.ToSingle(current.imgheight) / inchesPerPoint) : 0f);
+                    float? imageWidth = new float?((current.imgwidth != "") ? (Convert.ToSingle(current.imgwidth) / inchesPerPoint) : 0f);
                     if (current.imgnewwidth != "")
                     {
                         Convert.ToSingle(current.imgnewwidth);
@@ -116,21 +112,21 @@ namespace OBLENIA
                         }
                         else if (current.fieldtype.ToLower().Trim() == "line")
                         {
-                            Image image2 = Image.GetInstance(Application.StartupPath + @"\Images\bar.jpg");
-                            image2.ScaleToFit(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
-                            image2.ScaleAbsolute(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
-                            image2.SetAbsolutePosition(x, y);
-                            image2.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
-                            directContent.AddImage(image2);
+                            Image image = Image.GetInstance(Application.StartupPath + @"\Images\bar.jpg");
+                            image.ScaleToFit(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
+                            image.ScaleAbsolute(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
+                            image.SetAbsolutePosition(x, y);
+                            image.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                            directContent.AddImage(image);
                         }
                         else
                         {
-                            Image image3 = Image.GetInstance(Application.StartupPath + @"\Images\default.png");
-                            image3.ScaleToFit(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
-                            image3.ScaleAbsolute(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
-                            image3.SetAbsolutePosition(x, y);
-                            image3.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
-                            directContent.AddImage(image3);
+                            Image image = Image.GetInstance(Application.StartupPath + @"\Images\default.png");
+                            image.ScaleToFit(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
+                            image.ScaleAbsolute(Convert.ToSingle(current.imgwidth), Convert.ToSingle(current.imgheight));
+                            image.SetAbsolutePosition(x, y);
+                            image.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                            directContent.AddImage(image);
                         }
                     }
                     else if (current.fieldtype.ToLower().Trim() == "barcode")
@@ -157,58 +153,58 @@ namespace OBLENIA
                                 {
                                     // "static" and "routingno" both take the template's testdata
                                     // and ignore item data.
-                                    obj2 = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) property.GetValue(objdatasource[i], null)));
+                                    fieldValue = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) property.GetValue(objdatasource[i], null)));
                                 }
                                 catch (Exception)
                                 {
-                                    obj2 = string.Empty;
+                                    fieldValue = string.Empty;
                                     try
                                     {
-                                        string str7 = string.Empty;
+                                        string customValue = string.Empty;
                                         // Keys are matched in upper case, datasourcetext first and
                                         // datasource second. The loop does not stop at a match, so
                                         // the value comes from the last item in objdatasource. If
                                         // that item has neither key, the value is reset to empty.
-                                        foreach (LineItem item2 in objdatasource)
+                                        foreach (LineItem lineItem in objdatasource)
                                         {
-                                            if (item2.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
+                                            if (lineItem.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
                                             {
-                                                item2.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out str7);
-                                                obj2 = str7;
+                                                lineItem.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out customValue);
+                                                fieldValue = customValue;
                                                 continue;
                                             }
-                                            if (item2.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
+                                            if (lineItem.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
                                             {
-                                                item2.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out str7);
-                                                obj2 = str7;
+                                                lineItem.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out customValue);
+                                                fieldValue = customValue;
                                                 continue;
                                             }
-                                            obj2 = string.Empty;
+                                            fieldValue = string.Empty;
                                         }
                                     }
                                     catch (Exception)
                                     {
-                                        obj2 = string.Empty;
+                                        fieldValue = string.Empty;
                                     }
                                 }
-                                if ((current.datasourcetext.ToLower().Trim() == "salesprice") & (obj2 != null))
+                                if ((current.datasourcetext.ToLower().Trim() == "salesprice") & (fieldValue != null))
                                 {
-                                    if (double.TryParse(obj2.ToString().Trim(), out double num9))
+                                    if (double.TryParse(fieldValue.ToString().Trim(), out _))
                                     {
                                         // "N2" adds group separators and two decimals in the
                                         // current culture. For example, 1234.5 becomes "1,234.50"
                                         // under en-US, and that text, separator included, is what
                                         // gets encoded.
-                                        code.Code = Convert.ToDouble(obj2.ToString()).ToString("N2");
+                                        code.Code = Convert.ToDouble(fieldValue.ToString()).ToString("N2");
                                     }
                                     else
                                     {
-                                        code.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                        code.Code = (fieldValue != null) ? fieldValue.ToString() : string.Empty;
                                     }
                                 }
                                 else
                                 {
-                                    code.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                    code.Code = (fieldValue != null) ? fieldValue.ToString() : string.Empty;
                                 }
                             }
                             code.StartStopText = false;
@@ -224,23 +220,23 @@ namespace OBLENIA
                                 {
                                     // A font size of 0 means no human-readable text is printed
                                     // with the bars.
-                                    if (num8 == 0f)
+                                    if (fontSize == 0f)
                                     {
                                         code.Font = null;
                                     }
                                     else
                                     {
                                         code.Font = BaseFont.CreateFont("Helvetica", "Cp1252", false);
-                                        code.Size = num8;
+                                        code.Size = fontSize;
                                         // A baseline equal to the font size puts the text one font
                                         // height below the bars.
-                                        code.Baseline = num8;
+                                        code.Baseline = fontSize;
                                     }
-                                    Image image4 = code.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
-                                    image4.ScaleAbsolute(nullable2.Value, nullable.Value);
-                                    image4.SetAbsolutePosition(x, y);
-                                    image4.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
-                                    directContent.AddImage(image4);
+                                    Image image = code.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
+                                    image.ScaleAbsolute(imageWidth.Value, imageHeight.Value);
+                                    image.SetAbsolutePosition(x, y);
+                                    image.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                                    directContent.AddImage(image);
                                 }
                                 // Both paths go on to the next field, so a failure while building
                                 // this barcode drops only this field and the rest of the label is
@@ -264,7 +260,7 @@ namespace OBLENIA
                             gs1Code.CodeType = 10;
                             for (int n = 0; n < objdatasource.Count; n++)
                             {
-                                PropertyInfo info4 = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                PropertyInfo property = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
                                 try
                                 {
                                     if (current.datasourcetext.ToString().ToLower() == "static")
@@ -289,59 +285,59 @@ namespace OBLENIA
                                         // 0 rather than 10. Continuing the example, 33 gives (10 -
                                         // 3) % 10 = 7, so the encoded value is "123457".
                                         int checkDigit = (10 - sum % 10) % 10;
-                                        obj2 = labelValue + checkDigit.ToString();
+                                        fieldValue = labelValue + checkDigit.ToString();
                                     }
                                     else if (current.datasourcetext.ToString().ToLower() == "routingno")
                                     {
-                                        obj2 = current.testdata.ToString();
+                                        fieldValue = current.testdata.ToString();
                                     }
                                     else
                                     {
-                                        obj2 = info4.GetValue(objdatasource[n], null);
+                                        fieldValue = property.GetValue(objdatasource[n], null);
                                     }
                                 }
                                 catch (Exception)
                                 {
-                                    obj2 = string.Empty;
+                                    fieldValue = string.Empty;
                                     try
                                     {
-                                        string str24 = string.Empty;
-                                        foreach (LineItem item5 in objdatasource)
+                                        string customValue = string.Empty;
+                                        foreach (LineItem lineItem in objdatasource)
                                         {
-                                            if (item5.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
+                                            if (lineItem.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
                                             {
-                                                item5.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out str24);
-                                                obj2 = str24;
+                                                lineItem.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out customValue);
+                                                fieldValue = customValue;
                                                 continue;
                                             }
-                                            if (item5.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
+                                            if (lineItem.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
                                             {
-                                                item5.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out str24);
-                                                obj2 = str24;
+                                                lineItem.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out customValue);
+                                                fieldValue = customValue;
                                                 continue;
                                             }
-                                            obj2 = string.Empty;
+                                            fieldValue = string.Empty;
                                         }
                                     }
                                     catch (Exception)
                                     {
-                                        obj2 = string.Empty;
+                                        fieldValue = string.Empty;
                                     }
                                 }
-                                if ((current.datasourcetext.ToLower().Trim() == "salesprice") & (obj2 != null))
+                                if ((current.datasourcetext.ToLower().Trim() == "salesprice") & (fieldValue != null))
                                 {
-                                    if (double.TryParse(obj2.ToString().Trim(), out double num12))
+                                    if (double.TryParse(fieldValue.ToString().Trim(), out _))
                                     {
-                                        gs1Code.Code = Convert.ToDouble(obj2.ToString()).ToString("N2");
+                                        gs1Code.Code = Convert.ToDouble(fieldValue.ToString()).ToString("N2");
                                     }
                                     else
                                     {
-                                        gs1Code.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                        gs1Code.Code = (fieldValue != null) ? fieldValue.ToString() : string.Empty;
                                     }
                                 }
                                 else
                                 {
-                                    gs1Code.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                    gs1Code.Code = (fieldValue != null) ? fieldValue.ToString() : string.Empty;
                                 }
                             }
                             gs1Code.StartStopText = false;
@@ -352,21 +348,21 @@ namespace OBLENIA
                             {
                                 if ((gs1Code.Code != null) && (gs1Code.Code != string.Empty))
                                 {
-                                    if (num8 == 0f)
+                                    if (fontSize == 0f)
                                     {
                                         gs1Code.Font = null;
                                     }
                                     else
                                     {
                                         gs1Code.Font = BaseFont.CreateFont("Helvetica", "Cp1252", false);
-                                        gs1Code.Size = num8;
-                                        gs1Code.Baseline = num8;
+                                        gs1Code.Size = fontSize;
+                                        gs1Code.Baseline = fontSize;
                                     }
-                                    Image image6 = gs1Code.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
-                                    image6.ScaleAbsolute(nullable2.Value, nullable.Value);
-                                    image6.SetAbsolutePosition(x, y);
-                                    image6.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
-                                    directContent.AddImage(image6);
+                                    Image image = gs1Code.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
+                                    image.ScaleAbsolute(imageWidth.Value, imageHeight.Value);
+                                    image.SetAbsolutePosition(x, y);
+                                    image.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                                    directContent.AddImage(image);
                                 }
                                 continue;
                             }
@@ -394,34 +390,34 @@ namespace OBLENIA
                                     // LineItem properties.
                                     foreach (string field in current.datasource.Split(new char[] { delimiter }).ToList())
                                     {
-                                        PropertyInfo info5 = type.GetProperty(field.ToString().Replace(Environment.NewLine, string.Empty).Trim());
+                                        PropertyInfo property = type.GetProperty(field.ToString().Replace(Environment.NewLine, string.Empty).Trim());
                                         try
                                         {
                                             if (field.ToString().ToLower() == "static")
                                             {
-                                                obj2 = current.testdata.ToString();
+                                                fieldValue = current.testdata.ToString();
                                             }
                                             else if (field.ToString().ToLower() == "routingno")
                                             {
-                                                obj2 = current.testdata.ToString();
+                                                fieldValue = current.testdata.ToString();
                                             }
                                             else if (field.ToString().ToLower() == "timestamp")
                                             {
                                                 // Twelve digits, two each for year, month, day,
                                                 // hour, minute and second, taken when the label is
                                                 // built.
-                                                obj2 = DateTime.Now.ToString("yyMMddHHmmss");
+                                                fieldValue = DateTime.Now.ToString("yyMMddHHmmss");
                                             }
                                             else
                                             {
-                                                obj2 = info5.GetValue(objdatasource[m], null);
+                                                fieldValue = property.GetValue(objdatasource[m], null);
                                             }
                                             // A property value of any type is appended as its
                                             // text. Null and empty values are left out of the QR
                                             // text.
-                                            if (!string.IsNullOrEmpty(Convert.ToString(obj2)))
+                                            if (!string.IsNullOrEmpty(Convert.ToString(fieldValue)))
                                             {
-                                                qrBuilder.Append(obj2);
+                                                qrBuilder.Append(fieldValue);
                                                 qrBuilder.Append(delimiter);
                                             }
                                         }
@@ -429,19 +425,19 @@ namespace OBLENIA
                                         {
                                             try
                                             {
-                                                string str25 = string.Empty;
-                                                foreach (LineItem item6 in objdatasource)
+                                                string customValue = string.Empty;
+                                                foreach (LineItem lineItem in objdatasource)
                                                 {
                                                     // Unlike the other types, every item with a matching
                                                     // key adds its value here, and only datasource field
                                                     // names are tried.
-                                                    if (item6.CustomItem.ContainsKey(field.ToString().Trim().ToUpper()))
+                                                    if (lineItem.CustomItem.ContainsKey(field.ToString().Trim().ToUpper()))
                                                     {
-                                                        item6.CustomItem.TryGetValue(field.ToString().Trim().ToUpper(), out str25);
-                                                        obj2 = str25;
-                                                        if (!string.IsNullOrEmpty(Convert.ToString(obj2)))
+                                                        lineItem.CustomItem.TryGetValue(field.ToString().Trim().ToUpper(), out customValue);
+                                                        fieldValue = customValue;
+                                                        if (!string.IsNullOrEmpty(Convert.ToString(fieldValue)))
                                                         {
-                                                            qrBuilder.Append(obj2);
+                                                            qrBuilder.Append(fieldValue);
                                                             qrBuilder.Append(delimiter);
                                                         }
                                                     }
@@ -449,7 +445,7 @@ namespace OBLENIA
                                             }
                                             catch (Exception)
                                             {
-                                                obj2 = string.Empty;
+                                                fieldValue = string.Empty;
                                             }
                                         }
                                     }
@@ -504,53 +500,53 @@ namespace OBLENIA
                                 };
                                 for (int l = 0; l < objdatasource.Count; l++)
                                 {
-                                    PropertyInfo info6 = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                    PropertyInfo property = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
                                     try
                                     {
-                                        obj2 = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) info6.GetValue(objdatasource[l], null)));
+                                        fieldValue = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) property.GetValue(objdatasource[l], null)));
                                     }
                                     catch (Exception)
                                     {
-                                        obj2 = string.Empty;
+                                        fieldValue = string.Empty;
                                         try
                                         {
-                                            string str26 = string.Empty;
-                                            foreach (LineItem item7 in objdatasource)
+                                            string customValue = string.Empty;
+                                            foreach (LineItem lineItem in objdatasource)
                                             {
-                                                if (item7.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
+                                                if (lineItem.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
                                                 {
-                                                    item7.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out str26);
-                                                    obj2 = str26;
+                                                    lineItem.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out customValue);
+                                                    fieldValue = customValue;
                                                     continue;
                                                 }
-                                                if (item7.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
+                                                if (lineItem.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
                                                 {
-                                                    item7.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out str26);
-                                                    obj2 = str26;
+                                                    lineItem.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out customValue);
+                                                    fieldValue = customValue;
                                                     continue;
                                                 }
-                                                obj2 = string.Empty;
+                                                fieldValue = string.Empty;
                                             }
                                         }
                                         catch (Exception)
                                         {
-                                            obj2 = string.Empty;
+                                            fieldValue = string.Empty;
                                         }
                                     }
                                     if (current.datasourcetext.ToLower().Trim() == "salesprice")
                                     {
-                                        if (double.TryParse(Convert.ToString(obj2).Trim(), out double num13))
+                                        if (double.TryParse(Convert.ToString(fieldValue).Trim(), out _))
                                         {
-                                            eanCode.Code = Convert.ToDouble(obj2.ToString()).ToString("N2");
+                                            eanCode.Code = Convert.ToDouble(fieldValue.ToString()).ToString("N2");
                                         }
                                         else
                                         {
-                                            eanCode.Code = Convert.ToString(obj2);
+                                            eanCode.Code = Convert.ToString(fieldValue);
                                         }
                                     }
                                     else
                                     {
-                                        eanCode.Code = Convert.ToString(obj2);
+                                        eanCode.Code = Convert.ToString(fieldValue);
                                     }
                                 }
                                 eanCode.StartStopText = false;
@@ -562,21 +558,21 @@ namespace OBLENIA
                                 {
                                     if ((eanCode.Code != null) && (eanCode.Code != string.Empty))
                                     {
-                                        if (num8 == 0f)
+                                        if (fontSize == 0f)
                                         {
                                             eanCode.Font = null;
                                         }
                                         else
                                         {
                                             eanCode.Font = BaseFont.CreateFont("Helvetica", "Cp1252", false);
-                                            eanCode.Size = num8;
-                                            eanCode.Baseline = num8;
+                                            eanCode.Size = fontSize;
+                                            eanCode.Baseline = fontSize;
                                         }
-                                        Image image7 = eanCode.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
-                                        image7.ScaleAbsolute(nullable2.Value, nullable.Value);
-                                        image7.SetAbsolutePosition(x, y);
-                                        image7.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
-                                        directContent.AddImage(image7);
+                                        Image image = eanCode.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
+                                        image.ScaleAbsolute(imageWidth.Value, imageHeight.Value);
+                                        image.SetAbsolutePosition(x, y);
+                                        image.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                                        directContent.AddImage(image);
                                     }
                                 }
                                 catch (Exception)
@@ -593,53 +589,53 @@ namespace OBLENIA
                             };
                             for (int k = 0; k < objdatasource.Count; k++)
                             {
-                                PropertyInfo info3 = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                PropertyInfo property = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
                                 try
                                 {
-                                    obj2 = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) info3.GetValue(objdatasource[k], null)));
+                                    fieldValue = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) property.GetValue(objdatasource[k], null)));
                                 }
                                 catch (Exception)
                                 {
-                                    obj2 = string.Empty;
+                                    fieldValue = string.Empty;
                                     try
                                     {
-                                        string str23 = string.Empty;
-                                        foreach (LineItem item4 in objdatasource)
+                                        string customValue = string.Empty;
+                                        foreach (LineItem lineItem in objdatasource)
                                         {
-                                            if (item4.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
+                                            if (lineItem.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
                                             {
-                                                item4.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out str23);
-                                                obj2 = str23;
+                                                lineItem.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out customValue);
+                                                fieldValue = customValue;
                                                 continue;
                                             }
-                                            if (item4.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
+                                            if (lineItem.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
                                             {
-                                                item4.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out str23);
-                                                obj2 = str23;
+                                                lineItem.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out customValue);
+                                                fieldValue = customValue;
                                                 continue;
                                             }
-                                            obj2 = string.Empty;
+                                            fieldValue = string.Empty;
                                         }
                                     }
                                     catch (Exception)
                                     {
-                                        obj2 = string.Empty;
+                                        fieldValue = string.Empty;
                                     }
                                 }
-                                if ((current.datasourcetext.ToLower() == "salesprice") & (obj2 != null))
+                                if ((current.datasourcetext.ToLower() == "salesprice") & (fieldValue != null))
                                 {
-                                    if (double.TryParse(obj2.ToString(), out double num11))
+                                    if (double.TryParse(fieldValue.ToString(), out _))
                                     {
-                                        barcode.Code = Convert.ToDouble(obj2.ToString()).ToString("N2");
+                                        barcode.Code = Convert.ToDouble(fieldValue.ToString()).ToString("N2");
                                     }
                                     else
                                     {
-                                        barcode.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                        barcode.Code = (fieldValue != null) ? fieldValue.ToString() : string.Empty;
                                     }
                                 }
                                 else
                                 {
-                                    barcode.Code = (obj2 != null) ? obj2.ToString() : string.Empty;
+                                    barcode.Code = (fieldValue != null) ? fieldValue.ToString() : string.Empty;
                                 }
                             }
                             barcode.StartStopText = false;
@@ -650,21 +646,21 @@ namespace OBLENIA
                             {
                                 if ((barcode.Code != null) && (barcode.Code != string.Empty))
                                 {
-                                    if (num8 == 0f)
+                                    if (fontSize == 0f)
                                     {
                                         barcode.Font = null;
                                     }
                                     else
                                     {
                                         barcode.Font = BaseFont.CreateFont("Helvetica", "Cp1252", false);
-                                        barcode.Size = num8;
-                                        barcode.Baseline = num8;
+                                        barcode.Size = fontSize;
+                                        barcode.Baseline = fontSize;
                                     }
-                                    Image image5 = barcode.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
-                                    image5.ScaleAbsolute(nullable2.Value, nullable.Value);
-                                    image5.SetAbsolutePosition(x, y);
-                                    image5.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
-                                    directContent.AddImage(image5);
+                                    Image image = barcode.CreateImageWithBarcode(directContent, BaseColor.BLACK, BaseColor.BLACK);
+                                    image.ScaleAbsolute(imageWidth.Value, imageHeight.Value);
+                                    image.SetAbsolutePosition(x, y);
+                                    image.RotationDegrees = (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f;
+                                    directContent.AddImage(image);
                                 }
                             }
                             catch (Exception)
@@ -678,54 +674,54 @@ namespace OBLENIA
                         // ShowTextAligned places each string itself, so the text matrix set here
                         // only gives the starting position.
                         directContent.BeginText();
-                        directContent.SetFontAndSize(FontFactory.GetFont("Helvetica-Bold").BaseFont, num8);
+                        directContent.SetFontAndSize(FontFactory.GetFont("Helvetica-Bold").BaseFont, fontSize);
                         directContent.SetTextMatrix(x, y);
                         for (int j = 0; j < objdatasource.Count; j++)
                         {
-                            PropertyInfo info2 = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                            PropertyInfo property = type.GetProperty(current.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
                             try
                             {
-                                obj2 = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) info2.GetValue(objdatasource[j], null)));
+                                fieldValue = (current.datasourcetext.ToString().ToLower() == "static") ? ((object) current.testdata.ToString()) : ((current.datasourcetext.ToString().ToLower() == "routingno") ? ((object) current.testdata.ToString()) : ((object) property.GetValue(objdatasource[j], null)));
                             }
                             catch (Exception)
                             {
-                                obj2 = string.Empty;
+                                fieldValue = string.Empty;
                                 try
                                 {
-                                    string str8 = string.Empty;
-                                    foreach (LineItem item3 in objdatasource)
+                                    string customValue = string.Empty;
+                                    foreach (LineItem lineItem in objdatasource)
                                     {
-                                        if (item3.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
+                                        if (lineItem.CustomItem.ContainsKey(current.datasourcetext.ToString().Trim().ToUpper()))
                                         {
-                                            item3.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out str8);
-                                            obj2 = str8;
+                                            lineItem.CustomItem.TryGetValue(current.datasourcetext.ToString().Trim().ToUpper(), out customValue);
+                                            fieldValue = customValue;
                                             continue;
                                         }
-                                        if (item3.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
+                                        if (lineItem.CustomItem.ContainsKey(current.datasource.Trim().ToUpper()))
                                         {
-                                            item3.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out str8);
-                                            obj2 = str8;
+                                            lineItem.CustomItem.TryGetValue(current.datasource.Trim().ToUpper(), out customValue);
+                                            fieldValue = customValue;
                                             continue;
                                         }
-                                        obj2 = string.Empty;
+                                        fieldValue = string.Empty;
                                     }
                                 }
                                 catch (Exception)
                                 {
-                                    obj2 = string.Empty;
+                                    fieldValue = string.Empty;
                                 }
                             }
                             // A sales price is drawn as a single string, without wrapping, line
                             // steps, or the lotno and qtyonlabel overrides.
-                            if (current.datasourcetext.ToLower() == "salesprice" && obj2 != null)
+                            if (current.datasourcetext.ToLower() == "salesprice" && fieldValue != null)
                             {
-                                if (double.TryParse(obj2.ToString(), out double num10))
+                                if (double.TryParse(fieldValue.ToString(), out _))
                                 {
-                                    directContent.ShowTextAligned(0, Convert.ToDouble(obj2.ToString()).ToString("N2"), x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                    directContent.ShowTextAligned(0, Convert.ToDouble(fieldValue.ToString()).ToString("N2"), x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                 }
                                 else
                                 {
-                                    directContent.ShowTextAligned(0, obj2.ToString(), x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                    directContent.ShowTextAligned(0, fieldValue.ToString(), x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                 }
                                 continue;
                             }
@@ -734,118 +730,118 @@ namespace OBLENIA
                             // line-break check below.
                             if (((current.wordwrap != "" ? Convert.ToInt32(current.wordwrap) : 0) > 0) || ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) > 0))
                             {
-                                if (obj2 != null)
+                                if (fieldValue != null)
                                 {
-                                    originalString = this.WordWrap(obj2.ToString(), (current.wordwrap != "" ? Convert.ToInt32(current.wordwrap) : 0), num8);
+                                    originalString = this.WordWrap(fieldValue.ToString(), (current.wordwrap != "" ? Convert.ToInt32(current.wordwrap) : 0), fontSize);
                                     string[] separator = new string[] { Environment.NewLine };
-                                    string[] strArray2 = originalString.Split(separator, StringSplitOptions.None);
+                                    string[] lines = originalString.Split(separator, StringSplitOptions.None);
                                     // Line steps per angle, as (x, y) after each line: 30° gives
                                     // +5, −8; 45° gives +7, −7; 60° gives +8, −6; 90° gives +9, 0;
                                     // 180° gives 0, −9 with the lines reversed; 270° gives −10, 0;
                                     // 0°, 360° and any other angle give 0, −12.
                                     if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 30f)
                                     {
-                                        num5 = 0f;
-                                        num6 = 0f;
-                                        foreach (string str9 in strArray2)
+                                        lineOffsetX = 0f;
+                                        lineOffsetY = 0f;
+                                        foreach (string line in lines)
                                         {
                                             // Blank lines are not drawn but still advance the
                                             // offsets, so they leave a gap.
-                                            if (!string.IsNullOrWhiteSpace(str9))
+                                            if (!string.IsNullOrWhiteSpace(line))
                                             {
-                                                directContent.ShowTextAligned(0, str9, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                                directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                             }
-                                            num5 += 5f;
-                                            num6 += 8f;
+                                            lineOffsetX += 5f;
+                                            lineOffsetY += 8f;
                                         }
                                     }
                                     else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 60f)
                                     {
-                                        num5 = 0f;
-                                        num6 = 0f;
-                                        foreach (string str10 in strArray2)
+                                        lineOffsetX = 0f;
+                                        lineOffsetY = 0f;
+                                        foreach (string line in lines)
                                         {
-                                            if (!string.IsNullOrWhiteSpace(str10))
+                                            if (!string.IsNullOrWhiteSpace(line))
                                             {
-                                                directContent.ShowTextAligned(0, str10, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                                directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                             }
-                                            num5 += 8f;
-                                            num6 += 6f;
+                                            lineOffsetX += 8f;
+                                            lineOffsetY += 6f;
                                         }
                                     }
                                     else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 90f)
                                     {
-                                        num5 = 0f;
-                                        num6 = 0f;
-                                        foreach (string str11 in strArray2)
+                                        lineOffsetX = 0f;
+                                        lineOffsetY = 0f;
+                                        foreach (string line in lines)
                                         {
-                                            if (!string.IsNullOrWhiteSpace(str11))
+                                            if (!string.IsNullOrWhiteSpace(line))
                                             {
-                                                directContent.ShowTextAligned(0, str11, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                                directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                             }
-                                            num5 += 9f;
-                                            num6 += 0f;
+                                            lineOffsetX += 9f;
+                                            lineOffsetY += 0f;
                                         }
                                     }
                                     else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 180f)
                                     {
-                                        num5 = 0f;
-                                        num6 = 0f;
+                                        lineOffsetX = 0f;
+                                        lineOffsetY = 0f;
                                         // The lines are reversed so that, once the text is turned
                                         // upside down, the first line reads above the rest.
-                                        Array.Reverse(strArray2);
-                                        foreach (string str12 in strArray2)
+                                        Array.Reverse(lines);
+                                        foreach (string line in lines)
                                         {
-                                            if (!string.IsNullOrWhiteSpace(str12))
+                                            if (!string.IsNullOrWhiteSpace(line))
                                             {
-                                                directContent.ShowTextAligned(0, str12, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                                directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                             }
-                                            num5 += 0f;
-                                            num6 += 9f;
+                                            lineOffsetX += 0f;
+                                            lineOffsetY += 9f;
                                         }
                                     }
                                     else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 270f)
                                     {
-                                        num5 = 0f;
-                                        num6 = 0f;
-                                        foreach (string str13 in strArray2)
+                                        lineOffsetX = 0f;
+                                        lineOffsetY = 0f;
+                                        foreach (string line in lines)
                                         {
-                                            if (!string.IsNullOrWhiteSpace(str13))
+                                            if (!string.IsNullOrWhiteSpace(line))
                                             {
-                                                // At 270° the lines step to the left, because num5
+                                                // At 270° the lines step to the left, because lineOffsetX
                                                 // is subtracted from x.
-                                                directContent.ShowTextAligned(0, str13, x - num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                                directContent.ShowTextAligned(0, line, x - lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                             }
-                                            num5 += 10f;
-                                            num6 += 0f;
+                                            lineOffsetX += 10f;
+                                            lineOffsetY += 0f;
                                         }
                                     }
                                     else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 45f)
                                     {
-                                        num5 = 0f;
-                                        num6 = 0f;
-                                        foreach (string str14 in strArray2)
+                                        lineOffsetX = 0f;
+                                        lineOffsetY = 0f;
+                                        foreach (string line in lines)
                                         {
-                                            if (!string.IsNullOrWhiteSpace(str14))
+                                            if (!string.IsNullOrWhiteSpace(line))
                                             {
-                                                directContent.ShowTextAligned(0, str14, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                                directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                             }
-                                            num5 += 7f;
-                                            num6 += 7f;
+                                            lineOffsetX += 7f;
+                                            lineOffsetY += 7f;
                                         }
                                     }
                                     else
                                     {
-                                        num5 = 0f;
-                                        num6 = 0f;
-                                        foreach (string str15 in strArray2)
+                                        lineOffsetX = 0f;
+                                        lineOffsetY = 0f;
+                                        foreach (string line in lines)
                                         {
-                                            if (!string.IsNullOrWhiteSpace(str15))
+                                            if (!string.IsNullOrWhiteSpace(line))
                                             {
-                                                directContent.ShowTextAligned(0, str15, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                                directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                             }
-                                            num5 += 0f;
-                                            num6 += 12f;
+                                            lineOffsetX += 0f;
+                                            lineOffsetY += 12f;
                                         }
                                     }
                                     continue;
@@ -854,108 +850,108 @@ namespace OBLENIA
                             // Reached only when the wrap-and-rotate block did not apply. All
                             // whitespace is stripped from the value before LineBreakByChar splits
                             // it, and the same per-angle steps are used.
-                            if (!string.IsNullOrWhiteSpace(current.linebreak) || (((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) > 0) && (obj2 != null)))
+                            if (!string.IsNullOrWhiteSpace(current.linebreak) || (((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) > 0) && (fieldValue != null)))
                             {
-                                originalString = this.LineBreakByChar(Regex.Replace(Convert.ToString(obj2), @"\s", ""), Convert.ToString(current.linebreak), num8);
-                                string[] strArray3 = new string[] { Environment.NewLine };
-                                string[] strArray4 = originalString.Split(strArray3, StringSplitOptions.None);
+                                originalString = this.LineBreakByChar(Regex.Replace(Convert.ToString(fieldValue), @"\s", ""), Convert.ToString(current.linebreak), fontSize);
+                                string[] separator = new string[] { Environment.NewLine };
+                                string[] lines = originalString.Split(separator, StringSplitOptions.None);
                                 if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 30f)
                                 {
-                                    num5 = 0f;
-                                    num6 = 0f;
-                                    foreach (string str16 in strArray4)
+                                    lineOffsetX = 0f;
+                                    lineOffsetY = 0f;
+                                    foreach (string line in lines)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(str16))
+                                        if (!string.IsNullOrWhiteSpace(line))
                                         {
-                                            directContent.ShowTextAligned(0, str16, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                         }
-                                        num5 += 5f;
-                                        num6 += 8f;
+                                        lineOffsetX += 5f;
+                                        lineOffsetY += 8f;
                                     }
                                 }
                                 else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 60f)
                                 {
-                                    num5 = 0f;
-                                    num6 = 0f;
-                                    foreach (string str17 in strArray4)
+                                    lineOffsetX = 0f;
+                                    lineOffsetY = 0f;
+                                    foreach (string line in lines)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(str17))
+                                        if (!string.IsNullOrWhiteSpace(line))
                                         {
-                                            directContent.ShowTextAligned(0, str17, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                         }
-                                        num5 += 8f;
-                                        num6 += 6f;
+                                        lineOffsetX += 8f;
+                                        lineOffsetY += 6f;
                                     }
                                 }
                                 else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 90f)
                                 {
-                                    num5 = 0f;
-                                    num6 = 0f;
-                                    foreach (string str18 in strArray4)
+                                    lineOffsetX = 0f;
+                                    lineOffsetY = 0f;
+                                    foreach (string line in lines)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(str18))
+                                        if (!string.IsNullOrWhiteSpace(line))
                                         {
-                                            directContent.ShowTextAligned(0, str18, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                         }
-                                        num5 += 9f;
-                                        num6 += 0f;
+                                        lineOffsetX += 9f;
+                                        lineOffsetY += 0f;
                                     }
                                 }
                                 else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 180f)
                                 {
-                                    num5 = 0f;
-                                    num6 = 0f;
-                                    Array.Reverse(strArray4);
-                                    foreach (string str19 in strArray4)
+                                    lineOffsetX = 0f;
+                                    lineOffsetY = 0f;
+                                    Array.Reverse(lines);
+                                    foreach (string line in lines)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(str19))
+                                        if (!string.IsNullOrWhiteSpace(line))
                                         {
-                                            directContent.ShowTextAligned(0, str19, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                         }
-                                        num5 += 0f;
-                                        num6 += 9f;
+                                        lineOffsetX += 0f;
+                                        lineOffsetY += 9f;
                                     }
                                 }
                                 else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 270f)
                                 {
-                                    num5 = 0f;
-                                    num6 = 0f;
-                                    foreach (string str20 in strArray4)
+                                    lineOffsetX = 0f;
+                                    lineOffsetY = 0f;
+                                    foreach (string line in lines)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(str20))
+                                        if (!string.IsNullOrWhiteSpace(line))
                                         {
-                                            directContent.ShowTextAligned(0, str20, x - num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            directContent.ShowTextAligned(0, line, x - lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                         }
-                                        num5 += 10f;
-                                        num6 += 0f;
+                                        lineOffsetX += 10f;
+                                        lineOffsetY += 0f;
                                     }
                                 }
                                 else if ((current.orientation != "" ? Convert.ToSingle(current.orientation) : 0) == 45f)
                                 {
-                                    num5 = 0f;
-                                    num6 = 0f;
-                                    foreach (string str21 in strArray4)
+                                    lineOffsetX = 0f;
+                                    lineOffsetY = 0f;
+                                    foreach (string line in lines)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(str21))
+                                        if (!string.IsNullOrWhiteSpace(line))
                                         {
-                                            directContent.ShowTextAligned(0, str21, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                         }
-                                        num5 += 7f;
-                                        num6 += 7f;
+                                        lineOffsetX += 7f;
+                                        lineOffsetY += 7f;
                                     }
                                 }
                                 else
                                 {
-                                    num5 = 0f;
-                                    num6 = 0f;
-                                    foreach (string str22 in strArray4)
+                                    lineOffsetX = 0f;
+                                    lineOffsetY = 0f;
+                                    foreach (string line in lines)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(str22))
+                                        if (!string.IsNullOrWhiteSpace(line))
                                         {
-                                            directContent.ShowTextAligned(0, str22, x + num5, y - num6, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                            directContent.ShowTextAligned(0, line, x + lineOffsetX, y - lineOffsetY, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                                         }
-                                        num5 += 0f;
-                                        num6 += 12f;
+                                        lineOffsetX += 0f;
+                                        lineOffsetY += 12f;
                                     }
                                 }
                                 continue;
@@ -975,7 +971,7 @@ namespace OBLENIA
                             {
                                 // Every item in objdatasource is drawn at the same x and y, so
                                 // several items print on top of each other.
-                                directContent.ShowTextAligned(0, (obj2 != null) ? obj2.ToString() : string.Empty, x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
+                                directContent.ShowTextAligned(0, (fieldValue != null) ? fieldValue.ToString() : string.Empty, x, y, (current.orientation != "") ? Convert.ToSingle(current.orientation) : 0f);
                             }
                         }
                         directContent.EndText();
@@ -989,11 +985,11 @@ namespace OBLENIA
             // With no fields, no print image is produced and the PDF is left as an empty page.
             if (objtemplatedetailslist.Count > 0)
             {
-                width = Convert.ToSingle(templateheaderwidth) * 96f;
-                height = Convert.ToSingle(templateheaderheight) * 96f;
+                width = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                height = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                 this.ConvertPdfToPrintImage(Templatename, width, height, PrinterName);
             }
-            return str3;
+            return result;
         }
     }
 }

@@ -101,8 +101,8 @@ namespace OBLENIA
                 // Template width and height are inches, parsed with the current culture's decimal
                 // separator. At 96 units per inch a 4 by 6 label gives a 384 by 576 page. Zero
                 // margins let absolute positions address the whole page.
-                float pageWidth = Convert.ToSingle(templateheaderwidth)*96f;
-                float pageheight = Convert.ToSingle(templateheaderheight)*96f;
+                float pageWidth = Convert.ToSingle(templateheaderwidth)*pointmultiplier;
+                float pageheight = Convert.ToSingle(templateheaderheight)*pointmultiplier;
                 Document document = new Document(new iTextSharp.text.Rectangle(pageWidth,pageheight), 0f, 0f, 0f, 0f);
 
                 // FileMode.Create overwrites any PDF left by an earlier render of the same
@@ -1207,8 +1207,8 @@ namespace OBLENIA
                 // ConvertPdfToPrintImage is not called.
                 if (objtemplatedetailslist.Count > 0)
                 {
-                    pageWidth = Convert.ToSingle(templateheaderwidth) * 96f;
-                    pageheight = Convert.ToSingle(templateheaderheight) * 96f;
+                    pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                    pageheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                     ConvertPdfToPrintImage(Templatename, pageWidth, pageheight, PrintName);
                 }
 

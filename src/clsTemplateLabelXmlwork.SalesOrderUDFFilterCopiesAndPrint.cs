@@ -110,8 +110,8 @@ namespace OBLENIA
 
                             // The page is the template size times 96 points, with zero margins.
                             // Example: 4 × 2 gives a 384 × 192 point page.
-                            float newwidth = Convert.ToSingle(templateheaderwidth) * 96f;
-                            pdfwidth = Convert.ToSingle(templateheaderheight) * 96f;
+                            float newwidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                            pdfwidth = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                             Document document = new Document(new Rectangle(newwidth, pdfwidth), 0, 0, 0, 0);
                             PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(fileName, FileMode.Create));
 
@@ -793,8 +793,8 @@ namespace OBLENIA
                             writer.Close();
                             if (objtemplatedetailslist.Count > 0)
                             {
-                                newwidth = Convert.ToSingle(templateheaderwidth) * 96f;
-                                pdfscaleheight = Convert.ToSingle(templateheaderheight) * 96f;
+                                newwidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                                pdfscaleheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
                                 ConvertPdfToPrintImage(Templatename, newwidth, pdfscaleheight, PrinterName);
 
