@@ -191,9 +191,9 @@ namespace OBLENIA
                 // The task handle from nLookupTask must be passed to nSetProgram before NewObject
                 // is called. The result of nSetProgram is discarded, so a failed setup surfaces
                 // only when the object is created or used.
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
 
                 List<clsInvoice> _objInvoicelist = new List<clsInvoice>();
                 using (DispatchObject oInvoice = new DispatchObject(oScript.InvokeMethod("NewObject", "AR_Invoice_bus", oSS.GetObject())))
@@ -263,9 +263,9 @@ namespace OBLENIA
                 oSS.InvokeMethod("nSetDate", "S/O", DateTime.Now.ToString("yyyyMMdd"));
                 oSS.InvokeMethod("nSetModule", "S/O");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_UI");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_UI");
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
 
                 var line = new clsInvoice();
                 using (DispatchObject oInvoice = new DispatchObject(oScript.InvokeMethod("NewObject", "SO_Invoice_bus", oSS.GetObject())))
@@ -426,10 +426,10 @@ namespace OBLENIA
                 oSS.InvokeMethod("nSetDate", "S/O", DateTime.Now.ToString("yyyyMMdd"));
                 oSS.InvokeMethod("nSetModule", "S/O");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_UI");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_UI");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
 
 
                 List<clsInvoice> _objInvoicelist = new List<clsInvoice>();
@@ -450,9 +450,9 @@ namespace OBLENIA
                     // empty value leaves OrderDate as "".
                     if (rawOrderDate.Length > 0)
                     {
-                        var yrt = rawOrderDate.Substring(0, 4);
-                        var dt = rawOrderDate.Substring(4, 4);
-                        orderdatetime = yrt + "-" + dt.Substring(0, 2) + "-" + dt.Substring(2, 2);
+                        var year = rawOrderDate.Substring(0, 4);
+                        var monthDay = rawOrderDate.Substring(4, 4);
+                        orderdatetime = year + "-" + monthDay.Substring(0, 2) + "-" + monthDay.Substring(2, 2);
                     }
 
                     var BatchNo = oInvoice.GetDataObject("BatchNo$");
@@ -498,10 +498,10 @@ namespace OBLENIA
                 oSS.InvokeMethod("nSetDate", "S/O", DateTime.Now.ToString("yyyyMMdd"));
                 oSS.InvokeMethod("nSetModule", "S/O");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_ui");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_ui");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
                 using (DispatchObject oInvoice = new DispatchObject(oScript.InvokeMethod("NewObject", "SO_Invoice_bus", oSS.GetObject())))
                 {
                     oInvoice.InvokeMethod("nSetKeyValue", "InvoiceNo$", strRefNumber);
@@ -648,8 +648,8 @@ namespace OBLENIA
                 // The A/R module is selected while the date is still set under S/O. The detail
                 // object reads the A/R history tables.
                 oSS.InvokeMethod("nSetModule", "A/R");
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
                 List<clsInvoice> _objInvoicelist = new List<clsInvoice>();
                 using (DispatchObject oInvoice = new DispatchObject(oScript.InvokeMethod("NewObject", "AR_InvoiceDetail_bus", oSS.GetObject())))
                 {
@@ -748,10 +748,10 @@ namespace OBLENIA
                 oSS.InvokeMethod("nSetDate", "S/O", DateTime.Now.ToString("yyyyMMdd"));
                 oSS.InvokeMethod("nSetModule", "S/O");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_ui");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_ui");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
                 using (DispatchObject oInvoice = new DispatchObject(oScript.InvokeMethod("NewObject", "SO_Invoice_bus", oSS.GetObject())))
                 {
                     oInvoice.InvokeMethod("nSetKeyValue", "InvoiceNo$", strRefNumber);
@@ -893,10 +893,10 @@ namespace OBLENIA
                 oSS.InvokeMethod("nSetDate", "S/O", DateTime.Now.ToString("yyyyMMdd"));
                 oSS.InvokeMethod("nSetModule", "A/R");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
 
 
                 List<clsInvoice> _objInvoicelist = new List<clsInvoice>();
@@ -1039,10 +1039,10 @@ namespace OBLENIA
                 oSS.InvokeMethod("nSetDate", "S/O", DateTime.Now.ToString("yyyyMMdd"));
                 oSS.InvokeMethod("nSetModule", "A/R");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
 
 
                 List<clsInvoice> _objInvoicelist = new List<clsInvoice>();
@@ -1173,8 +1173,8 @@ namespace OBLENIA
                                 // The session program is switched to the item task before the item
                                 // business object is created. It stays switched for the rest of
                                 // this call, including the later iterations of the outer loop.
-                                int StaskHelperINV = (int)oSS.InvokeMethod("nLookupTask", "CI_Item_ui");
-                                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelperINV);
+                                int iItemTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "CI_Item_ui");
+                                _ = (int)oSS.InvokeMethod("nSetProgram", iItemTaskHandle);
 
 
                                 using (DispatchObject prod = new DispatchObject(oScript.InvokeMethod("NewObject", "CI_ItemCode_bus", oSS.GetObject())))
@@ -1245,10 +1245,10 @@ namespace OBLENIA
                 // name is resolved within that module.
                 oSS.InvokeMethod("nSetModule", "S/O");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_UI");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_UI");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
                 using (DispatchObject oInvoice = new DispatchObject(oScript.InvokeMethod("NewObject", "SO_Invoice_bus", oSS.GetObject())))
                 {
 
@@ -1421,10 +1421,10 @@ namespace OBLENIA
 
                 // The task looked up here is the sales order UI task, while the object created is
                 // the S/O invoice business object.
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "SO_SalesOrder_UI");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "SO_SalesOrder_UI");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
                 using (DispatchObject oInvoice = new DispatchObject(oScript.InvokeMethod("NewObject", "SO_Invoice_bus", oSS.GetObject())))
                 {
                     oInvoice.InvokeMethod("nSetKeyValue", "InvoiceNo$", strRefNumber);
@@ -1566,10 +1566,10 @@ namespace OBLENIA
                 oSS.InvokeMethod("nSetDate", "S/O", DateTime.Now.ToString("yyyyMMdd"));
                 oSS.InvokeMethod("nSetModule", "A/R");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
 
 
                 List<clsInvoice> _objInvoicelist = new List<clsInvoice>();
@@ -1670,10 +1670,10 @@ namespace OBLENIA
                 oSS.InvokeMethod("nSetDate", "S/O", DateTime.Now.ToString("yyyyMMdd"));
                 oSS.InvokeMethod("nSetModule", "S/O");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_UI");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "SO_Invoice_UI");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
                 using (DispatchObject oInvoice = new DispatchObject(oScript.InvokeMethod("NewObject", "SO_Invoice_bus", oSS.GetObject())))
                 {
                     oInvoice.InvokeMethod("nSetKeyValue", "InvoiceNo$", strRefNumber);
@@ -1824,10 +1824,10 @@ namespace OBLENIA
                 oSS.InvokeMethod("nSetDate", "S/O", DateTime.Now.ToString("yyyyMMdd"));
                 oSS.InvokeMethod("nSetModule", "A/R");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
 
 
                 List<clsInvoice> _objInvoicelist = new List<clsInvoice>();
@@ -1932,10 +1932,10 @@ namespace OBLENIA
                 // the module, so the session keeps whatever date was set last.
                 oSS.InvokeMethod("nSetModule", "A/R");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
 
 
                 List<clsInvoice> _objInvoicelist = new List<clsInvoice>();
@@ -2059,10 +2059,10 @@ namespace OBLENIA
                 // remains in effect.
                 oSS.InvokeMethod("nSetModule", "A/R");
 
-                int StaskHelper = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
+                int iTaskHandle = (int)oSS.InvokeMethod("nLookupTask", "AR_Invoice_ui");
 
 
-                _ = (int)oSS.InvokeMethod("nSetProgram", StaskHelper);
+                _ = (int)oSS.InvokeMethod("nSetProgram", iTaskHandle);
 
 
                 List<clsInvoice> _objInvoicelist = new List<clsInvoice>();

@@ -105,8 +105,8 @@ namespace OBLENIA
                 // The session date, module, and program are set before the business object is
                 // created. The date is today's in yyyyMMdd form, and the task looked up is the
                 // purchase order UI task.
-                int returnValue1 = (int)oSS.InvokeMethod("nSetDate", new object[] { "P/O", DateTime.Now.ToString("yyyyMMdd") });
-                int returnValue2 = (int)oSS.InvokeMethod("nSetModule", new object[] { "P/O" });
+                _ = (int)oSS.InvokeMethod("nSetDate", new object[] { "P/O", DateTime.Now.ToString("yyyyMMdd") });
+                _ = (int)oSS.InvokeMethod("nSetModule", new object[] { "P/O" });
                 int nTaskID = (int)oSS.InvokeMethod("nLookupTask", new object[] { "PO_PurchaseOrder_UI" });
                 int nRet = (int)oSS.InvokeMethod("nSetProgram", new object[] { nTaskID });
 
@@ -121,7 +121,7 @@ namespace OBLENIA
                     int nSetKey = (int)o.InvokeMethod("nSetKey");
 
                     object[] oparams = new object[] { "PurchaseOrderNo$", strRefNumber };
-                    int rsVal15 = (int)o.InvokeMethodByRef("nGetRecord", oparams);
+                    _ = (int)o.InvokeMethodByRef("nGetRecord", oparams);
 
 
 
@@ -138,9 +138,9 @@ namespace OBLENIA
                     string txn = string.Empty;
                     if (txndate.Length > 0)
                     {
-                        string cy = txndate.Substring(0, 4);
-                        string dt = txndate.Substring(4, 4);
-                        txn = cy + "-" + dt.Substring(0, 2) + "-" + dt.Substring(2, 2);
+                        string year = txndate.Substring(0, 4);
+                        string monthDay = txndate.Substring(4, 4);
+                        txn = year + "-" + monthDay.Substring(0, 2) + "-" + monthDay.Substring(2, 2);
                     }
                     po.TxnDate = txn;
 
@@ -184,8 +184,8 @@ namespace OBLENIA
 
                 // Same session setup as GetPOList: date, module, and program are set before the
                 // purchase order business object is created.
-                int returnValue1 = (int)oSS.InvokeMethod("nSetDate", new object[] { "P/O", DateTime.Now.ToString("yyyyMMdd") });
-                int returnValue2 = (int)oSS.InvokeMethod("nSetModule", new object[] { "P/O" });
+                _ = (int)oSS.InvokeMethod("nSetDate", new object[] { "P/O", DateTime.Now.ToString("yyyyMMdd") });
+                _ = (int)oSS.InvokeMethod("nSetModule", new object[] { "P/O" });
                 int nTaskID = (int)oSS.InvokeMethod("nLookupTask", new object[] { "PO_PurchaseOrder_UI" });
                 int nRet = (int)oSS.InvokeMethod("nSetProgram", new object[] { nTaskID });
 
@@ -196,7 +196,7 @@ namespace OBLENIA
                     int nSetKey = (int)o.InvokeMethod("nSetKey");
 
                     object[] oparams = new object[] { "PurchaseOrderNo$", strRefNumber };
-                    int rsVal15 = (int)o.InvokeMethodByRef("nGetRecord", oparams);
+                    _ = (int)o.InvokeMethodByRef("nGetRecord", oparams);
 
                     string batchNo = o.GetDataObject("BatchNo$");
 
@@ -241,9 +241,9 @@ namespace OBLENIA
                                 string txn = string.Empty;
                                 if (txndate.Length > 0)
                                 {
-                                    string cy = txndate.Substring(0, 4);
-                                    string dt = txndate.Substring(4, 4);
-                                    txn = cy + "-" + dt.Substring(0, 2) + "-" + dt.Substring(2, 2);
+                                    string year = txndate.Substring(0, 4);
+                                    string monthDay = txndate.Substring(4, 4);
+                                    txn = year + "-" + monthDay.Substring(0, 2) + "-" + monthDay.Substring(2, 2);
                                 }
                                 po.TxnDate = txn;
                                 // ShipDate uses the current culture's short date format, unlike

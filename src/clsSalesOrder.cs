@@ -145,8 +145,8 @@ namespace OBLENIA
                         // positions. The format does not depend on culture, unlike the line
                         // readers, which use ToShortDateString.
                         string year = strDate.Substring(0, 4);
-                        string md = strDate.Substring(4, 4);
-                        strOrderDate = year + "-" + md.Substring(0, 2) + "-" + md.Substring(2, 2);
+                        string monthDay = strDate.Substring(4, 4);
+                        strOrderDate = year + "-" + monthDay.Substring(0, 2) + "-" + monthDay.Substring(2, 2);
                     }
 
                     objSOrder.RefNumber = objSalesorder.GetDataObject("SalesOrderNo$");
@@ -195,7 +195,6 @@ namespace OBLENIA
                     result = (Int32)objSalesorder.InvokeMethodByRef("nGetRecord", args);
 
                     // The batch number is read but has no effect on the result.
-                    string b = objSalesorder.GetDataObject("BatchNo$");
 
                     using (DispatchObject objLines = new DispatchObject(objSalesorder.GetProperty("oLines")))
                     {
@@ -476,7 +475,6 @@ namespace OBLENIA
                     object[] args = new object[] { "SalesOrderNo$", strRefNumber };
                     result = (Int32)objSalesorder.InvokeMethodByRef("nGetRecord", args);
 
-                    string b = objSalesorder.GetDataObject("BatchNo$");
                     // The order number is taken from the loaded record and stamped on every line
                     // entry.
                     string strSOrderNo = objSalesorder.GetDataObject("SalesOrderNo$");
@@ -563,7 +561,7 @@ namespace OBLENIA
                                     using (DispatchObject Lines = new DispatchObject(objScript.InvokeMethod("NewObject", "CI_ItemCode_Svc", objSS.GetObject())))
                                     {
                                         Lines.InvokeMethod("nMoveFirst");
-                                        int empress = (int)Lines.GetProperty("nEOF");
+                                        int linesEOF = (int)Lines.GetProperty("nEOF");
                                         // If no item matches, or the item code is blank, RoutingNo
                                         // stays null.
                                         do
@@ -579,9 +577,9 @@ namespace OBLENIA
                                                 break;
                                             }
                                             Lines.InvokeMethod("nMoveNext");
-                                            empress = (int)Lines.GetProperty("nEOF");
+                                            linesEOF = (int)Lines.GetProperty("nEOF");
                                         }
-                                        while (empress != 1);
+                                        while (linesEOF != 1);
                                     }
                                 }
 
