@@ -321,7 +321,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                 string lastDigit = objdetails.testdata.Substring(objdetails.testdata.Length - 1);
 
                                                 //Remove the last character and append with label increment in properties
-                                                string GTIN_14 = objdetails.testdata.Remove(objdetails.testdata.Length - 1);
+                                                string withoutLastDigit = objdetails.testdata.Remove(objdetails.testdata.Length - 1);
                                                 // The last character of testdata is dropped and this
                                                 // configured value is put in its place before a new
                                                 // check digit is worked out. If this step fails, the
@@ -329,27 +329,27 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                                 // empty testdata, for example, makes Substring
                                                 // throw.
                                                 string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
-                                                string tempdata = GTIN_14 + labelIncrement;
+                                                string incremented = withoutLastDigit + labelIncrement;
 
                                                 //Calculate the check digit of new appended number
-                                                char[] chars = tempdata.ToArray();
+                                                char[] chars = incremented.ToArray();
                                                 // Reversing makes index k count from the rightmost
                                                 // digit, so every even k gets weight 3.
                                                 Array.Reverse(chars);
                                                 char[] reversed = chars.ToArray();
                                                 // Weights run 3, 1, 3, 1 from the rightmost digit of
-                                                // tempdata, which does not yet hold a check digit.
-                                                // Example: tempdata "12347" reversed is 7,4,3,2,1,
+                                                // incremented, which does not yet hold a check digit.
+                                                // Example: incremented "12347" reversed is 7,4,3,2,1,
                                                 // so sum = 7*3 + 4 + 3*3 + 2 + 1*3 = 39.
                                                 int sum = Enumerable.Range(0, reversed.Count()).Sum(k => (int)Char.GetNumericValue(reversed[k]) * (k % 2 == 0 ? 3 : 1));
                                                 // The outer modulo turns a sum that is already a
                                                 // multiple of 10 into check digit 0 instead of 10.
                                                 // With sum 39, (10 - 9) % 10 = 1, so "12347" becomes
                                                 // "123471".
-                                                int checksum1 = (10 - (sum % 10)) % 10;
+                                                int checkDigit = (10 - (sum % 10)) % 10;
 
                                                 //Append the check digit with newly appended number
-                                                data = tempdata + checksum1.ToString();
+                                                data = incremented + checkDigit.ToString();
 
                                             }
                                             else if (objdetails.datasourcetext.ToString().ToLower() == "routingno")

@@ -310,14 +310,14 @@ namespace OBLENIA
                                                 // An empty testdata makes Substring(-1) throw. The
                                                 // catch then takes the value from lobjDataExtension,
                                                 // and no check digit is computed.
-                                                string getcurrentid = objism.testdata.Substring((objism.testdata.Length) - 1);
+                                                string lastDigit = objism.testdata.Substring((objism.testdata.Length) - 1);
                                                 // The last character of the test data is dropped.
                                                 // The configured "labelincrement" value is appended
                                                 // in its place, and a new check digit goes on the
                                                 // end.
-                                                string chartinRemoved = objism.testdata.Remove(objism.testdata.Length - 1);
+                                                string withoutLastDigit = objism.testdata.Remove(objism.testdata.Length - 1);
                                                 string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
-                                                string cursIncrementedValue = chartinRemoved + labelIncrement;
+                                                string incremented = withoutLastDigit + labelIncrement;
                                                 // Check digit over the incremented value, counted
                                                 // from the right. The rightmost digit gets weight 3
                                                 // and the next gets weight 1, alternating. Example:
@@ -326,15 +326,15 @@ namespace OBLENIA
                                                 // "123457". Char.GetNumericValue returns -1 for a
                                                 // non-digit, so such a character still counts, as -1
                                                 // times its weight.
-                                                char[] reversed = cursIncrementedValue.Reverse().ToArray();
+                                                char[] reversed = incremented.Reverse().ToArray();
                                                 int sum = Enumerable.Sum(Enumerable.Range(0, reversed.Count()),
                                                                     n => (int)Char.GetNumericValue(reversed[n]) * (n % 2 == 0 ? 3 : 1));
                                                 // The outer % 10 turns a remainder of 0 into check
                                                 // digit 0 rather than 10. Because sum % 10 lies
                                                 // between -9 and 9, the result is always a single
                                                 // digit from 0 to 9.
-                                                int check_digit = (10 - sum % 10) % 10;
-                                                temp = cursIncrementedValue + check_digit.ToString();
+                                                int checkDigit = (10 - sum % 10) % 10;
+                                                temp = incremented + checkDigit.ToString();
                                             }
                                             else
                                             {

@@ -341,13 +341,13 @@ namespace OBLENIA
                                                         // Mod 10 check digit is added. An empty testdata
                                                         // makes Remove throw, and the value then comes from
                                                         // the lookup in the catch below.
-                                                        var testvalue = (IndLblDProp.testdata).Remove((IndLblDProp.testdata).Length - 1);
+                                                        var withoutLastDigit = (IndLblDProp.testdata).Remove((IndLblDProp.testdata).Length - 1);
                                                         var labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
-                                                        var modvalue = testvalue + labelIncrement;
+                                                        var incremented = withoutLastDigit + labelIncrement;
                                                         // Weights start at the rightmost digit and alternate
                                                         // 3, 1, 3, and so on. For "12345" the sum is 5×3 +
                                                         // 4×1 + 3×3 + 2×1 + 1×3 = 33.
-                                                        char[] reversed = modvalue.Reverse().ToArray();
+                                                        char[] reversed = incremented.Reverse().ToArray();
                                                         int sum = Enumerable.Range(0, reversed.Count())
                                                                    .Sum(b => (((int)Char.GetNumericValue(reversed[b])) * ((b % 2) == 0 ? 3 : 1)));
 
@@ -355,9 +355,9 @@ namespace OBLENIA
                                                         // multiple of ten, or 0 when the sum already is one.
                                                         // A sum of 33 gives 7, so "12345" becomes "123457".
                                                         // A sum of 40 gives 0.
-                                                        int lastdigit = (10 - (sum % 10)) % 10;
+                                                        int checkDigit = (10 - (sum % 10)) % 10;
 
-                                                        fieldvalue = modvalue + lastdigit.ToString();
+                                                        fieldvalue = incremented + checkDigit.ToString();
                                                     }
                                                     else if (IndLblDProp.datasourcetext.ToString().ToLower() == "routingno")
                                                     {

@@ -364,26 +364,26 @@ namespace OBLENIA
                                                         // digit. An empty testdata makes Remove(-1) throw,
                                                         // so the catch falls back to the data-extension
                                                         // lookup under "STATIC".
-                                                        string stat = DetailItem.testdata.Remove(DetailItem.testdata.Length - 1);
+                                                        string withoutLastDigit = DetailItem.testdata.Remove(DetailItem.testdata.Length - 1);
                                                         string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
 
-                                                        string sumoriginal = stat + labelIncrement;
-                                                        char[] reversed = sumoriginal.Reverse()
+                                                        string incremented = withoutLastDigit + labelIncrement;
+                                                        char[] reversed = incremented.Reverse()
                                               .ToArray();
                                                         // Digits are weighted 3, 1, 3, 1, ... starting from
-                                                        // the rightmost character. Example: sumoriginal
+                                                        // the rightmost character. Example: incremented
                                                         // "12345" reverses to "54321" and sums 5×3 + 4×1 +
                                                         // 3×3 + 2×1 + 1×3 = 33. A non-digit character counts
                                                         // as -1, because GetNumericValue returns -1 for it.
-                                                        int sum2 = Enumerable.Range(0, reversed.Count())
+                                                        int sum = Enumerable.Range(0, reversed.Count())
                               .Sum(a => ((int)char.GetNumericValue(reversed[a]))
                                   * (a % 2 == 0 ? 3 : 1));
 
                                                         // The outer % 10 turns a sum ending in 0 into check
                                                         // digit 0 rather than 10. For the sum 33 this gives
                                                         // (10 - 3) % 10 = 7, so "12345" becomes "123457".
-                                                        int val3 = (10 - sum2 % 10) % 10;
-                                                        val = sumoriginal + val3;
+                                                        int checkDigit = (10 - sum % 10) % 10;
+                                                        val = incremented + checkDigit;
 
                                                     }
                                                     else if (DetailItem.datasourcetext.ToString().ToLower() == "routingno")

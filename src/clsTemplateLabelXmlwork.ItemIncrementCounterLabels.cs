@@ -316,34 +316,34 @@ namespace OBLENIA
                                     {
                                         if (lobjclsTemplateLabelXmlwork.datasourcetext.ToString().ToLower() == "static")
                                         {
-                                            string lastdigit;
+                                            string lastDigit;
                                             // The last character of testdata is dropped as the old
                                             // check digit and a new one is computed below. An
                                             // empty testdata makes Substring(-1) throw, and the
                                             // catch then looks up a "STATIC" custom field instead.
-                                            lastdigit = lobjclsTemplateLabelXmlwork.testdata.Substring(lobjclsTemplateLabelXmlwork.testdata.Length - 1);
-                                            string subValue = lobjclsTemplateLabelXmlwork.testdata.Remove(lobjclsTemplateLabelXmlwork.testdata.Length - 1); // subValue = 123456
+                                            lastDigit = lobjclsTemplateLabelXmlwork.testdata.Substring(lobjclsTemplateLabelXmlwork.testdata.Length - 1);
+                                            string withoutLastDigit = lobjclsTemplateLabelXmlwork.testdata.Remove(lobjclsTemplateLabelXmlwork.testdata.Length - 1); // withoutLastDigit = 123456
 
                                             string labelIncrement;
                                             // The digits appended here come from the
                                             // "labelincrement" label setting, not from the local
                                             // labelincrement page counter.
                                             labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
-                                            string valueplus1 = subValue + labelIncrement; // value = 1234567
-                                            char[] reversed = valueplus1.Reverse().ToArray();
+                                            string incremented = withoutLastDigit + labelIncrement; // value = 1234567
+                                            char[] reversed = incremented.Reverse().ToArray();
                                             // Weights run from the rightmost digit: positions 0,
                                             // 2, 4… count three times and positions 1, 3, 5… count
                                             // once. For "1234567" the reversed digits
                                             // 7,6,5,4,3,2,1 give 21+6+15+4+9+2+3 = 60.
                                             // Char.GetNumericValue returns -1 for a non-digit, so
                                             // letters pull the sum down instead of throwing.
-                                            int nSum = Enumerable.Range(0, reversed.Count()).Sum(f => ((int)Char.GetNumericValue(reversed[f]) * ((f % 2 == 0) ? 3 : 1)));
+                                            int sum = Enumerable.Range(0, reversed.Count()).Sum(f => ((int)Char.GetNumericValue(reversed[f]) * ((f % 2 == 0) ? 3 : 1)));
                                             // The outer % 10 turns a remainder of 0 into a check
                                             // digit of 0, not 10, so the result is always one
-                                            // digit from 0 to 9. With nSum 60 the digit is 0, and
+                                            // digit from 0 to 9. With sum 60 the digit is 0, and
                                             // "1234567" becomes "12345670".
-                                            int checkSum = ((10 - (nSum % 10)) % 10);
-                                            value = valueplus1 + checkSum;
+                                            int checkDigit = ((10 - (sum % 10)) % 10);
+                                            value = incremented + checkDigit;
                                         }
                                         else if (lobjclsTemplateLabelXmlwork.datasourcetext.ToString().ToLower() == "routingno")
                                         {

@@ -269,12 +269,12 @@ namespace OBLENIA
                                         // check digit is appended below. Empty testdata makes
                                         // Remove throw, which sends this field to the CustomItem
                                         // lookup in the catch block.
-                                        string baseValue = current.testdata.Remove(current.testdata.Length - 1);
+                                        string withoutLastDigit = current.testdata.Remove(current.testdata.Length - 1);
                                         string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
                                         // The configured increment is joined as text, not added as
                                         // a number, so "1234" followed by "5" becomes "12345".
-                                        string labelValue = baseValue + labelIncrement;
-                                        char[] reversed = labelValue.Reverse().ToArray();
+                                        string incremented = withoutLastDigit + labelIncrement;
+                                        char[] reversed = incremented.Reverse().ToArray();
                                         // Weights count from the rightmost character: positions 0,
                                         // 2, 4 and so on from the right count three times, the
                                         // rest once. For "12345" the reversed digits 5,4,3,2,1
@@ -285,7 +285,7 @@ namespace OBLENIA
                                         // 0 rather than 10. Continuing the example, 33 gives (10 -
                                         // 3) % 10 = 7, so the encoded value is "123457".
                                         int checkDigit = (10 - sum % 10) % 10;
-                                        fieldValue = labelValue + checkDigit.ToString();
+                                        fieldValue = incremented + checkDigit.ToString();
                                     }
                                     else if (current.datasourcetext.ToString().ToLower() == "routingno")
                                     {

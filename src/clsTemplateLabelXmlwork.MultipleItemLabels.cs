@@ -351,20 +351,20 @@ namespace OBLENIA
                                             // CustomItem lookup instead.
                                             var withoutLastDigit = objtemplatedetailslist1.testdata.Remove(objtemplatedetailslist1.testdata.Length - 1);
                                             string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
-                                            var digits = withoutLastDigit + labelIncrement;
-                                            char[] reversed = digits.ToArray().Reverse().ToArray();
+                                            var incremented = withoutLastDigit + labelIncrement;
+                                            char[] reversed = incremented.ToArray().Reverse().ToArray();
                                             // Weights run 3, 1, 3, … starting from the rightmost
                                             // digit. For example, testdata "12349" with
-                                            // labelincrement "5" gives digits "12345". Reversed,
+                                            // labelincrement "5" gives incremented "12345". Reversed,
                                             // 5, 4, 3, 2, 1 weigh 15 + 4 + 9 + 2 + 3 = 33, so the
                                             // check digit is (10 - 3) % 10 = 7 and the value is
                                             // "123457". A letter counts as -1, because
                                             // GetNumericValue returns -1 for it.
-                                            int check = Enumerable.Range(0, reversed.Count()).Sum(g => (((int)char.GetNumericValue(reversed[g])) * ((g % 2) == 0 ? 3 : 1)));
+                                            int sum = Enumerable.Range(0, reversed.Count()).Sum(g => (((int)char.GetNumericValue(reversed[g])) * ((g % 2) == 0 ? 3 : 1)));
                                             // The outer % 10 turns a sum already divisible by 10
                                             // into check digit 0 rather than 10.
-                                            int checksum = (10 - (check % 10)) % 10;
-                                            objValue = digits + checksum;
+                                            int checkDigit = (10 - (sum % 10)) % 10;
+                                            objValue = incremented + checkDigit;
                                         }
                                         else if (objtemplatedetailslist1.datasourcetext.ToString().ToLower() == "routingno")
                                         {

@@ -326,27 +326,27 @@ namespace OBLENIA
                                                 // empty testdata makes Remove throw, which sends
                                                 // this field to the CustomItem lookup with the key
                                                 // "STATIC".
-                                                string lstrtestdata = objclstemplateload.testdata.Remove(objclstemplateload.testdata.Length - 1);
+                                                string withoutLastDigit = objclstemplateload.testdata.Remove(objclstemplateload.testdata.Length - 1);
                                                 // The value returned for "labelincrement" is
                                                 // appended as text. This branch does not read
                                                 // lstritemincr.
                                                 string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
-                                                string lstrncrementdata = lstrtestdata + labelIncrement;
+                                                string incremented = withoutLastDigit + labelIncrement;
 
-                                                char[] reversed = lstrncrementdata.Reverse().ToArray();
+                                                char[] reversed = incremented.Reverse().ToArray();
                                                 // Weights run 3,1,3,1 from the rightmost character,
                                                 // as in the GS1 mod-10 check digit. For "0015",
-                                                // reversed to "5100", the total is 5×3 + 1×1 + 0×3 +
+                                                // reversed to "5100", the sum is 5×3 + 1×1 + 0×3 +
                                                 // 0×1 = 16. char.GetNumericValue gives -1 for a
-                                                // non-digit, so such a character lowers the total
+                                                // non-digit, so such a character lowers the sum
                                                 // instead of failing.
-                                                int total = Enumerable.Range(0, reversed.Count()).Sum(h => (int)char.GetNumericValue(reversed[h]) * (((h % 2 == 0) ? 3 : 1)));
+                                                int sum = Enumerable.Range(0, reversed.Count()).Sum(h => (int)char.GetNumericValue(reversed[h]) * (((h % 2 == 0) ? 3 : 1)));
                                                 // The outer % 10 turns a remainder of 0 into a check
-                                                // digit of 0 rather than 10. With a total of 16 this
+                                                // digit of 0 rather than 10. With a sum of 16 this
                                                 // gives (10 - 6) % 10 = 4, so "0015" becomes
                                                 // "00154".
-                                                int calculation = (10 - (total % 10)) % 10;
-                                                currvalue = lstrncrementdata + calculation;
+                                                int checkDigit = (10 - (sum % 10)) % 10;
+                                                currvalue = incremented + checkDigit;
                                             }
                                             else if (objclstemplateload.datasourcetext.ToString().ToLower() == "routingno")
                                             {

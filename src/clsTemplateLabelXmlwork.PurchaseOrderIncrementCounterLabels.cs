@@ -340,16 +340,16 @@ namespace OBLENIA
                                         {
                                             if (publicprintcontroldetail.datasourcetext.ToString().ToLower() == "static")
                                             {
-                                                string test = publicprintcontroldetail.testdata.Substring(publicprintcontroldetail.testdata.Length - 1);
-                                                test.Remove(test.Length - 1);
+                                                string lastDigit = publicprintcontroldetail.testdata.Substring(publicprintcontroldetail.testdata.Length - 1);
+                                                lastDigit.Remove(lastDigit.Length - 1);
 
                                                 string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
 
                                                 // The static GS1 value is testdata followed by the
                                                 // configured labelincrement setting. The check digit
                                                 // covers that whole joined string.
-                                                string gs1_barcodevalues = publicprintcontroldetail.testdata.ToString() + labelIncrement;
-                                                var reversed = gs1_barcodevalues.Reverse().ToArray();
+                                                string incremented = publicprintcontroldetail.testdata.ToString() + labelIncrement;
+                                                var reversed = incremented.Reverse().ToArray();
                                                 // Check digit by the mod-10 weighting used for GS1
                                                 // numbers. Digits are read from the right, the
                                                 // rightmost weighted 3, the next 1, alternating.
@@ -358,11 +358,11 @@ namespace OBLENIA
                                                 // - 3) % 10 = 7 and the value becomes "123457". A
                                                 // non-digit character adds -1 times its weight,
                                                 // because Char.GetNumericValue returns -1 for it.
-                                                int gs1_resultpairSum = Enumerable.Range(0, reversed.Count()).Sum(m => (int)Char.GetNumericValue(reversed[m]) * ((m % 2 == 0) ? 3 : 1));
+                                                int sum = Enumerable.Range(0, reversed.Count()).Sum(m => (int)Char.GetNumericValue(reversed[m]) * ((m % 2 == 0) ? 3 : 1));
                                                 // The outer % 10 makes a sum already ending in 0
                                                 // give check digit 0 rather than 10.
-                                                int gs1_checkdigit = (10 - (gs1_resultpairSum % 10)) % 10;
-                                                objvaltype = gs1_barcodevalues + gs1_checkdigit;
+                                                int checkDigit = (10 - (sum % 10)) % 10;
+                                                objvaltype = incremented + checkDigit;
                                             }
 
                                             else if (publicprintcontroldetail.datasourcetext.ToString().ToLower() == "itemincrement")

@@ -285,28 +285,28 @@ namespace OBLENIA
                                             // testdata makes Substring throw, which sends this
                                             // field to the extension-dictionary lookup in the
                                             // catch below.
-                                            string stripped = (item.testdata.Substring(item.testdata.Length - 1));
-                                            string input = item.testdata.Remove(item.testdata.Length - 1);
-                                            // The increment is joined as text, not added: input
+                                            string lastDigit = (item.testdata.Substring(item.testdata.Length - 1));
+                                            string withoutLastDigit = item.testdata.Remove(item.testdata.Length - 1);
+                                            // The increment is joined as text, not added: withoutLastDigit
                                             // "1234" with "labelincrement" "7" becomes "12347".
                                             string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
-                                            string inputIncr = input + labelIncrement;
+                                            string incremented = withoutLastDigit + labelIncrement;
                                             // Char.GetNumericValue returns -1 for a non-digit, so
-                                            // letters or separators in inputIncr still count
-                                            // toward the total, each with the value -1.
-                                            char[] reversed = inputIncr.Reverse().ToArray();
+                                            // letters or separators in incremented still count
+                                            // toward the sum, each with the value -1.
+                                            char[] reversed = incremented.Reverse().ToArray();
                                             // Weighted mod-10 check digit over the reversed
                                             // string: digits at even index from the right weigh 3,
                                             // the others 1. Example: testdata "12345" with
-                                            // increment "7" gives inputIncr "12347"; reversed
+                                            // increment "7" gives incremented "12347"; reversed
                                             // 7,4,3,2,1 sums 21+4+9+2+3 = 39, so the digit is (10
                                             // - 9) % 10 = 1 and the code becomes "123471".
-                                            int total = Enumerable.Sum(Enumerable.Range(0, reversed.Count()),
+                                            int sum = Enumerable.Sum(Enumerable.Range(0, reversed.Count()),
                                             l => (int)Char.GetNumericValue(reversed[l]) * (l % 2 == 0 ? 3 : 1));
                                             // The outer % 10 turns a remainder of 0 into check
                                             // digit 0 rather than 10.
-                                            int checkDigit = (10 - (total % 10)) % 10;
-                                            strBarcode = inputIncr + checkDigit;
+                                            int checkDigit = (10 - (sum % 10)) % 10;
+                                            strBarcode = incremented + checkDigit;
                                         }
                                         else
                                         {

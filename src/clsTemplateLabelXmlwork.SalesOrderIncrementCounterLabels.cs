@@ -332,15 +332,15 @@ namespace OBLENIA
                                         {
                                             if (objTemplateLabelsettings.datasourcetext.ToString().ToLower() == "static")
                                             {
-                                                var numbertest = objTemplateLabelsettings.testdata.Substring(objTemplateLabelsettings.testdata.Length - 1);
-                                                numbertest.Remove(numbertest.Length - 1);
+                                                var lastDigit = objTemplateLabelsettings.testdata.Substring(objTemplateLabelsettings.testdata.Length - 1);
+                                                lastDigit.Remove(lastDigit.Length - 1);
                                                 // For a static GS1 source, the configured
                                                 // "labelincrement" text is appended to testdata
                                                 // before the check digit, so the printed value is
                                                 // longer than testdata itself.
                                                 var labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
-                                                var datanew = objTemplateLabelsettings.testdata.ToString() + labelIncrement;
-                                                var reversed = datanew.Reverse().ToArray();
+                                                var incremented = objTemplateLabelsettings.testdata.ToString() + labelIncrement;
+                                                var reversed = incremented.Reverse().ToArray();
                                                 // This is a mod-10 check digit. Digits are weighted
                                                 // 3, 1, 3, … starting from the rightmost one, and
                                                 // the check digit lifts the sum to the next multiple
@@ -353,8 +353,8 @@ namespace OBLENIA
                                                 // The outer % 10 turns a result of 10 into 0, so a
                                                 // sum already ending in 0 gets check digit 0 and the
                                                 // appended part is always one character.
-                                                int mod = (10 - (sum % 10)) % 10;
-                                                objObject = datanew + mod.ToString();
+                                                int checkDigit = (10 - (sum % 10)) % 10;
+                                                objObject = incremented + checkDigit.ToString();
                                             }
                                             else if (objTemplateLabelsettings.datasourcetext.ToString().ToLower() == "routingno")
                                             {
@@ -786,8 +786,8 @@ namespace OBLENIA
                                                 // Reversed, the digits give 12+3+6+1+3+0+0 = 25, so
                                                 // the check digit is 5 and the code is "00112345".
                                                 int sum = Enumerable.Range(0, reversed.Count()).Sum((k) => (int)Char.GetNumericValue(reversed[k]) * ((k % 2 == 0) ? 3 : 1));
-                                                int mod = (10 - (sum % 10)) % 10;
-                                                objObject = lstrvalidatevalues + mod.ToString();
+                                                int checkDigit = (10 - (sum % 10)) % 10;
+                                                objObject = lstrvalidatevalues + checkDigit.ToString();
                                             }
                                             else
                                             {

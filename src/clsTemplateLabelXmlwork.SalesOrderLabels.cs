@@ -318,26 +318,26 @@ namespace OBLENIA
                                             // computed over the joined text. An empty testdata
                                             // makes Substring throw, which lands in the catch
                                             // below and falls back to the extension values.
-                                            var datavalue = lobjtemplatedetailslist.testdata.Substring(lobjtemplatedetailslist.testdata.Length - 1);
-                                            var data = lobjtemplatedetailslist.testdata.Remove(lobjtemplatedetailslist.testdata.Length - 1);
+                                            var lastDigit = lobjtemplatedetailslist.testdata.Substring(lobjtemplatedetailslist.testdata.Length - 1);
+                                            var withoutLastDigit = lobjtemplatedetailslist.testdata.Remove(lobjtemplatedetailslist.testdata.Length - 1);
 
                                             string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
 
-                                            string b = data + labelIncrement;
-                                            char[] reversed = b.Reverse().ToArray();
+                                            string incremented = withoutLastDigit + labelIncrement;
+                                            char[] reversed = incremented.Reverse().ToArray();
                                             // GS1 mod-10 check digit. Digits are weighted 3, 1, 3,
-                                            // 1, … starting from the rightmost digit of b.
-                                            // Example: b = "0001234" reversed is 4,3,2,1,0,0,0,
+                                            // 1, … starting from the rightmost digit of incremented.
+                                            // Example: incremented = "0001234" reversed is 4,3,2,1,0,0,0,
                                             // which weighs to 12+3+6+1 = 22, so the check digit is
                                             // (10 - 2) % 10 = 8 and the value becomes "00012348".
                                             // char.GetNumericValue returns -1 for a non-digit, so
-                                            // b must be all digits for the result to be a valid
+                                            // incremented must be all digits for the result to be a valid
                                             // check digit.
-                                            int total = Enumerable.Range(0, reversed.Count()).Sum((int k) => (int)char.GetNumericValue(reversed[k]) * (k % 2 == 0 ? 3 : 1));
-                                            int checksum = (10 - total % 10) % 10;
+                                            int sum = Enumerable.Range(0, reversed.Count()).Sum((int k) => (int)char.GetNumericValue(reversed[k]) * (k % 2 == 0 ? 3 : 1));
+                                            int checkDigit = (10 - sum % 10) % 10;
 
 
-                                            stringvalue = b.ToString() + checksum.ToString();
+                                            stringvalue = incremented.ToString() + checkDigit.ToString();
                                         }
 
                                         else if (lobjtemplatedetailslist.datasourcetext.ToString().ToLower() == "routingno")
@@ -786,9 +786,9 @@ namespace OBLENIA
                                             // value "45-6" give c = "123456". Reversed as
                                             // 6,5,4,3,2,1 it weighs to 18+5+12+3+6+1 = 45, so the
                                             // check digit is 5 and the value is "1234565".
-                                            int total = Enumerable.Range(0, reversed.Count()).Sum((int k) => (int)char.GetNumericValue(reversed[k]) * (k % 2 == 0 ? 3 : 1));
-                                            int checksum = (10 - total % 10) % 10;
-                                            stringvalue = c + checksum.ToString();
+                                            int sum = Enumerable.Range(0, reversed.Count()).Sum((int k) => (int)char.GetNumericValue(reversed[k]) * (k % 2 == 0 ? 3 : 1));
+                                            int checkDigit = (10 - sum % 10) % 10;
+                                            stringvalue = c + checkDigit.ToString();
                                         }
                                         else
                                         {

@@ -282,11 +282,11 @@ namespace OBLENIA
                                                         // gives "12345"; reversed 5,4,3,2,1 weighted
                                                         // 15+4+9+2+3 = 33, check (10-3)%10 = 7, so the
                                                         // result is "123457".
-                                                        string Lastchar = tm.testdata.Substring(tm.testdata.Length - 1);
-                                                        string strtestdata = tm.testdata.Remove(tm.testdata.Length - 1);
+                                                        string lastDigit = tm.testdata.Substring(tm.testdata.Length - 1);
+                                                        string withoutLastDigit = tm.testdata.Remove(tm.testdata.Length - 1);
                                                         string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
-                                                        string fullsix1 = strtestdata + labelIncrement;
-                                                        var reversed = fullsix1.Reverse().ToArray();
+                                                        string incremented = withoutLastDigit + labelIncrement;
+                                                        var reversed = incremented.Reverse().ToArray();
 
                                                         // char.GetNumericValue returns -1 for a non-digit,
                                                         // so any non-digit character in testdata or the
@@ -298,8 +298,8 @@ namespace OBLENIA
                                                         // multiple of 10 into check digit 0 rather than 10.
                                                         // Because the outer modulo wraps the result, it also
                                                         // stays a single digit when the sum is negative.
-                                                        var nextHigherMultipleOf10 = (10 - sum % 10) % 10;
-                                                        Odtvalue = fullsix1+ nextHigherMultipleOf10;
+                                                        var checkDigit = (10 - sum % 10) % 10;
+                                                        Odtvalue = incremented+ checkDigit;
                                                     }
 
                                                     else if (tm.datasourcetext.ToString().ToLower() == "routingno")

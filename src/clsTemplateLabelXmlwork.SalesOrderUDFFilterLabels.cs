@@ -276,25 +276,25 @@ namespace OBLENIA
                                                         // computed. Empty or null testdata throws here, the
                                                         // catch leaves the value empty, and no barcode is
                                                         // drawn.
-                                                        string stt_1 = tempdetlist.testdata.Substring(tempdetlist.testdata.Length - 1); //checkDegit
-                                                        string stt_2 = tempdetlist.testdata.Remove(tempdetlist.testdata.Length - 1);
+                                                        string lastDigit = tempdetlist.testdata.Substring(tempdetlist.testdata.Length - 1); //checkDegit
+                                                        string withoutLastDigit = tempdetlist.testdata.Remove(tempdetlist.testdata.Length - 1);
                                                         string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
-                                                        string fullstr = stt_2 + labelIncrement;
-                                                        char[] arry = fullstr.ToCharArray().Reverse().ToArray();
+                                                        string incremented = withoutLastDigit + labelIncrement;
+                                                        char[] arry = incremented.ToCharArray().Reverse().ToArray();
                                                         // Standard GS1 mod-10 check digit, with digits
                                                         // weighted 3,1,3,1… starting from the rightmost one.
-                                                        // Example: fullstr "12345" reversed is "54321",
+                                                        // Example: incremented "12345" reversed is "54321",
                                                         // giving 15+4+9+2+3 = 33, so the check digit is (10
                                                         // - 3) % 10 = 7 and the value becomes "123457". A
                                                         // non-digit character gives -1 from
                                                         // Char.GetNumericValue and still counts in the sum.
-                                                        int sum = Enumerable.Range(0, fullstr.Count()).Sum(d => (int)Char.GetNumericValue(arry[d]) * (d % 2 == 0 ? 3 : 1));
+                                                        int sum = Enumerable.Range(0, incremented.Count()).Sum(d => (int)Char.GetNumericValue(arry[d]) * (d % 2 == 0 ? 3 : 1));
 
                                                         // The outer % 10 turns a sum that is already a
                                                         // multiple of 10 into a check digit of 0 rather than
                                                         // 10.
-                                                        int check_degit = (10 - ((sum) % 10)) % 10;
-                                                        value = fullstr + check_degit;
+                                                        int checkDigit = (10 - ((sum) % 10)) % 10;
+                                                        value = incremented + checkDigit;
                                                     }
                                                     else if (tempdetlist.datasourcetext.ToString().ToLower() == "routingno")
                                                     {
