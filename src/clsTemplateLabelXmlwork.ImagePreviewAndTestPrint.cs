@@ -23,7 +23,6 @@ namespace OBLENIA
 {
     public partial class clsTemplateLabelXmlwork
     {
-        #region Start Release 5.12.1-Pos Report
         /// <summary>
         /// Builds a one-page PDF of the template in ZPLFormat from the element list, then renders
         /// it to a TIFF preview via ConvertPdfToImage. Positions and barcode sizes in the list are
@@ -617,9 +616,7 @@ namespace OBLENIA
             }
             return outputFile;
         }
-        #endregion End Release 5.12.1-Pos Report
 
-        #region Start Release 5.12.1-Pos Report
         /// <summary>
         /// Creating Test Template for Print
         /// </summary>
@@ -641,7 +638,6 @@ namespace OBLENIA
                 TestPrint(DestFilePath);
             }
         }
-        #endregion End Release 5.12.1-Pos Report
 
         /// <summary>
         /// Deletes every file named pstrresizeimage, with any extension, from the template's
@@ -748,7 +744,6 @@ namespace OBLENIA
         }
         #endregion
 
-        #region Release 5.12.1-Pos Report
         /// <summary>
         /// Renders page 1 of the ZPLFormat PDF, resizes it to the requested pixel size and saves it
         /// as PdfImagesList\name\name.Tiff. CreateSubdirectory does nothing when the folder already
@@ -813,6 +808,5 @@ namespace OBLENIA
                 pdfConverter.GenerateImage(pdfFile, 1, NReco.PdfRenderer.ImageFormat.Tiff, Application.StartupPath + "\\PdfPrintImagesList\\" + pstrTemplatename + "\\" + pstrTemplatename + ".Tiff");
             }
         }
-        #endregion End Release 5.12.1-Pos Report
     }
 }

@@ -17,7 +17,6 @@ namespace OBLENIA
 {
     public partial class clsTemplateLabelXmlwork
     {
-        #region clsTemplateLabelXmlwork
         /// <summary>
         /// Draws every template field onto a one-page PDF at ZPLPrint\&lt;Templatename&gt;.pdf
         /// under the startup folder. Values come from the clsPurchaseOrder records in objdatasource
@@ -883,6 +882,5 @@ namespace OBLENIA
             }
             return Barcodedata;
         }
-        #endregion
     }
 }
