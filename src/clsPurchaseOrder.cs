@@ -172,8 +172,6 @@ namespace OBLENIA
         {
             ArrayList poList = new ArrayList();
 
-            string sCust = string.Empty;
-            int lastCount = 0;
 
 
 

@@ -622,11 +622,8 @@ namespace OBLENIA
         public ArrayList GetSOPackagingLine(string strRefNumber, out List<Itemcustomfields> pobjItemExtensions)
         {
             ArrayList objSalesorderLine = new ArrayList();
-            string strLabelFormat = string.Empty;
             Dictionary<string, string> objLabelFormat = new Dictionary<string, string>();
             List<Itemcustomfields> objitemscustlist = new List<Itemcustomfields>();
-            string strlabeltypevalue = string.Empty;
-            string strplantcodevalue = string.Empty;
 
             try
             {

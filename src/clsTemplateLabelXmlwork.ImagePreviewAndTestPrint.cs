@@ -32,7 +32,6 @@ namespace OBLENIA
                                             , float imgxpos, float imgypos, List<clsTemplateLabelXmlwork> objtemplatedetailslist, List<QuickBooksField> objdatasource)
         {
             float templatewidth = 48;
-            float templateheight = 48;
             float templatetestwidth = 48;
             float templatetestheight = 48;
             // This is roughly 1/96 inch, so dividing an inch value by it gives about 96 points per
@@ -647,7 +646,6 @@ namespace OBLENIA
         public void DeleteResizeImage(string pstrresizeimage, string pstrtemplatename)
         {
             string DestFilePath = string.Empty;
-            string dFullPath1 = string.Empty;
             DirectoryInfo dirInfo = new DirectoryInfo(Application.StartupPath + "\\OriginalImages\\" + pstrtemplatename + "");
             if (!dirInfo.Exists)
                 dirInfo.Create();

@@ -29,18 +29,14 @@ namespace OBLENIA
             // and leaves the PDF unfinished.
             float templateheaderwidths = 48;
             float templateheaderheights = 48;
-            float convertValueasPixel = 48;
             // Dividing by this factor is close to multiplying by 96. Example: an x position of
             // "0.5" becomes 0.5 / 0.010416 ≈ 48.0 page units. It must stay in step with the * 96
             // used for the page size, or elements drift from their places on the page.
             float inchesPerPoint = 0.010416f;//  1/96;
             float XPositionValue, YPositionValue, ImgwidthValue;
             float? ImgheightValue;
-            string valueLenght = string.Empty;
             string tempWordWrap = string.Empty;
             string wrappedText = string.Empty;
-            string FontAwesomeCharCode = string.Empty;
-            string strsize = string.Empty;
             double result;
             double ImgNewwidthValue = 0;
             System.Type objType;
@@ -48,10 +44,10 @@ namespace OBLENIA
             int intSizeModulusQRCode = 0;
             float fteststr = 48;
             float x = 48;
-            string strMidatro_label_datan_folder_path = String.Empty;
+            string strTiffFilePath = String.Empty;
             string strPdfFilePath = string.Empty;
             // Templatename goes straight into the file paths, so it must be a valid file name.
-            strMidatro_label_datan_folder_path = System.Windows.Forms.Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
+            strTiffFilePath = System.Windows.Forms.Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
             strPdfFilePath = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
             try
             {
@@ -67,18 +63,17 @@ namespace OBLENIA
 
                 // An image left over from an earlier run is removed, so it cannot be mistaken for
                 // this label's output.
-                if (System.IO.File.Exists(strMidatro_label_datan_folder_path))
+                if (System.IO.File.Exists(strTiffFilePath))
                 {
                     System.GC.Collect();
                     System.GC.WaitForPendingFinalizers();
-                    System.IO.File.Delete(strMidatro_label_datan_folder_path);
+                    System.IO.File.Delete(strTiffFilePath);
                 }
                 // This instance is used only to obtain the clsInvoice type for property lookups.
                 // Every item in objdatasource is cast to clsInvoice, and a failed cast is handled
                 // like a missing property.
                 OBLENIA.clsInvoice objPurchaseorder = new OBLENIA.clsInvoice();
                 objType = objPurchaseorder.GetType();
-                valueLenght = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
                 // FileStream does not create folders, so ZPLPrint must exist before the writer
                 // opens the file.
@@ -96,7 +91,7 @@ namespace OBLENIA
                 document1.SetMargins(0, 0, 0, 0);
                 // FileMode.Create overwrites any existing file. The stream belongs to the writer
                 // and is closed along with the document.
-                iTextSharp.text.pdf.PdfWriter writer1 = iTextSharp.text.pdf.PdfWriter.GetInstance(document1, new System.IO.FileStream(valueLenght, System.IO.FileMode.Create));
+                iTextSharp.text.pdf.PdfWriter writer1 = iTextSharp.text.pdf.PdfWriter.GetInstance(document1, new System.IO.FileStream(strPdfFilePath, System.IO.FileMode.Create));
                 document1.Open();
 
                 PdfContentByte canvas1 = writer1.DirectContent;
@@ -405,14 +400,13 @@ namespace OBLENIA
 
                                 else if (objism.barcodetype.ToString().ToLower() == "qrcode")
                                 {
-                                    string temp1 = string.Empty;
-                                    string strinqr = string.Empty;
+                                    string qrText = string.Empty;
                                     // The builder is created outside the row loop, so with several
                                     // rows the values of every row build up in one QR text.
                                     StringBuilder newStr = new StringBuilder();
                                     for (int i = 0; i < objdatasource.Count; i++)
                                     {
-                                        // Without a delimiter nothing is collected, strinqr stays
+                                        // Without a delimiter nothing is collected, qrText stays
                                         // empty, and no QR code is drawn.
                                         if (objism.delimiter != null)
                                         {
@@ -480,9 +474,9 @@ namespace OBLENIA
                                             }
 
                                             // This strips the trailing delimiter. It runs after
-                                            // each row, so strinqr holds all rows read so far. If
+                                            // each row, so qrText holds all rows read so far. If
                                             // nothing has been appended yet, it is empty.
-                                            strinqr = newStr.Length > 0 ? newStr.ToString().Remove(newStr.Length - 1, 1) : string.Empty;                                          
+                                            qrText = newStr.Length > 0 ? newStr.ToString().Remove(newStr.Length - 1, 1) : string.Empty;                                          
                                         }
 
                                     }
@@ -490,7 +484,7 @@ namespace OBLENIA
                                     {
                                         // Blank QR text is skipped, so the QR image never encodes
                                         // an empty string.
-                                        if (!string.IsNullOrWhiteSpace(strinqr))
+                                        if (!string.IsNullOrWhiteSpace(qrText))
                                         {
                                             iTextSharp.text.Image qrimage;
                                             // The size comes from the first QR entry in the whole
@@ -507,7 +501,7 @@ namespace OBLENIA
                                             }
                                             // The same value is passed as width and height, so the
                                             // code is square.
-                                            qrimage = new iTextSharp.text.pdf.BarcodeQRCode(strinqr, intSizeModulusQRCode, intSizeModulusQRCode, null).GetImage();
+                                            qrimage = new iTextSharp.text.pdf.BarcodeQRCode(qrText, intSizeModulusQRCode, intSizeModulusQRCode, null).GetImage();
 
                                             qrimage.SetAbsolutePosition(XPositionValue, YPositionValue);
                                             qrimage.RotationDegrees = objism.orientation != "" ? Convert.ToSingle(objism.orientation) : 0;

@@ -44,34 +44,33 @@ namespace OBLENIA
             float inchesPerPoint = 0.010416F;
             float xLocvalue, yLocValue, fontSizeValue;
             float? imgHeight, imgWidth;
-            string printfilepath = string.Empty;
-            string retuurnfilepath = string.Empty;
+            string errorMessage = string.Empty;
             double imageMargin = 0;
             int newimageMargin = 0;
-            string SGFledValue = string.Empty;
-            string pdfimgfilename = string.Empty;
-            string resultpdfpath = string.Empty;
+            string wrappedText = string.Empty;
+            string tiffPath = string.Empty;
+            string pdfPath = string.Empty;
             List<clsInvoice> lobjcusagentlist;
             // Both paths sit under the application folder and are keyed only by template name, so
             // every run of the same template writes to the same files.
-            pdfimgfilename = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + @".Tiff";
-            resultpdfpath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + @".pdf";
+            tiffPath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + @".Tiff";
+            pdfPath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + @".pdf";
             // The old PDF and TIFF are removed first so this run starts with no earlier file at
             // either path.
-            if (File.Exists(resultpdfpath))
+            if (File.Exists(pdfPath))
             {
                 // Forcing a collection and waiting for finalizers lets any unreferenced stream
                 // from an earlier run release its handle before File.Delete runs, which avoids a
                 // sharing violation.
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
-                File.Delete(resultpdfpath);
+                File.Delete(pdfPath);
             }
-            if (File.Exists(pdfimgfilename))
+            if (File.Exists(tiffPath))
             {
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
-                File.Delete(pdfimgfilename);
+                File.Delete(tiffPath);
             }
             // fieldvalue is shared by all fields and pages. Each lookup branch assigns it before
             // it is used.
@@ -86,7 +85,6 @@ namespace OBLENIA
                 // All property lookups below run against the clsInvoice type.
                 type = obj.GetType();
                 {
-                    printfilepath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
                     if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                     {
                         Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
@@ -94,8 +92,8 @@ namespace OBLENIA
                     // The page is sized from the template in inches at 96 units per inch, with
                     // zero margins. A 4 x 6 inch template gives a 384 x 576 page.
                     Document document = new Document(new Rectangle(Convert.ToSingle(templateheaderwidth) * pointmultiplier, Convert.ToSingle(templateheaderheight) * pointmultiplier), 0, 0, 0, 0);
-                    // FileMode.Create replaces any existing file at printfilepath.
-                    PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(printfilepath, FileMode.Create));
+                    // FileMode.Create replaces any existing file at pdfPath.
+                    PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
                     document.Open();
                     PdfContentByte cb = writer.DirectContent;
                     Rectangle rect = new Rectangle(document.PageSize);
@@ -446,18 +444,17 @@ namespace OBLENIA
                                         // something like "INV1|C42".
                                         if (IndLblDProp.barcodetype.ToString().ToLower() == "qrcode")
                                         {
-                                            string barcodeValue = string.Empty;
                                             string FinalBarcodeValue = string.Empty;
-                                            var works = new StringBuilder();
+                                            var qrBuilder = new StringBuilder();
                                             for (int j = 0; j < lobjcusagentlist.Count; j++)
                                             {
                                                 // With no delimiter, no value is built and the QR
                                                 // field is not drawn.
                                                 if (IndLblDProp.delimiter != null)
                                                 {
-                                                    var punctuation1 = IndLblDProp.delimiter.ToCharArray()[0];
+                                                    var delimiter = IndLblDProp.delimiter.ToCharArray()[0];
 
-                                                    var words = IndLblDProp.datasource.Split(punctuation1).ToList();
+                                                    var words = IndLblDProp.datasource.Split(delimiter).ToList();
                                                     foreach (var word in words)
                                                     {
                                                         PropertyInfo propertyInfo = type.GetProperty(word.ToString().Replace(Environment.NewLine, "").Trim());
@@ -491,8 +488,8 @@ namespace OBLENIA
                                                             // empty parts are left out, delimiter included.
                                                             if (!string.IsNullOrEmpty(Convert.ToString(fieldvalue)))
                                                             {
-                                                                works.Append(fieldvalue);
-                                                                works.Append(punctuation1);
+                                                                qrBuilder.Append(fieldvalue);
+                                                                qrBuilder.Append(delimiter);
                                                             }
                                                         }
                                                         catch (Exception)
@@ -508,8 +505,8 @@ namespace OBLENIA
                                                                     fieldvalue = customFielValue;
                                                                     if (!string.IsNullOrEmpty(Convert.ToString(fieldvalue)))
                                                                     {
-                                                                        works.Append(fieldvalue);
-                                                                        works.Append(punctuation1);
+                                                                        qrBuilder.Append(fieldvalue);
+                                                                        qrBuilder.Append(delimiter);
                                                                     }
                                                                 }
 
@@ -523,7 +520,7 @@ namespace OBLENIA
                                                     }
                                                     // Every appended part is followed by the delimiter,
                                                     // so the trailing one is cut off here.
-                                                    FinalBarcodeValue = works.Length > 0 ? works.ToString().Remove(works.Length - 1, 1) : string.Empty;
+                                                    FinalBarcodeValue = qrBuilder.Length > 0 ? qrBuilder.ToString().Remove(qrBuilder.Length - 1, 1) : string.Empty;
                                                 }
                                             }
                                             try
@@ -532,7 +529,7 @@ namespace OBLENIA
                                                 {
 
 
-                                                    Image imgColor2;
+                                                    Image qrImage;
                                                     // The QR size comes from the first QR field in the
                                                     // template, not the one being drawn, so all QR
                                                     // fields on a label share that size.
@@ -552,10 +549,10 @@ namespace OBLENIA
                                                     // The same number is passed as width and height, so
                                                     // the code is requested square. Unlike the linear
                                                     // barcodes, no ScaleAbsolute follows.
-                                                    imgColor2 = new BarcodeQRCode(FinalBarcodeValue, newimageMargin, newimageMargin, null).GetImage();
-                                                    imgColor2.SetAbsolutePosition(xLocvalue, yLocValue);
-                                                    imgColor2.RotationDegrees = IndLblDProp.orientation != "" ? Convert.ToSingle(IndLblDProp.orientation) : 0;
-                                                    cb.AddImage(imgColor2);
+                                                    qrImage = new BarcodeQRCode(FinalBarcodeValue, newimageMargin, newimageMargin, null).GetImage();
+                                                    qrImage.SetAbsolutePosition(xLocvalue, yLocValue);
+                                                    qrImage.RotationDegrees = IndLblDProp.orientation != "" ? Convert.ToSingle(IndLblDProp.orientation) : 0;
+                                                    cb.AddImage(qrImage);
                                                 }
                                             }
                                             catch (Exception ex) { }
@@ -831,11 +828,11 @@ namespace OBLENIA
                                                     {
                                                         // WordWrap output is split on Environment.NewLine,
                                                         // and each piece is drawn as its own line.
-                                                        SGFledValue = WordWrap(fieldvalue.ToString(),
+                                                        wrappedText = WordWrap(fieldvalue.ToString(),
                                                                                (IndLblDProp.wordwrap != "" ? Convert.ToInt32(IndLblDProp.wordwrap) : 0),
                                                                                fontSizeValue);
                                                         string[] newline = { Environment.NewLine };
-                                                        string[] newStringArray = SGFledValue.Split(newline,
+                                                        string[] newStringArray = wrappedText.Split(newline,
                                                                                                     StringSplitOptions.
                                                                                                         None);
 
@@ -1046,9 +1043,9 @@ namespace OBLENIA
             }
             catch (Exception ex)
             {
-                retuurnfilepath = ex.Message;
+                errorMessage = ex.Message;
             }
-            return retuurnfilepath;
+            return errorMessage;
         }
     }
 }

@@ -34,9 +34,8 @@ namespace OBLENIA
             float xposition, yposition, fontSize;
             float? settingsImgHandlerHeight, settingsImgHandlerWidth;
             float? settingsImgHandlerNewWidth;
-            string newfilepath = "";
-            string str = string.Empty;
-            string stroot=string.Empty;
+            string errorMessage = string.Empty;
+            string wrappedText=string.Empty;
             double salesprice;
             double? width;
             int QRwidth = 0;
@@ -50,15 +49,15 @@ namespace OBLENIA
             
             // The PDF is named after the template, so each run replaces the previous file for that
             // template.
-            string strpdf = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
-            if (File.Exists(strpdf))
+            string pdfPath = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
+            if (File.Exists(pdfPath))
             {
                 // Collecting and waiting for finalizers lets any unreferenced stream that still
                 // holds this file close its handle before File.Delete runs. The delete is outside
                 // the try, so an IOException from it reaches the caller.
                 System.GC.Collect();
                 System.GC.WaitForPendingFinalizers();
-                File.Delete(strpdf);
+                File.Delete(pdfPath);
             }
 
             // val is shared by all fields and items, and every branch assigns it before reading
@@ -77,7 +76,6 @@ namespace OBLENIA
                     var invNoUDFParam = new clsInvoice();
                     type = invNoUDFParam.GetType();
                     
-                        newfilepath = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
                         if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                         {
@@ -86,13 +84,13 @@ namespace OBLENIA
                         // Template sizes are multiplied by 96: a width of "2" gives a page 192
                         // units wide. A non-numeric size throws, and the outer catch ends the run
                         // with no PDF written.
-                        float in_headerWidthPDF = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                        float pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
 
                         pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                         // Margins are 0, so field positions are measured from the page edges.
-                        Document doc = new Document(new iTextSharp.text.Rectangle(in_headerWidthPDF, pageHeight), 0, 0, 0, 0);
+                        Document doc = new Document(new iTextSharp.text.Rectangle(pageWidth, pageHeight), 0, 0, 0, 0);
                             // FileMode.Create overwrites any file that survived the delete above.
-                            PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(newfilepath, FileMode.Create));
+                            PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(pdfPath, FileMode.Create));
                         doc.Open();
 
                         PdfContentByte cd = writer.DirectContent;
@@ -473,7 +471,7 @@ namespace OBLENIA
                                         }
                                         else if (DetailItem.barcodetype.ToString().ToLower() == "qrcode")
                                         {
-                                            string printbarcode = string.Empty;
+                                            string qrText = string.Empty;
                                             StringBuilder strb = new StringBuilder();
                                             for (int q = 0; q < filterinv.Count; q++)
                                             {
@@ -484,7 +482,7 @@ namespace OBLENIA
                                                     // empty delimiter throws IndexOutOfRangeException
                                                     // here, outside the per-field catches, and the outer
                                                     // catch ends the whole run. A null delimiter skips
-                                                    // this block and leaves printbarcode empty.
+                                                    // this block and leaves qrText empty.
                                                     char d = Convert.ToChar(DetailItem.delimiter.ToCharArray()[0]);
                                                     // QR codes read their list of names from datasource,
                                                     // not from datasourcetext as the other barcodes do.
@@ -558,9 +556,9 @@ namespace OBLENIA
                                                     // Each appended value is followed by the delimiter,
                                                     // so the last one is removed. Example: values "A"
                                                     // and "B" with delimiter '|' build "A|B|" and print
-                                                    // "A|B". If nothing was appended, printbarcode stays
+                                                    // "A|B". If nothing was appended, qrText stays
                                                     // empty and no QR code is drawn.
-                                                    printbarcode = strb.Length > 0 ? strb.ToString().Remove(strb.Length - 1, 1) : string.Empty;
+                                                    qrText = strb.Length > 0 ? strb.ToString().Remove(strb.Length - 1, 1) : string.Empty;
 
                                                 }
 
@@ -568,7 +566,7 @@ namespace OBLENIA
 
                                             try
                                             {
-                                                if (!string.IsNullOrWhiteSpace(printbarcode))
+                                                if (!string.IsNullOrWhiteSpace(qrText))
                                                 {
                                                     // The QR size comes from the first qrcode field in
                                                     // the template, which is not necessarily this one.
@@ -583,7 +581,7 @@ namespace OBLENIA
                                                             break;
                                                         }
                                                     }
-                                                    BarcodeQRCode barcode_qr = new iTextSharp.text.pdf.BarcodeQRCode(printbarcode, QRwidth, QRwidth, null);
+                                                    BarcodeQRCode barcode_qr = new iTextSharp.text.pdf.BarcodeQRCode(qrText, QRwidth, QRwidth, null);
                                                     iTextSharp.text.Image i2d = barcode_qr.GetImage();
                                                     i2d.SetAbsolutePosition(xposition, yposition);
                                                     i2d.RotationDegrees = DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0;
@@ -867,9 +865,9 @@ namespace OBLENIA
                                                 // "45.5".
                                                 if (((DetailItem.wordwrap != "" ? Convert.ToInt32(DetailItem.wordwrap) : 0) > 0 || (DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) > 0) && val != null)
                                                 {
-                                                        stroot = WordWrap(val.ToString(), (DetailItem.wordwrap != "" ? Convert.ToInt32(DetailItem.wordwrap) : 0), fontSize);
+                                                        wrappedText = WordWrap(val.ToString(), (DetailItem.wordwrap != "" ? Convert.ToInt32(DetailItem.wordwrap) : 0), fontSize);
 
-                                                        string[] stroot_arr = stroot.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+                                                        string[] stroot_arr = wrappedText.Split(new string[] { "\r\n" }, StringSplitOptions.None);
                                                         // Each orientation has its own per-line step, and
                                                         // every later line moves by that step from the first
                                                         // line's position. Example at 30 degrees: the third
@@ -994,9 +992,9 @@ namespace OBLENIA
                                                         // All whitespace is removed before breaking, so "AB
                                                         // 12" is broken as "AB12". The linebreak setting is
                                                         // passed through as text.
-                                                        stroot = LineBreakByChar(Regex.Replace(Convert.ToString(val), @"\s", ""), Convert.ToString(DetailItem.linebreak), fontSize);
+                                                        wrappedText = LineBreakByChar(Regex.Replace(Convert.ToString(val), @"\s", ""), Convert.ToString(DetailItem.linebreak), fontSize);
 
-                                                        string[] stroot_arr = stroot.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+                                                        string[] stroot_arr = wrappedText.Split(new string[] { "\r\n" }, StringSplitOptions.None);
 
                                                         if ((DetailItem.orientation != "" ? Convert.ToSingle(DetailItem.orientation) : 0) == 30)
                                                         {
@@ -1135,9 +1133,9 @@ namespace OBLENIA
             }
             catch (Exception ex)
             {
-                str = ex.Message;
+                errorMessage = ex.Message;
             }
-            return str;
+            return errorMessage;
         }
     }
 }

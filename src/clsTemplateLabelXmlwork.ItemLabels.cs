@@ -26,7 +26,6 @@ namespace OBLENIA
         {
             float height = 48f;
             float width = 48f;
-            float margin = 48f;
             float inchesPerPoint = 0.010416f;
             double qrWidth = 0d;
             string path = string.Empty;

@@ -47,7 +47,6 @@ namespace OBLENIA
             double dbfltFixedValue;
             int pqrWidth = 0;
 
-            string testalphanumerics = string.Empty;
             double resizeNumberqrcode = 0;
 
             float lineSpacing = 48;
@@ -469,7 +468,6 @@ namespace OBLENIA
 
                                 else if (publicprintcontroldetail.barcodetype.ToString().ToLower() == "qrcode")
                                 {
-                                    string caseval1 = string.Empty;
                                     string newStr = string.Empty;
                                     System.Text.StringBuilder builderLB = new System.Text.StringBuilder();
                                     // Each field name in datasource is resolved per row and

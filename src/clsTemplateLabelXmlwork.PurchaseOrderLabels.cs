@@ -384,7 +384,6 @@ namespace OBLENIA
                             }
                             if (item.barcodetype.ToString().ToLower() == "qrcode")
                             {
-                                string BarcodeValu = string.Empty;
                                 string barcodevalue = string.Empty;
                                 StringBuilder sb = new StringBuilder();
                                 // sb is not cleared between records, so with several records the

@@ -24,7 +24,6 @@ namespace OBLENIA
  string TransType, int SalesOrderQuantity, List<clsTemplateLabelXmlwork> objtemplatedetailslist,
          ArrayList objdatasource, string pstrQtyContainerCheck, string pstrdecnumber, string qtypercontianerField, string pstrbarcodevalue, string pstrcarrier, Dictionary<string, string> lobjDataExtension, string PrinterName)
         {
-            float templateheaderWidth = 48;
             float templateheaderHeight = 48;
             float doubleval = 48;
 
@@ -37,11 +36,8 @@ namespace OBLENIA
             float pdffontsize;
             float? imageheight;
             float? imagewidth;
-            string res = string.Empty;
-            string quantity = string.Empty;
             string wroutput = string.Empty;
             double value;
-            double QtyExtended = 0;
             string junk = string.Empty;
             string filename = string.Empty;
             float wrappingWidth = 48;

@@ -96,8 +96,6 @@ namespace OBLENIA
         /// </summary>
         public static string AutoIncrement()
         {
-            string strmonth = string.Empty;
-            string strdate = string.Empty;
             string orders = DateTime.Today.ToString("dd-MM-yyyy") + "-" + DateTime.Now.Millisecond.ToString();
             return orders;
         }
@@ -677,7 +675,6 @@ namespace OBLENIA
             try
             {
                 xmldoc.Load(pstrfilepath);
-                string xmlString = string.Empty;
 
                 XmlNode mainnode = xmldoc.CreateNode(XmlNodeType.Element, "CustomItemFields", null);
                 foreach (QuickBooksField clscs in customitemQuickBooksField)
