@@ -27,7 +27,7 @@ namespace OBLENIA
         /// </summary>
         public string PrintTemplateForItemIncrementCounter(string Templatename, string templateheaderwidth, string templateheaderheight, string TransType, string pstrlotno, string pstrqtyonlable, int itemquantity, List<OBLENIA.clsTemplateLabelXmlwork> objtemplatedetailslist, ArrayList objdatasource)
         {
-            float llx = 48;
+            float pageHeight = 48;
             // Dividing by this value multiplies by about 96.006. An imgheight of "1" becomes about
             // 96.0 units, and a blank size becomes 0.
             float inchesPerPoint = 0.010416f;
@@ -38,39 +38,39 @@ namespace OBLENIA
             float? imgwidth;
             string pstrBarcode = string.Empty;
             string imgoutpath = string.Empty;
-            string output = string.Empty;
+            string wrappedText = string.Empty;
             // Holds the result of the last DataMatrix Generate call; 0 means success.
             int ret = 0;
             double pdouble;
 
-            string TiffpringImageoutputpath = string.Empty;
-            string outputpath = string.Empty;
+            string tiffPath = string.Empty;
+            string pdfPath = string.Empty;
             float llxoffset = 48;
             float llyoffset = 48;
 
 
-            TiffpringImageoutputpath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
+            tiffPath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
 
 
-            outputpath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
+            pdfPath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
 
-            if (File.Exists(outputpath))
+            if (File.Exists(pdfPath))
             {
                 // Forcing a collection and running pending finalizers lets objects from an earlier
                 // run release their handles on the file first. Otherwise File.Delete can throw an
                 // IOException for a file still in use.
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
-                File.Delete(outputpath);
+                File.Delete(pdfPath);
             }
 
-            if (File.Exists(TiffpringImageoutputpath))
+            if (File.Exists(tiffPath))
             {
                 // Same release-before-delete step for the image file from the earlier run.
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
-                File.Delete(TiffpringImageoutputpath);
+                File.Delete(tiffPath);
             }
 
             Type ObjType;
@@ -87,11 +87,10 @@ namespace OBLENIA
 
             // Template sizes are multiplied by 96 to get the PDF page size. A width of "4" gives
             // 384 PDF points.
-            System.Single templateheaderwidthint = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-            // llx is reused here as the page height. A height of "2" gives 192.
-            llx = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+            float pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+            pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
-            Document pdfDoc = new Document(new iTextSharp.text.Rectangle(templateheaderwidthint, llx), 0, 0, 0, 0);
+            Document pdfDoc = new Document(new iTextSharp.text.Rectangle(pageWidth, pageHeight), 0, 0, 0, 0);
             PdfWriter writer = PdfWriter.GetInstance(pdfDoc, new FileStream(imgoutpath, FileMode.Create));
             pdfDoc.Open();
             PdfContentByte cb = writer.DirectContent;
@@ -849,10 +848,10 @@ namespace OBLENIA
                                     // when wordwrap is 0.
                                     if (((lobjclsTemplateLabelXmlwork.wordwrap != "" ? Convert.ToInt32(lobjclsTemplateLabelXmlwork.wordwrap) : 0) > 0 || (lobjclsTemplateLabelXmlwork.orientation != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.orientation) : 0) > 0) && value != null)
                                     {
-                                            output = WordWrap(value.ToString(), (lobjclsTemplateLabelXmlwork.wordwrap != "" ? Convert.ToInt32(lobjclsTemplateLabelXmlwork.wordwrap) : 0), fontsize);
+                                            wrappedText = WordWrap(value.ToString(), (lobjclsTemplateLabelXmlwork.wordwrap != "" ? Convert.ToInt32(lobjclsTemplateLabelXmlwork.wordwrap) : 0), fontsize);
                                             // WordWrap must separate lines with "\r\n". Any other
                                             // line ending leaves the whole value as one line.
-                                            string[] someStrings = output.Split(new[] { "\r\n" }, StringSplitOptions.None);
+                                            string[] someStrings = wrappedText.Split(new[] { "\r\n" }, StringSplitOptions.None);
 
                                             // 30, 60, 90, 180, 270 and 45 have steps of their
                                             // own, as exact float matches. Any other angle takes
@@ -996,8 +995,8 @@ namespace OBLENIA
                                         // below or a null value. All whitespace is stripped first,
                                         // so the only line ends are the CRLFs that LineBreakByChar
                                         // produces. Convert.ToString(null) gives an empty string.
-                                        output = LineBreakByChar(Regex.Replace(Convert.ToString(value), @"\s", ""), Convert.ToString(lobjclsTemplateLabelXmlwork.linebreak), fontsize);
-                                        string[] someStrings = output.Split(new[] { "\r\n" }, StringSplitOptions.None);
+                                        wrappedText = LineBreakByChar(Regex.Replace(Convert.ToString(value), @"\s", ""), Convert.ToString(lobjclsTemplateLabelXmlwork.linebreak), fontsize);
+                                        string[] someStrings = wrappedText.Split(new[] { "\r\n" }, StringSplitOptions.None);
 
                                         // These angle steps repeat the ones in the word-wrap
                                         // branch above. The two tables must change together or
@@ -1171,11 +1170,11 @@ namespace OBLENIA
             if (objtemplatedetailslist.Count > 0)
             {
                 // Same page size as the PDF, so the printed images match the label dimensions.
-                templateheaderwidthint = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                llx = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
                 // Runs only after the PDF is fully written and closed.
-                ConvertPdfToPrintMultipleImageCopies(Templatename, templateheaderwidthint, llx);
+                ConvertPdfToPrintMultipleImageCopies(Templatename, pageWidth, pageHeight);
             }
 
             return pstrBarcode;

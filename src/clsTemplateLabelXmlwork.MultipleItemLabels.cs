@@ -41,17 +41,16 @@ namespace OBLENIA
             // 96.006 per inch. An xposition of "1.5" becomes about 144.01, while the page size
             // below uses exactly 96.
             float inchesPerPoint = 0.010416f;
-            string lstrpath = "";
-            string ZPL = string.Empty;
+            string errorMessage = string.Empty;
             string stringToEncode = string.Empty;
             int qrimgsize = 0;
             double tempqrimgsize;
             float incrementallylinepostion = 48f;
             float incrementallylinepostion1 = 48f;
-            string Imagedownloadpath = "";
-            string imagedestinationpath = "";
-            Imagedownloadpath = System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";
-            imagedestinationpath = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
+            string tiffPath = "";
+            string pdfPath = "";
+            tiffPath = System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";
+            pdfPath = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
             // Every exception up to the return is swallowed by the catch at the end, and the
             // method still returns. A failure after Open leaves the document and its FileStream
             // unclosed, and ConvertPdfToPrintImage is not reached.
@@ -60,19 +59,19 @@ namespace OBLENIA
                 // A FileStream left open by an earlier failed render is released only when it is
                 // finalized. Forcing a collection and waiting for finalizers lets Delete proceed
                 // instead of throwing on the locked file.
-                if (System.IO.File.Exists(imagedestinationpath))
+                if (System.IO.File.Exists(pdfPath))
                 {
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
-                    System.IO.File.Delete(imagedestinationpath);
+                    System.IO.File.Delete(pdfPath);
                 }
                 // Removes an image left by a previous render of this template before the new one
                 // is produced.
-                if (System.IO.File.Exists(Imagedownloadpath))
+                if (System.IO.File.Exists(tiffPath))
                 {
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
-                    System.IO.File.Delete(Imagedownloadpath);
+                    System.IO.File.Delete(tiffPath);
                 }
 
                 // Property lookups below always resolve against clsItemDetails, whatever type the
@@ -88,7 +87,6 @@ namespace OBLENIA
                 itemLineType = itemline.GetType();
 
 
-                lstrpath = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
 
                 // Must run before the FileStream below is opened.
                 if (!System.IO.Directory.Exists(System.Windows.Forms.Application.StartupPath + "\\ZPLPrint"))
@@ -107,7 +105,7 @@ namespace OBLENIA
 
                 // FileMode.Create overwrites any PDF left by an earlier render of the same
                 // template.
-                PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(lstrpath, FileMode.Create));
+                PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
 
                 // The document must be open before DirectContent can be drawn on.
                 document.Open();
@@ -1217,9 +1215,9 @@ namespace OBLENIA
             }
             catch (Exception ex)
             {
-                ZPL = ex.Message;
+                errorMessage = ex.Message;
             }
-            return ZPL;
+            return errorMessage;
         }
 
 

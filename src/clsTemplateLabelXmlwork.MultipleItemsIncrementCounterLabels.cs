@@ -29,8 +29,8 @@ namespace OBLENIA
         public string PrintTemplateForMultipleItemsIncrementCounter(string Templatename, string templateheaderwidth, string templateheaderheight,
             string TransType, int itemquantity, string lstrlotno, string lstrqtyonlable, List<clsTemplateLabelXmlwork> objtemplatedetailslist, ArrayList objdatasource)
         {
-            float pageWidthpwd = 48f;
-            float pageHeightpwd = 48f;
+            float pageWidth = 48f;
+            float pageHeight = 48f;
             // This is close to 1/96, so dividing by it scales by about 96, the same factor used
             // for the page size. A template size of 1.5 becomes 1.5 / 0.010416 ≈ 144.01.
             float inchesPerPoint = 0.010416f;
@@ -38,7 +38,7 @@ namespace OBLENIA
             int error_level = 0;
 
             float? imgheight, imgwidth, imgnewwidth;
-            string printerName = string.Empty;
+            string errorMessage = string.Empty;
             string lstrprintContent = string.Empty;
             string lstrwrap = string.Empty;
 
@@ -87,11 +87,11 @@ namespace OBLENIA
                 // Template sizes are multiplied by 96 to give PDF units, so a 2 × 1 template gives
                 // a 192 × 96 page. Convert.ToSingle parses with the current culture's decimal
                 // separator.
-                float width = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                pageHeightpwd = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                 // Margins are zero, so the margin adjustments below leave pdfpageWidth equal to
                 // the page size.
-                Document document = new Document(new iTextSharp.text.Rectangle(width, pageHeightpwd), 0, 0, 0, 0);
+                Document document = new Document(new iTextSharp.text.Rectangle(pageWidth, pageHeight), 0, 0, 0, 0);
                 // The writer takes over the FileStream. Closing the document at the end is what
                 // flushes and closes the file.
                 PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(lstrprintContent, FileMode.Create));
@@ -199,10 +199,10 @@ namespace OBLENIA
                                         // GetProperty is case-sensitive by default, so the
                                         // lower-cased, newline-stripped datasourcetext matches
                                         // only clsItemDetails properties whose names are written
-                                        // in lower case. When nothing matches, propinform1 is null
+                                        // in lower case. When nothing matches, property is null
                                         // and GetValue throws, which routes the field to the
                                         // CustomItem lookup.
-                                        PropertyInfo propinform1 = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                        PropertyInfo property = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
                                         try
                                         {
 
@@ -227,7 +227,7 @@ namespace OBLENIA
                                                 // SageLC.LineItem. Any other type throws here, and
                                                 // the fallback loop casts the same way, so the value
                                                 // ends up empty.
-                                                currvalue = propinform1.GetValue(((SageLC.LineItem)objdatasource[i]), null);
+                                                currvalue = property.GetValue(((SageLC.LineItem)objdatasource[i]), null);
                                             }
                                         }
                                         catch (Exception ex)
@@ -314,7 +314,7 @@ namespace OBLENIA
                                     cb.SetFontAndSize(bf, fontsize);
                                     for (int i = 0; i < objdatasource.Count; i++)
                                     {
-                                        PropertyInfo propinform1 = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                        PropertyInfo property = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
                                         try
                                         {
                                             if (objclstemplateload.datasourcetext.ToString().ToLower() == "static")
@@ -358,7 +358,7 @@ namespace OBLENIA
                                             }
                                             else
                                             {
-                                                currvalue = propinform1.GetValue(((SageLC.LineItem)objdatasource[i]), null);
+                                                currvalue = property.GetValue(((SageLC.LineItem)objdatasource[i]), null);
                                             }
                                         }
                                         catch (Exception ex) {
@@ -431,7 +431,7 @@ namespace OBLENIA
                                     // other field.
                                     for (int i = 0; i < objdatasource.Count; i++)
                                     {
-                                        PropertyInfo propinform1 = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                        PropertyInfo property = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
                                         try
                                         {
                                             if (objclstemplateload.datasourcetext.ToString().ToLower() == "static")
@@ -444,7 +444,7 @@ namespace OBLENIA
                                             }
                                             else
                                             {
-                                                currvalue = propinform1.GetValue(((SageLC.LineItem)objdatasource[i]), null);
+                                                currvalue = property.GetValue(((SageLC.LineItem)objdatasource[i]), null);
                                             }
                                         }
                                         catch (Exception ex)
@@ -543,7 +543,7 @@ namespace OBLENIA
                                     cb.SetFontAndSize(bf, fontsize);
                                     for (int i = 0; i < objdatasource.Count; i++)
                                     {
-                                        PropertyInfo propinform1 = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                        PropertyInfo property = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
                                         try
                                         {
                                             if (objclstemplateload.datasourcetext.ToString().ToLower() == "static")
@@ -560,7 +560,7 @@ namespace OBLENIA
                                             }
                                             else
                                             {
-                                                currvalue = propinform1.GetValue(((SageLC.LineItem)objdatasource[i]), null);
+                                                currvalue = property.GetValue(((SageLC.LineItem)objdatasource[i]), null);
                                             }
                                            
                                         }
@@ -642,7 +642,7 @@ namespace OBLENIA
                                     cb.SetFontAndSize(bf, fontsize);
                                     for (int i = 0; i < objdatasource.Count; i++)
                                     {
-                                        PropertyInfo propinform1 = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                        PropertyInfo property = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
                                         try
                                         {
                                             if (objclstemplateload.datasourcetext.ToString().ToLower() == "static")
@@ -659,7 +659,7 @@ namespace OBLENIA
                                             }
                                             else
                                             {
-                                                currvalue = propinform1.GetValue(((SageLC.LineItem)objdatasource[i]), null);
+                                                currvalue = property.GetValue(((SageLC.LineItem)objdatasource[i]), null);
                                             }
                                         }
                                         catch (Exception ex)
@@ -738,7 +738,7 @@ namespace OBLENIA
                                 // the barcodes, so with several items the strings overlap.
                                 for (int i = 0; i < objdatasource.Count; i++)
                                 {
-                                    PropertyInfo propinform1 = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
+                                    PropertyInfo property = objtype.GetProperty(objclstemplateload.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim().ToLower());
                                     try
                                     {
                                         if (objclstemplateload.datasourcetext.ToString().ToLower() == "static")
@@ -765,7 +765,7 @@ namespace OBLENIA
                                         }
                                         else
                                         {
-                                            currvalue = propinform1.GetValue(((SageLC.LineItem)objdatasource[i]), null);
+                                            currvalue = property.GetValue(((SageLC.LineItem)objdatasource[i]), null);
                                         }
                                     }
                                     catch (Exception ex)
@@ -1084,18 +1084,18 @@ namespace OBLENIA
                 // passed is the same 96-scaled size used for the PDF.
                 if (objtemplatedetailslist.Count > 0)
                 {
-                    pageWidthpwd = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                    pageHeightpwd = Convert.ToSingle(templateheaderheight) * pointmultiplier;
-                    ConvertPdfToPrintMultipleImageCopies(Templatename, pageWidthpwd, pageHeightpwd);
+                    pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                    pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                    ConvertPdfToPrintMultipleImageCopies(Templatename, pageWidth, pageHeight);
 
                 }
 
             }
             catch (System.Exception ex)
             {
-                printerName = ex.Message;
+                errorMessage = ex.Message;
             }
-            return printerName;
+            return errorMessage;
         }
     }
 
