@@ -25,9 +25,8 @@ namespace OBLENIA
         {
 
 
-            float printwidth = 4 * 12;
-            float printheight = 4 * 12;
-            float templatewidth = 4 * 12;
+            float printwidth = 48;
+            float printheight = 48;
             // Inches per unit at 96 units per inch. Dividing an inch value by it multiplies by
             // about 96.006, e.g. 1.5 inches becomes about 144.01.
             float inchesPerPoint = 0.010416f;
@@ -55,19 +54,19 @@ namespace OBLENIA
 
 
             strimage = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
-            string pdfTempnewone = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
+            string pdfPath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
             try
             {
 
-                if (System.IO.File.Exists(pdfTempnewone))
+                if (System.IO.File.Exists(pdfPath))
                 {
                     // Collecting and waiting for finalizers lets unclosed streams or images from
                     // an earlier run release their handles. Without it Delete can fail on a locked
                     // file.
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
-                    System.IO.File.Delete(pdfTempnewone);
+                    System.IO.File.Delete(pdfPath);
                 }
 
                 // The old TIFF is removed so that a stale image cannot be printed if the new
@@ -88,7 +87,6 @@ namespace OBLENIA
 
 
 
-                string fn = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
                 if (!System.IO.Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                 {
                     System.IO.Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
@@ -98,13 +96,12 @@ namespace OBLENIA
 
 
                 // Page size uses the same 96-per-inch scale, e.g. a 4 by 6 inch template gives a
-                // 384 by 576 page. templatewidth holds the page height from here on despite its
-                // name.
-                float templatewidthcal = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                templatewidth = Convert.ToSingle(templateheaderheight) * pointmultiplier;
-                Document document = new Document(new iTextSharp.text.Rectangle(templatewidthcal, templatewidth), 0, 0, 0, 0);
+                // 384 by 576 page.
+                printwidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                printheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                Document document = new Document(new iTextSharp.text.Rectangle(printwidth, printheight), 0, 0, 0, 0);
 
-                PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(fn, FileMode.Create));
+                PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
 
                 document.Open();
                 // DirectContent places everything at absolute coordinates, independent of margins
@@ -148,35 +145,35 @@ namespace OBLENIA
                             {
                                 if (File.Exists(publicprintcontroldetail.resizeimgpath))
                                 {
-                                    Image headerimgs = Image.GetInstance(publicprintcontroldetail.resizeimgpath);
+                                    Image image = Image.GetInstance(publicprintcontroldetail.resizeimgpath);
                                     // Image sizes use imgwidth and imgheight as given, without the
                                     // inchesPerPoint conversion applied to positions and barcodes. After
                                     // ScaleAbsolute the image is exactly that size, and the aspect
                                     // ratio is not kept.
-                                    headerimgs.ScaleToFit(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
-                                    headerimgs.ScaleAbsolute(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
-                                    headerimgs.SetAbsolutePosition(printXPosition, printYPosition);
+                                    image.ScaleToFit(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
+                                    image.ScaleAbsolute(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
+                                    image.SetAbsolutePosition(printXPosition, printYPosition);
                                     // Rotation is in degrees; an empty orientation means none.
-                                    headerimgs.RotationDegrees = (publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
-                                    cb.AddImage(headerimgs);
+                                    image.RotationDegrees = (publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
+                                    cb.AddImage(image);
                                 }
                                 else if (publicprintcontroldetail.fieldtype.ToLower().Trim() == "line")
                                 {
-                                    Image headerimgs = Image.GetInstance(Application.StartupPath + "\\Images\\bar.jpg");
-                                    headerimgs.ScaleToFit(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
-                                    headerimgs.ScaleAbsolute(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
-                                    headerimgs.SetAbsolutePosition(printXPosition, printYPosition);
-                                    headerimgs.RotationDegrees = (publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
-                                    cb.AddImage(headerimgs);
+                                    Image image = Image.GetInstance(Application.StartupPath + "\\Images\\bar.jpg");
+                                    image.ScaleToFit(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
+                                    image.ScaleAbsolute(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
+                                    image.SetAbsolutePosition(printXPosition, printYPosition);
+                                    image.RotationDegrees = (publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
+                                    cb.AddImage(image);
                                 }
                                 else
                                 {
-                                    Image headerimgs = Image.GetInstance(Application.StartupPath + "\\Images\\default.png");
-                                    headerimgs.ScaleToFit(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
-                                    headerimgs.ScaleAbsolute(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
-                                    headerimgs.SetAbsolutePosition(printXPosition, printYPosition);
-                                    headerimgs.RotationDegrees = (publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
-                                    cb.AddImage(headerimgs);
+                                    Image image = Image.GetInstance(Application.StartupPath + "\\Images\\default.png");
+                                    image.ScaleToFit(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
+                                    image.ScaleAbsolute(Convert.ToSingle(publicprintcontroldetail.imgwidth), Convert.ToSingle(publicprintcontroldetail.imgheight));
+                                    image.SetAbsolutePosition(printXPosition, printYPosition);
+                                    image.RotationDegrees = (publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
+                                    cb.AddImage(image);
                                 }
                             }
                             else if (publicprintcontroldetail.fieldtype.ToLower().Trim() == "barcode")
@@ -199,7 +196,7 @@ namespace OBLENIA
                                         // clsPurchaseOrder lacks. GetValue on that null then
                                         // throws, which sends the lookup to lobjDataExtension in
                                         // the catch below.
-                                        PropertyInfo SSTProduct = myType.GetProperty(publicprintcontroldetail.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim());
+                                        PropertyInfo property = myType.GetProperty(publicprintcontroldetail.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim());
                                         try
                                         {
                                             // "static" and "itemincrement" are matched
@@ -218,7 +215,7 @@ namespace OBLENIA
 
                                             else
                                             {
-                                                objvaltype = SSTProduct.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
+                                                objvaltype = property.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
                                             }
                                         }
 
@@ -334,7 +331,7 @@ namespace OBLENIA
 
                                     for (int ct = 0; ct < objdatasource.Count; ct++)
                                     {
-                                        PropertyInfo SSTProduct = myType.GetProperty(publicprintcontroldetail.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim());
+                                        PropertyInfo property = myType.GetProperty(publicprintcontroldetail.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim());
                                         try
                                         {
                                             if (publicprintcontroldetail.datasourcetext.ToString().ToLower() == "static")
@@ -371,7 +368,7 @@ namespace OBLENIA
 
                                             else
                                             {
-                                                objvaltype = SSTProduct.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
+                                                objvaltype = property.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
                                             }
                                         }
 
@@ -487,7 +484,7 @@ namespace OBLENIA
                                             caseval = publicprintcontroldetail.datasource.Split(chardelimiter).ToList<string>();
                                             foreach (var str in caseval)
                                             {
-                                                PropertyInfo SSTProduct = myType.GetProperty(str.ToString().Replace(Environment.NewLine, string.Empty).Trim());
+                                                PropertyInfo property = myType.GetProperty(str.ToString().Replace(Environment.NewLine, string.Empty).Trim());
                                                 try
                                                 {
                                                     if (str.ToString().ToLower() == "static")
@@ -512,7 +509,7 @@ namespace OBLENIA
 
                                                     else
                                                     {
-                                                        objvaltype = SSTProduct.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
+                                                        objvaltype = property.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
                                                     }
 
                                                     // A property of any type is appended as its text.
@@ -615,7 +612,7 @@ namespace OBLENIA
                                     codeEAN.TextAlignment = Element.ALIGN_CENTER;
                                     for (int ct = 0; ct < objdatasource.Count; ct++)
                                     {
-                                        PropertyInfo SSTProduct = myType.GetProperty(publicprintcontroldetail.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim());
+                                        PropertyInfo property = myType.GetProperty(publicprintcontroldetail.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim());
                                         try
                                         {
                                             if (publicprintcontroldetail.datasourcetext.ToString().ToLower() == "static")
@@ -630,7 +627,7 @@ namespace OBLENIA
 
                                             else
                                             {
-                                                objvaltype = SSTProduct.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
+                                                objvaltype = property.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
                                             }
                                         }
 
@@ -733,7 +730,7 @@ namespace OBLENIA
 
                                     for (int ct = 0; ct < objdatasource.Count; ct++)
                                     {
-                                        PropertyInfo SSTProduct = myType.GetProperty(publicprintcontroldetail.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim());
+                                        PropertyInfo property = myType.GetProperty(publicprintcontroldetail.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim());
                                         try
                                         {
                                             if (publicprintcontroldetail.datasourcetext.ToString().ToLower() == "static")
@@ -748,7 +745,7 @@ namespace OBLENIA
 
                                             else
                                             {
-                                                objvaltype = SSTProduct.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
+                                                objvaltype = property.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
                                             }
                                         }
 
@@ -850,7 +847,7 @@ namespace OBLENIA
                                 cb.SetTextMatrix(printXPosition, printYPosition);
                                 for (int ct = 0; ct < objdatasource.Count; ct++)
                                 {
-                                    PropertyInfo SSTProduct = myType.GetProperty(publicprintcontroldetail.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim());
+                                    PropertyInfo property = myType.GetProperty(publicprintcontroldetail.datasourcetext.ToString().Replace(Environment.NewLine, string.Empty).Trim());
                                     try
                                     {
                                         if (publicprintcontroldetail.datasourcetext.ToString().ToLower() == "static")
@@ -867,7 +864,7 @@ namespace OBLENIA
 
                                         else
                                         {
-                                            objvaltype = SSTProduct.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
+                                            objvaltype = property.GetValue(((clsPurchaseOrder)objdatasource[ct]), null);
                                         }
                                     }
 

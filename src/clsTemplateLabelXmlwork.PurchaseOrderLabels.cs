@@ -29,42 +29,42 @@ namespace OBLENIA
         {
             float HeaderWidth = 48;
             float HeaderHeight = 48;
-            float PL_Height = 48;
+            float newWidth = 48;
             float inchesPerPoint = 0.010416f;
             float x_coordinate, y_coordinate, FontSize;
             float? barHeight;
             float? barWidth;
             int barcodewidth = 0;
-            double minValue = 0;
-            string Barcodedata = string.Empty;
-            string p2 = string.Empty;
+            double qrWidth = 0;
+            string errorMessage = string.Empty;
+            string wrappedText = string.Empty;
             double result;
             float s2 = 48;
             float x2 = 48;
-            string fullandResultFilepath = string.Empty;
-            string fullAndResultPdf = string.Empty;
+            string tiffPath = string.Empty;
+            string pdfPath = string.Empty;
             // The TIFF and PDF from an earlier run of the same template are removed first, so
             // neither is left over if this run stops before writing new ones.
-            fullandResultFilepath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
-            fullAndResultPdf = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
+            tiffPath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
+            pdfPath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
             // An exception not handled inside ends the run here with no message. Nothing is
             // converted or printed, and the caller gets the same empty string as on success.
             try
             {
-                if (File.Exists(fullAndResultPdf))
+                if (File.Exists(pdfPath))
                 {
                     // Forcing a collection and waiting for finalizers releases file handles still
                     // held by unreachable objects, so the delete does not fail with the file in
                     // use.
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
-                    File.Delete(fullAndResultPdf);
+                    File.Delete(pdfPath);
                 }
-                if (File.Exists(fullandResultFilepath))
+                if (File.Exists(tiffPath))
                 {
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
-                    File.Delete(fullandResultFilepath);
+                    File.Delete(tiffPath);
                 }
                 Type oType;
                 object strBarcode = null;
@@ -73,8 +73,6 @@ namespace OBLENIA
                 // extension-dictionary lookup.
                 clsPurchaseOrder oJob = new clsPurchaseOrder();
                 oType = oJob.GetType();
-                string FileName;
-                FileName = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
                 if (!System.IO.Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                 {
                     System.IO.Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
@@ -87,7 +85,7 @@ namespace OBLENIA
                 iTextSharp.text.Rectangle oPageSizeRectangle = new iTextSharp.text.Rectangle(HeaderWidth, HeaderHeight);
                 Document document = new Document(oPageSizeRectangle, 0.0f, 0.0f, 0.0f, 0.0f);
                 // FileMode.Create overwrites any existing file of the same name.
-                PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(FileName, FileMode.Create));
+                PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
                 document.Open();
                 PdfContentByte cb = writer.DirectContent;
                 if (objtemplatedetailslist.Count > 0)
@@ -106,7 +104,7 @@ namespace OBLENIA
                         barWidth = item.imgwidth != "" ? Convert.ToSingle(item.imgwidth) / inchesPerPoint : 0;
                         if (item.imgnewwidth != "")
                         {
-                            PL_Height = Convert.ToSingle(item.imgnewwidth) / inchesPerPoint;
+                            newWidth = Convert.ToSingle(item.imgnewwidth) / inchesPerPoint;
                         }
                         // "image" and "line" fields both draw the file at resizeimgpath when it
                         // exists. Otherwise a line falls back to Images\bar.jpg and an image to
@@ -180,7 +178,7 @@ namespace OBLENIA
                                         strBarcode = string.Empty;
                                         try
                                         {
-                                            string getXtraData = string.Empty;
+                                            string extensionValue = string.Empty;
                                             // Keys are looked up in upper case, so
                                             // lobjDataExtension needs upper-case keys unless it
                                             // was built with a case-insensitive comparer. The
@@ -188,13 +186,13 @@ namespace OBLENIA
                                             // under datasource.
                                             if (lobjDataExtension.ContainsKey(item.datasourcetext.Trim().ToUpper()))
                                             {
-                                                lobjDataExtension.TryGetValue(item.datasourcetext.Trim().ToUpper(), out getXtraData);
-                                                strBarcode = getXtraData;
+                                                lobjDataExtension.TryGetValue(item.datasourcetext.Trim().ToUpper(), out extensionValue);
+                                                strBarcode = extensionValue;
                                             }
                                             else if (lobjDataExtension.ContainsKey(item.datasource.Trim().ToUpper()))
                                             {
-                                                lobjDataExtension.TryGetValue(item.datasource.Trim().ToUpper(), out getXtraData);
-                                                strBarcode = getXtraData;
+                                                lobjDataExtension.TryGetValue(item.datasource.Trim().ToUpper(), out extensionValue);
+                                                strBarcode = extensionValue;
                                             }
                                             else
                                             {
@@ -317,16 +315,16 @@ namespace OBLENIA
                                         strBarcode = string.Empty;
                                         try
                                         {
-                                            string getXtraData = string.Empty;
+                                            string extensionValue = string.Empty;
                                             if (lobjDataExtension.ContainsKey(item.datasourcetext.Trim().ToUpper()))
                                             {
-                                                lobjDataExtension.TryGetValue(item.datasourcetext.Trim().ToUpper(), out getXtraData);
-                                                strBarcode = getXtraData;
+                                                lobjDataExtension.TryGetValue(item.datasourcetext.Trim().ToUpper(), out extensionValue);
+                                                strBarcode = extensionValue;
                                             }
                                             else if (lobjDataExtension.ContainsKey(item.datasource.Trim().ToUpper()))
                                             {
-                                                lobjDataExtension.TryGetValue(item.datasource.Trim().ToUpper(), out getXtraData);
-                                                strBarcode = getXtraData;
+                                                lobjDataExtension.TryGetValue(item.datasource.Trim().ToUpper(), out extensionValue);
+                                                strBarcode = extensionValue;
                                             }
                                             else
                                             {
@@ -435,11 +433,11 @@ namespace OBLENIA
                                             {
                                                 try
                                                 {
-                                                    string getXtraData = string.Empty;
+                                                    string extensionValue = string.Empty;
                                                     if (lobjDataExtension.ContainsKey(st.ToString().Trim().ToUpper()))
                                                     {
-                                                        lobjDataExtension.TryGetValue(st.ToString().Trim().ToUpper(), out getXtraData);
-                                                        strBarcode = getXtraData;
+                                                        lobjDataExtension.TryGetValue(st.ToString().Trim().ToUpper(), out extensionValue);
+                                                        strBarcode = extensionValue;
                                                         if (!string.IsNullOrEmpty(Convert.ToString(strBarcode)))
                                                         {
                                                             sb.Append(strBarcode);
@@ -468,8 +466,8 @@ namespace OBLENIA
                                         {
                                             if (str.barcodetype != null && str.barcodetype.ToLower().Trim() == "qrcode")
                                             {
-                                                minValue = Convert.ToDouble(str.imgwidth) + 0.25;
-                                                barcodewidth = Convert.ToInt32(Math.Round(Convert.ToDecimal(str.imgwidth != "" ? minValue/inchesPerPoint: 0),0));
+                                                qrWidth = Convert.ToDouble(str.imgwidth) + 0.25;
+                                                barcodewidth = Convert.ToInt32(Math.Round(Convert.ToDecimal(str.imgwidth != "" ? qrWidth/inchesPerPoint: 0),0));
                                                 break;
                                             }
                                         }
@@ -509,16 +507,16 @@ namespace OBLENIA
                                         strBarcode = string.Empty;
                                         try
                                         {
-                                            string getXtraData = string.Empty;
+                                            string extensionValue = string.Empty;
                                             if (lobjDataExtension.ContainsKey(item.datasourcetext.Trim().ToUpper()))
                                             {
-                                                lobjDataExtension.TryGetValue(item.datasourcetext.Trim().ToUpper(), out getXtraData);
-                                                strBarcode = getXtraData;
+                                                lobjDataExtension.TryGetValue(item.datasourcetext.Trim().ToUpper(), out extensionValue);
+                                                strBarcode = extensionValue;
                                             }
                                             else if (lobjDataExtension.ContainsKey(item.datasource.Trim().ToUpper()))
                                             {
-                                                lobjDataExtension.TryGetValue(item.datasource.Trim().ToUpper(), out getXtraData);
-                                                strBarcode = getXtraData;
+                                                lobjDataExtension.TryGetValue(item.datasource.Trim().ToUpper(), out extensionValue);
+                                                strBarcode = extensionValue;
                                             }
                                             else
                                             {
@@ -598,16 +596,16 @@ namespace OBLENIA
                                         strBarcode = string.Empty;
                                         try
                                         {
-                                            string getXtraData = string.Empty;
+                                            string extensionValue = string.Empty;
                                             if (lobjDataExtension.ContainsKey(item.datasourcetext.Trim().ToUpper()))
                                             {
-                                                lobjDataExtension.TryGetValue(item.datasourcetext.Trim().ToUpper(), out getXtraData);
-                                                strBarcode = getXtraData;
+                                                lobjDataExtension.TryGetValue(item.datasourcetext.Trim().ToUpper(), out extensionValue);
+                                                strBarcode = extensionValue;
                                             }
                                             else if (lobjDataExtension.ContainsKey(item.datasource.Trim().ToUpper()))
                                             {
-                                                lobjDataExtension.TryGetValue(item.datasource.Trim().ToUpper(), out getXtraData);
-                                                strBarcode = getXtraData;
+                                                lobjDataExtension.TryGetValue(item.datasource.Trim().ToUpper(), out extensionValue);
+                                                strBarcode = extensionValue;
                                             }
                                             else
                                             {
@@ -693,16 +691,16 @@ namespace OBLENIA
                                     strBarcode = string.Empty;
                                     try
                                     {
-                                        string getXtraData = string.Empty;
+                                        string extensionValue = string.Empty;
                                         if (lobjDataExtension.ContainsKey(item.datasourcetext.Trim().ToUpper()))
                                         {
-                                            lobjDataExtension.TryGetValue(item.datasourcetext.Trim().ToUpper(), out getXtraData);
-                                            strBarcode = getXtraData;
+                                            lobjDataExtension.TryGetValue(item.datasourcetext.Trim().ToUpper(), out extensionValue);
+                                            strBarcode = extensionValue;
                                         }
                                         else if (lobjDataExtension.ContainsKey(item.datasource.Trim().ToUpper()))
                                         {
-                                            lobjDataExtension.TryGetValue(item.datasource.Trim().ToUpper(), out getXtraData);
-                                            strBarcode = getXtraData;
+                                            lobjDataExtension.TryGetValue(item.datasource.Trim().ToUpper(), out extensionValue);
+                                            strBarcode = extensionValue;
                                         }
                                         else
                                         {
@@ -733,19 +731,19 @@ namespace OBLENIA
                                     {
                                         if (strBarcode != null)
                                         {
-                                            p2 = WordWrap(strBarcode.ToString(), (item.wordwrap != "" ? Convert.ToInt32(item.wordwrap) : 0), FontSize);
+                                            wrappedText = WordWrap(strBarcode.ToString(), (item.wordwrap != "" ? Convert.ToInt32(item.wordwrap) : 0), FontSize);
                                             // Each wrapped line is offset from the previous one by
                                             // fixed steps chosen per angle, not derived from
                                             // FontSize. Blank lines are skipped but still advance
                                             // the offset.
-                                            string[] Fields1 = p2.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+                                            string[] lines = wrappedText.Split(new string[] { "\r\n" }, StringSplitOptions.None);
                                             // 30, 45, 60, 90, 180 and 270 have steps of their
                                             // own. Any other angle takes the steps of 0.
                                             if ((item.orientation != "" ? Convert.ToSingle(item.orientation) : 0) == 30)
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
-                                                foreach (var wordwrp in Fields1)
+                                                foreach (var wordwrp in lines)
                                                 {
                                                     if (!string.IsNullOrWhiteSpace(wordwrp))
                                                     {
@@ -759,7 +757,7 @@ namespace OBLENIA
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
-                                                foreach (var wordwrp in Fields1)
+                                                foreach (var wordwrp in lines)
                                                 {
                                                     if (!string.IsNullOrWhiteSpace(wordwrp))
                                                     {
@@ -773,7 +771,7 @@ namespace OBLENIA
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
-                                                foreach (var wordwrp in Fields1)
+                                                foreach (var wordwrp in lines)
                                                 {
                                                     if (!string.IsNullOrWhiteSpace(wordwrp))
                                                     {
@@ -790,8 +788,8 @@ namespace OBLENIA
                                                 // The lines are reversed so the first line is drawn
                                                 // lowest on the page, which reads first when the
                                                 // text is upside down.
-                                                Array.Reverse(Fields1);
-                                                foreach (var wordwrp in Fields1)
+                                                Array.Reverse(lines);
+                                                foreach (var wordwrp in lines)
                                                 {
                                                     if (!string.IsNullOrWhiteSpace(wordwrp))
                                                     {
@@ -805,7 +803,7 @@ namespace OBLENIA
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
-                                                foreach (var wordwrp in Fields1)
+                                                foreach (var wordwrp in lines)
                                                 {
                                                     if (!string.IsNullOrWhiteSpace(wordwrp))
                                                     {
@@ -821,7 +819,7 @@ namespace OBLENIA
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
-                                                foreach (var wordwrp in Fields1)
+                                                foreach (var wordwrp in lines)
                                                 {
                                                     if (!string.IsNullOrWhiteSpace(wordwrp))
                                                     {
@@ -835,7 +833,7 @@ namespace OBLENIA
                                             {
                                                 s2 = 0;
                                                 x2 = 0;
-                                                foreach (var wordwrp in Fields1)
+                                                foreach (var wordwrp in lines)
                                                 {
                                                     if (!string.IsNullOrWhiteSpace(wordwrp))
                                                     {
@@ -877,9 +875,9 @@ namespace OBLENIA
             }
             catch (Exception ex)
             {
-                Barcodedata = ex.Message;
+                errorMessage = ex.Message;
             }
-            return Barcodedata;
+            return errorMessage;
         }
     }
 }
