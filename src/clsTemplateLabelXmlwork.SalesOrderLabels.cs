@@ -24,8 +24,8 @@ namespace OBLENIA
  string TransType, int SalesOrderQuantity, List<clsTemplateLabelXmlwork> objtemplatedetailslist,
          ArrayList objdatasource, string pstrQtyContainerCheck, string pstrdecnumber, string qtypercontianerField, string pstrbarcodevalue, string pstrcarrier, Dictionary<string, string> lobjDataExtension, string PrinterName)
         {
-            float templateheaderHeight = 48;
-            float doubleval = 48;
+            float pageHeight = 48;
+            float pageWidth = 48;
 
             // This is roughly 1/96, so dividing a template value by it scales the value by about
             // 96. Example: an xposition of 0.5 becomes 0.5 / 0.010416 ≈ 48.0 PDF units, in line
@@ -36,20 +36,19 @@ namespace OBLENIA
             float pdffontsize;
             float? imageheight;
             float? imagewidth;
-            string wroutput = string.Empty;
+            string wrappedText = string.Empty;
             double value;
-            string junk = string.Empty;
-            string filename = string.Empty;
+            string errorMessage = string.Empty;
             float wrappingWidth = 48;
             float wrappingheight = 48;
-            string tiffFile = string.Empty;
-            string zPLFile = string.Empty;
+            string tiffPath = string.Empty;
+            string pdfPath = string.Empty;
 
             int salesorderbarcodequantity = 0;
             // Both paths depend only on Templatename. Two labels printed from the same template
             // therefore share these files, and each run replaces the last.
-            tiffFile = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
-            zPLFile = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
+            tiffPath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
+            pdfPath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
           
             
             try
@@ -57,17 +56,17 @@ namespace OBLENIA
 
                 // GC.Collect and WaitForPendingFinalizers first let any finalizers still holding
                 // these files run, so File.Delete is less likely to fail with the file in use.
-                if (File.Exists(zPLFile))
+                if (File.Exists(pdfPath))
                 {
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
-                    File.Delete(zPLFile);
+                    File.Delete(pdfPath);
                 }
-                if (File.Exists(tiffFile))
+                if (File.Exists(tiffPath))
                 {
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
-                    File.Delete(tiffFile);
+                    File.Delete(tiffPath);
                 }
                 Type type;
                 object stringvalue = null;
@@ -76,19 +75,18 @@ namespace OBLENIA
                 // the items in objdatasource.
                 type = SOLine.GetType();
 
-                filename = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
                 if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                     Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
                 // The page size is the template size times 96 in PDF units, with zero margins.
                 // Example: a width of "2" and a height of "1" give a 192 × 96 page.
                 // Convert.ToSingle throws on an empty or non-numeric size, and the method-level
                 // catch then skips the whole label.
-                float lobjLebel = System.Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                templateheaderHeight = System.Convert.ToSingle(templateheaderheight) * pointmultiplier;
-                Document doc = new Document(new Rectangle(lobjLebel, templateheaderHeight), 0f, 0f, 0f, 0f);
+                pageWidth = System.Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                pageHeight = System.Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                Document doc = new Document(new Rectangle(pageWidth, pageHeight), 0f, 0f, 0f, 0f);
                 // FileMode.Create truncates an existing file. The stream is closed when the writer
                 // closes.
-                var outFile = new FileStream(filename, FileMode.Create);
+                var outFile = new FileStream(pdfPath, FileMode.Create);
                 PdfWriter wri = PdfWriter.GetInstance(doc, outFile);
 
                 doc.Open();
@@ -443,10 +441,10 @@ namespace OBLENIA
                                     if(lobjtemplatedetailslist.delimiter!=null)
                                     {
                                     List<string> arrlist = new List<string>();
-                                    var dycode = lobjtemplatedetailslist.delimiter.ToCharArray()[0];
-                                    var arrname = lobjtemplatedetailslist.datasource.Split(dycode).ToList();
+                                    var delimiter = lobjtemplatedetailslist.delimiter.ToCharArray()[0];
+                                    var fieldNames = lobjtemplatedetailslist.datasource.Split(delimiter).ToList();
 
-                                    foreach (string currentString in arrname)
+                                    foreach (string currentString in fieldNames)
                                     {
                                         PropertyInfo PrPropertyInfo = type.GetProperty(currentString.ToString().Replace(Environment.NewLine, string.Empty).Trim());
                                         try
@@ -474,7 +472,7 @@ namespace OBLENIA
                                             if (!String.IsNullOrEmpty(Convert.ToString(stringvalue)))
                                             {
                                                 sb.Append(stringvalue);
-                                                sb.Append(dycode);
+                                                sb.Append(delimiter);
                                             }
                                         }
                                         catch (Exception)
@@ -489,7 +487,7 @@ namespace OBLENIA
                                                     if (!String.IsNullOrEmpty(Convert.ToString(stringvalue)))
                                                     {
                                                         sb.Append(stringvalue);
-                                                        sb.Append(dycode);
+                                                        sb.Append(delimiter);
                                                     }
                                                 }
 
@@ -526,8 +524,7 @@ namespace OBLENIA
                                         // Width and height are the same value, so the QR is
                                         // square. Null hints leave error correction and character
                                         // set to the iText defaults.
-                                        Image generator = new BarcodeQRCode(joinText, salesorderbarcodequantity, salesorderbarcodequantity, null).GetImage();
-                                        Image img = generator;
+                                        Image img = new BarcodeQRCode(joinText, salesorderbarcodequantity, salesorderbarcodequantity, null).GetImage();
                                         img.SetAbsolutePosition(pdfxpos, pdfypos);
                                         img.RotationDegrees = lobjtemplatedetailslist.orientation != "" ? System.Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0;
                                         dc.AddImage(img);//position of the barcode
@@ -773,18 +770,18 @@ namespace OBLENIA
                                             // added. A testdata shorter than three characters, or
                                             // a null property value, throws and falls to the
                                             // extension lookup.
-                                            var first = lobjtemplatedetailslist.testdata.ToString().Substring(0, 3);
-                                            var second = PrPropertyInfo.GetValue((clsSalesOrder)objdatasource[i], null).ToString();
-                                            string c = System.Text.RegularExpressions.Regex.Replace(first + second, "[^0-9]", "");
-                                            char[] reversed = c.Reverse().ToArray();
+                                            var prefix = lobjtemplatedetailslist.testdata.ToString().Substring(0, 3);
+                                            var propertyValue = PrPropertyInfo.GetValue((clsSalesOrder)objdatasource[i], null).ToString();
+                                            string digits = System.Text.RegularExpressions.Regex.Replace(prefix + propertyValue, "[^0-9]", "");
+                                            char[] reversed = digits.Reverse().ToArray();
                                             // Same mod-10 weighting as the GS1 static case.
                                             // Example: a testdata starting "123" and a property
-                                            // value "45-6" give c = "123456". Reversed as
+                                            // value "45-6" give digits = "123456". Reversed as
                                             // 6,5,4,3,2,1 it weighs to 18+5+12+3+6+1 = 45, so the
                                             // check digit is 5 and the value is "1234565".
                                             int sum = Enumerable.Range(0, reversed.Count()).Sum((int k) => (int)char.GetNumericValue(reversed[k]) * (k % 2 == 0 ? 3 : 1));
                                             int checkDigit = (10 - sum % 10) % 10;
-                                            stringvalue = c + checkDigit.ToString();
+                                            stringvalue = digits + checkDigit.ToString();
                                         }
                                         else
                                         {
@@ -974,9 +971,9 @@ namespace OBLENIA
                                             // previous one, with the step chosen per angle below.
                                             // Blank lines are not drawn but still advance the
                                             // step.
-                                            wroutput = WordWrap(stringvalue.ToString(), (lobjtemplatedetailslist.wordwrap != "" ? Convert.ToInt32(lobjtemplatedetailslist.wordwrap) : 0), pdffontsize);
+                                            wrappedText = WordWrap(stringvalue.ToString(), (lobjtemplatedetailslist.wordwrap != "" ? Convert.ToInt32(lobjtemplatedetailslist.wordwrap) : 0), pdffontsize);
                                             string[] separator = new string[] { "\r\n" };
-                                            string[] loutputvalues = wroutput.Split(separator, StringSplitOptions.None);
+                                            string[] loutputvalues = wrappedText.Split(separator, StringSplitOptions.None);
                                             // Example at 30 degrees: the third line starts at
                                             // (pdfxpos + 10, pdfypos - 16).
                                             if ((lobjtemplatedetailslist.orientation != "" ? Convert.ToSingle(lobjtemplatedetailslist.orientation) : 0) == 30)
@@ -1112,18 +1109,18 @@ namespace OBLENIA
                 // With no template fields, nothing is converted or sent to the printer.
                 if (objtemplatedetailslist.Count > 0)
                 {
-                    doubleval = System.Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                    templateheaderHeight = System.Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                    pageWidth = System.Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                    pageHeight = System.Convert.ToSingle(templateheaderheight) * pointmultiplier;
                     // This uses the same ×96 scaling as the page, so the image size matches the
                     // PDF page size.
-                    ConvertPdfToPrintImage(Templatename, doubleval, templateheaderHeight,PrinterName);
+                    ConvertPdfToPrintImage(Templatename, pageWidth, pageHeight,PrinterName);
                 }
             }
             catch (Exception ex)
             {
-                junk = ex.Message;
+                errorMessage = ex.Message;
             }
-            return junk;
+            return errorMessage;
         }
     }
 }

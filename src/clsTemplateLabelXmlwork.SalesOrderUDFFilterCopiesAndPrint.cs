@@ -27,8 +27,7 @@ namespace OBLENIA
         /// </summary>
         public string GetSalesOrderUDFFilterOrders(string copies, string Invsearchno, string Templatename, string templateheaderwidth, string templateheaderheight, string TransType, List<clsTemplateLabelXmlwork> objtemplatedetailslist, ArrayList objdatasource, string pstrprintername, Dictionary<string, string> lobjDataExtension, string PrinterName)
         {
-            float pdfwidth = 48;
-            float pdfscaleheight = 48;
+            float pageHeight = 48;
             // Template coordinates are divided by this factor, which is close to multiplying by
             // 96. That matches the factor applied to the page size at 95. Example: x "0.5" gives
             // 0.5 / 0.010416 ≈ 48.003 points, against 0.5 × 96 = 48.
@@ -36,22 +35,21 @@ namespace OBLENIA
             float stragepointx;
             float stragepointy;
             float stragefontsize;
-            float? stragebuffercodeheight;
-            float? stragebuffercodewidth;
+            float? imageHeight;
+            float? imageWidth;
             string strPrintLabelError = string.Empty;
-            string fileName = string.Empty;
-            double Num;
-            double leftpadchartotalsum = 0;
-            string mystr = string.Empty;
+            double number;
+            double qrWidth = 0;
+            string wrappedText = string.Empty;
             float az = 48;
             float bz = 48;
-            int Num1 = 0;
+            int qrSize = 0;
 
             List<clsSalesOrder> objOrders = null;
             // Both output paths depend only on Templatename. Each matching order line overwrites
             // the files written for the previous one.
-            string SingleOutputDochkpath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
-            string SingleOutputDoczplpath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
+            string tiffPath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
+            string pdfPath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
             foreach (clsSalesOrder lobjvalidat in objdatasource)
             {
@@ -66,17 +64,17 @@ namespace OBLENIA
                     // held by unreleased objects. The print handler below loads the TIFF with
                     // Image.FromFile, which keeps the file locked until the image is finalized.
                     // Without this step the delete can fail with a sharing violation.
-                    if (File.Exists(SingleOutputDoczplpath))
+                    if (File.Exists(pdfPath))
                     {
                         System.GC.Collect();
                         System.GC.WaitForPendingFinalizers();
-                        File.Delete(SingleOutputDoczplpath);
+                        File.Delete(pdfPath);
                     }
-                    if (File.Exists(SingleOutputDochkpath))
+                    if (File.Exists(tiffPath))
                     {
                         System.GC.Collect();
                         System.GC.WaitForPendingFinalizers();
-                        File.Delete(SingleOutputDochkpath);
+                        File.Delete(tiffPath);
 
                     }
                     object Odtvalue = null;
@@ -102,7 +100,6 @@ namespace OBLENIA
 
 
 
-                            fileName = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
                             if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                             {
                                 Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
@@ -110,10 +107,10 @@ namespace OBLENIA
 
                             // The page is the template size times 96 points, with zero margins.
                             // Example: 4 × 2 gives a 384 × 192 point page.
-                            float newwidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                            pdfwidth = Convert.ToSingle(templateheaderheight) * pointmultiplier;
-                            Document document = new Document(new Rectangle(newwidth, pdfwidth), 0, 0, 0, 0);
-                            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(fileName, FileMode.Create));
+                            float pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                            pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                            Document document = new Document(new Rectangle(pageWidth, pageHeight), 0, 0, 0, 0);
+                            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
 
                             document.Open();
 
@@ -136,8 +133,8 @@ namespace OBLENIA
                                     stragefontsize = tm.fontsize != "" ? Convert.ToSingle(tm.fontsize) : 0;
                                     // An empty imgheight or imgwidth gives 0. A barcode scaled
                                     // with that value is drawn with no size.
-                                    stragebuffercodeheight = tm.imgheight != "" ? Convert.ToSingle(tm.imgheight) / inchesPerPoint : 0;
-                                    stragebuffercodewidth = tm.imgwidth != "" ? Convert.ToSingle(tm.imgwidth) / inchesPerPoint : 0;
+                                    imageHeight = tm.imgheight != "" ? Convert.ToSingle(tm.imgheight) / inchesPerPoint : 0;
+                                    imageWidth = tm.imgwidth != "" ? Convert.ToSingle(tm.imgwidth) / inchesPerPoint : 0;
                                     if (tm.imgnewwidth != "")
                                     {
                                         float strnewimgwidth = Convert.ToSingle(tm.imgnewwidth) / inchesPerPoint;
@@ -220,7 +217,7 @@ namespace OBLENIA
                                                 // and that is what gets encoded in the barcode.
                                                 if (tm.datasourcetext.ToLower().Trim() == "salesprice" && Odtvalue != null)
                                                 {
-                                                    if (Double.TryParse(Odtvalue.ToString(), out Num))
+                                                    if (Double.TryParse(Odtvalue.ToString(), out number))
                                                     {
                                                         code128.Code = (Convert.ToDouble(Odtvalue.ToString()).ToString("N2"));
                                                     }
@@ -254,7 +251,7 @@ namespace OBLENIA
                                                     code128.Baseline = stragefontsize;
 
                                                     iTextSharp.text.Image img = code128.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
-                                                    img.ScaleAbsolute(stragebuffercodewidth.Value, stragebuffercodeheight.Value);
+                                                    img.ScaleAbsolute(imageWidth.Value, imageHeight.Value);
                                                     img.SetAbsolutePosition(stragepointx, stragepointy);
                                                     img.RotationDegrees = tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0;
                                                     cb.AddImage(img);
@@ -317,7 +314,7 @@ namespace OBLENIA
                                                 }
                                                 if (tm.datasourcetext.ToLower().Trim() == "salesprice" && Odtvalue != null)
                                                 {
-                                                    if (Double.TryParse(Odtvalue.ToString(), out Num))
+                                                    if (Double.TryParse(Odtvalue.ToString(), out number))
                                                     {
                                                         code128.Code = (Convert.ToDouble(Odtvalue.ToString()).ToString("N2"));
                                                     }
@@ -344,7 +341,7 @@ namespace OBLENIA
                                                     code128.Size = stragefontsize;
                                                     code128.Baseline = stragefontsize;
                                                     iTextSharp.text.Image img = code128.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
-                                                    img.ScaleAbsolute(stragebuffercodewidth.Value, stragebuffercodeheight.Value);
+                                                    img.ScaleAbsolute(imageWidth.Value, imageHeight.Value);
                                                     img.SetAbsolutePosition(stragepointx, stragepointy);
                                                     img.RotationDegrees = tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0;
                                                     cb.AddImage(img);
@@ -355,7 +352,7 @@ namespace OBLENIA
                                         }
                                         else if (tm.barcodetype.ToString().ToLower() == "qrcode")
                                         {
-                                            string QRcodestr = string.Empty;
+                                            string qrText = string.Empty;
                                             StringBuilder datacolumn = new StringBuilder();
                                             for (int i = 0; i < objOrders.Count; i++)
                                             {
@@ -412,28 +409,28 @@ namespace OBLENIA
                                                     }
                                                     // This removes the trailing delimiter. With nothing
                                                     // appended the value is empty.
-                                                    QRcodestr = datacolumn.Length > 0 ? datacolumn.ToString().Remove(datacolumn.Length - 1, 1) : string.Empty;
+                                                    qrText = datacolumn.Length > 0 ? datacolumn.ToString().Remove(datacolumn.Length - 1, 1) : string.Empty;
                                                 }
                                             }
 
                                             try
                                             {
-                                                if (!(string.IsNullOrWhiteSpace(QRcodestr)))
+                                                if (!(string.IsNullOrWhiteSpace(qrText)))
                                                 {
                                                     iTextSharp.text.Image imgqr;
                                                     foreach (clsTemplateLabelXmlwork tmpre in objtemplatedetailslist)
                                                     {
                                                         if (tmpre.barcodetype != null && tmpre.barcodetype.ToLower().Trim() == "qrcode")
                                                         {
-                                                            leftpadchartotalsum = Convert.ToDouble(tmpre.imgwidth) + 0.25;
-                                                            Num1 = (int)Math.Round(Convert.ToDecimal(tmpre.imgwidth != "" ? leftpadchartotalsum / inchesPerPoint : 0));
+                                                            qrWidth = Convert.ToDouble(tmpre.imgwidth) + 0.25;
+                                                            qrSize = (int)Math.Round(Convert.ToDecimal(tmpre.imgwidth != "" ? qrWidth / inchesPerPoint : 0));
                                                             break;
                                                         }
                                                     }
                                                     // The QR image is placed at its generated size.
                                                     // Unlike the other barcodes it is not passed through
                                                     // ScaleAbsolute.
-                                                    imgqr = new BarcodeQRCode(QRcodestr, Num1, Num1, null).GetImage();
+                                                    imgqr = new BarcodeQRCode(qrText, qrSize, qrSize, null).GetImage();
                                                     imgqr.SetAbsolutePosition(stragepointx, stragepointy);
                                                     imgqr.RotationDegrees = tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0;
                                                     cb.AddImage(imgqr);
@@ -476,7 +473,7 @@ namespace OBLENIA
                                                 {
                                                     if (tm.datasourcetext.ToLower().Trim() == "salesprice")
                                                     {
-                                                        if (Double.TryParse(Odtvalue.ToString().Trim(), out Num))
+                                                        if (Double.TryParse(Odtvalue.ToString().Trim(), out number))
                                                         {
                                                             codeEAN.Code = (Convert.ToDouble(Odtvalue.ToString()).ToString("N2"));
                                                         }
@@ -502,7 +499,7 @@ namespace OBLENIA
                                                     codeEAN.Size = stragefontsize;
                                                     codeEAN.Baseline = stragefontsize;
                                                     iTextSharp.text.Image img = codeEAN.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
-                                                    img.ScaleAbsolute(stragebuffercodewidth.Value, stragebuffercodeheight.Value);
+                                                    img.ScaleAbsolute(imageWidth.Value, imageHeight.Value);
                                                     img.SetAbsolutePosition(stragepointx, stragepointy);
                                                     img.RotationDegrees = tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0;
                                                     cb.AddImage(img);
@@ -539,7 +536,7 @@ namespace OBLENIA
                                                 }
                                                 if (tm.datasourcetext.ToLower() == "salesprice" && Odtvalue != null)
                                                 {
-                                                    if (Double.TryParse(Odtvalue.ToString(), out Num))
+                                                    if (Double.TryParse(Odtvalue.ToString(), out number))
                                                     {
                                                         code39.Code = (Convert.ToDouble(Odtvalue.ToString()).ToString("N2"));
                                                     }
@@ -567,7 +564,7 @@ namespace OBLENIA
                                                     code39.Size = stragefontsize;
                                                     code39.Baseline = stragefontsize;
                                                     iTextSharp.text.Image img = code39.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
-                                                    img.ScaleAbsolute(stragebuffercodewidth.Value, stragebuffercodeheight.Value);
+                                                    img.ScaleAbsolute(imageWidth.Value, imageHeight.Value);
                                                     img.SetAbsolutePosition(stragepointx, stragepointy);
                                                     img.RotationDegrees = tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0;
                                                     cb.AddImage(img);
@@ -611,11 +608,11 @@ namespace OBLENIA
                                                 Odtvalue = string.Empty;
                                                 try
                                                 {
-                                                    string versionvalue = string.Empty;
+                                                    string extensionValue = string.Empty;
                                                     if (lobjDataExtension.ContainsKey(tm.datasourcetext.Trim().ToUpper()))
                                                     {
-                                                        lobjDataExtension.TryGetValue(tm.datasourcetext.Trim().ToUpper(), out versionvalue);
-                                                        Odtvalue = versionvalue;
+                                                        lobjDataExtension.TryGetValue(tm.datasourcetext.Trim().ToUpper(), out extensionValue);
+                                                        Odtvalue = extensionValue;
                                                     }
                                                     else
                                                         Odtvalue = string.Empty;
@@ -628,7 +625,7 @@ namespace OBLENIA
                                             }
                                             if (tm.datasourcetext.ToLower() == "salesprice" && Odtvalue != null)
                                             {
-                                                if (Double.TryParse(Odtvalue.ToString(), out Num))
+                                                if (Double.TryParse(Odtvalue.ToString(), out number))
                                                 {
                                                     cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(Odtvalue.ToString()).ToString("N2"), stragepointx, stragepointy, tm.orientation != "" ? Convert.ToSingle(tm.orientation) : 0);
                                                 }
@@ -646,9 +643,9 @@ namespace OBLENIA
                                                 {
                                                     if (Odtvalue != null)
                                                     {
-                                                        mystr = WordWrap(Odtvalue.ToString(), (tm.wordwrap != "" ? Convert.ToInt32(tm.wordwrap) : 0), stragefontsize);
+                                                        wrappedText = WordWrap(Odtvalue.ToString(), (tm.wordwrap != "" ? Convert.ToInt32(tm.wordwrap) : 0), stragefontsize);
                                                         string[] arrrows = new string[] { "\r\n" };
-                                                        string[] split = mystr.Split(arrrows, StringSplitOptions.None);
+                                                        string[] split = wrappedText.Split(arrrows, StringSplitOptions.None);
                                                         // Each wrapped line is stepped roughly one line
                                                         // height along the rotated "down" direction. At 30°
                                                         // the step is (+5, -8) ≈ 10 × (sin 30°, -cos 30°).
@@ -793,10 +790,10 @@ namespace OBLENIA
                             writer.Close();
                             if (objtemplatedetailslist.Count > 0)
                             {
-                                newwidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                                pdfscaleheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                                pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                                pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
-                                ConvertPdfToPrintImage(Templatename, newwidth, pdfscaleheight, PrinterName);
+                                ConvertPdfToPrintImage(Templatename, pageWidth, pageHeight, PrinterName);
 
                             }
 
@@ -817,13 +814,12 @@ namespace OBLENIA
                     }
                     // A line whose label could not be built is not printed, and the error is
                     // returned.
-                    string filetif = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
                     // copies is the number of print jobs, and the line quantity is the printer
                     // copy count of each job. Example: copies "2" with quantity 3 yields 6 labels.
                     // A copies value of "0" or less prints nothing.
                     for (int i = 0; i < Convert.ToInt32(copies); i++)
                     {
-                        PrintDateRangeUDFLabel(filetif, Convert.ToInt32(lobjvalidat.SalesOrderLineQuantity), pstrprintername);
+                        PrintDateRangeUDFLabel(tiffPath, Convert.ToInt32(lobjvalidat.SalesOrderLineQuantity), pstrprintername);
                     }
                 }
             }
