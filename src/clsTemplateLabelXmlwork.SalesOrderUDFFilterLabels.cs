@@ -29,7 +29,7 @@ namespace OBLENIA
         string TransType, List<clsTemplateLabelXmlwork> objtemplatedetailslist, System.Collections.ArrayList objdatasource, string pstrprintername, Dictionary<string, string> lobjDataExtension,
         string PrinterName)
         {
-            float intwidth = 3 * 16, intheight = 3 * 16;
+            float pageWidth = 48, pageHeight = 48;
             // inchesPerPoint is close to 1/96, so dividing an inch value by it gives about 96 page units per
             // inch, the same scale as the *96 page size. Example: 0.5 / 0.010416 ≈ 48.0.
             float inchesPerPoint = 0.010416f;
@@ -38,23 +38,20 @@ namespace OBLENIA
             float fontsize;
             float? imgwidth;
             float? imgheight;
-            string strpdffilename = string.Empty;
-            string filename = string.Empty;
-            string message = string.Empty;
+            string errorMessage = string.Empty;
             string result = string.Empty;
-            double o;
+            double number;
             double imgwidth1 = 0;
             var imgNewWidth = string.Empty;
             float setleft = 48;
             float settop = 48;
-            float printwidth, printheight;
-            string pdfilePath = string.Empty;
-            string tifffilename = string.Empty;
-            int scale = 0;
+            string pdfPath = string.Empty;
+            string tiffPath = string.Empty;
+            int qrSize = 0;
             List<clsSalesOrder> objlst = null;
             // Both output files are named after the template, so each template has its own files.
-            tifffilename = System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";
-            pdfilePath = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
+            tiffPath = System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";
+            pdfPath = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
             // foreach casts each ArrayList element to clsSalesOrder. An element of another type
             // throws InvalidCastException outside every try and ends the run.
             foreach (clsSalesOrder orderList in objdatasource)
@@ -71,17 +68,17 @@ namespace OBLENIA
                     // Forcing a collection and waiting for finalizers lets objects still holding
                     // the file, and awaiting finalization, release it before the delete. These
                     // deletes sit outside the try blocks, so a failure here ends the whole run.
-                    if (File.Exists(pdfilePath))
+                    if (File.Exists(pdfPath))
                     {
                         System.GC.Collect();
                         System.GC.WaitForPendingFinalizers();
-                        File.Delete(pdfilePath);
+                        File.Delete(pdfPath);
                     }
-                    if (File.Exists(tifffilename))
+                    if (File.Exists(tiffPath))
                     {
                         System.GC.Collect();
                         System.GC.WaitForPendingFinalizers();
-                        File.Delete(tifffilename);
+                        File.Delete(tiffPath);
                     }
                     // value is shared across fields. Each branch sets it before reading it.
                     object value = null;
@@ -94,8 +91,6 @@ namespace OBLENIA
                         {
                             var orderpref3 = new clsSalesOrder();
                             type = orderpref3.GetType();
-                            // Same path as pdfilePath.
-                            filename = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + Templatename + ".pdf";
                             if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                             {
                                 Directory.CreateDirectory(Application.StartupPath + "\\ZPLPrint");
@@ -103,13 +98,13 @@ namespace OBLENIA
                             // Label size in inches times 96 gives the page size, so a 4 by 6
                             // template gives 384 by 576. A non-numeric size throws and is caught
                             // below, leaving no PDF for this line.
-                            printwidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                            printheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
-                            iTextSharp.text.Rectangle pageSize = new iTextSharp.text.Rectangle(printwidth, printheight);
+                            pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                            pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                            iTextSharp.text.Rectangle pageSize = new iTextSharp.text.Rectangle(pageWidth, pageHeight);
                             // Zero margins make the drawing area the whole page, so absolute
                             // positions are measured from the page edge.
                             iTextSharp.text.Document doc = new iTextSharp.text.Document(pageSize, 0, 0, 0, 0);
-                            PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(filename, FileMode.Create));
+                            PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(pdfPath, FileMode.Create));
                             doc.Open();
                             PdfContentByte cb = writer.DirectContent;
                             Rectangle zplpdfrectangle = new Rectangle(doc.PageSize);
@@ -210,7 +205,7 @@ namespace OBLENIA
                                                 }
                                                 if (tempdetlist.datasourcetext.ToLower().Trim() == "salesprice" && value != null)
                                                 {
-                                                    if (double.TryParse(value.ToString(), out o) == true)
+                                                    if (double.TryParse(value.ToString(), out number) == true)
                                                     {
                                                         // N2 follows the current culture, so 1234.5 becomes
                                                         // "1,234.50" under en-US, group separator included.
@@ -280,7 +275,7 @@ namespace OBLENIA
                                                         string withoutLastDigit = tempdetlist.testdata.Remove(tempdetlist.testdata.Length - 1);
                                                         string labelIncrement = lobjSageConfiguration.GetLabelConfigSettings("labelincrement");
                                                         string incremented = withoutLastDigit + labelIncrement;
-                                                        char[] arry = incremented.ToCharArray().Reverse().ToArray();
+                                                        char[] reversed = incremented.ToCharArray().Reverse().ToArray();
                                                         // Standard GS1 mod-10 check digit, with digits
                                                         // weighted 3,1,3,1… starting from the rightmost one.
                                                         // Example: incremented "12345" reversed is "54321",
@@ -288,7 +283,7 @@ namespace OBLENIA
                                                         // - 3) % 10 = 7 and the value becomes "123457". A
                                                         // non-digit character gives -1 from
                                                         // Char.GetNumericValue and still counts in the sum.
-                                                        int sum = Enumerable.Range(0, incremented.Count()).Sum(d => (int)Char.GetNumericValue(arry[d]) * (d % 2 == 0 ? 3 : 1));
+                                                        int sum = Enumerable.Range(0, incremented.Count()).Sum(d => (int)Char.GetNumericValue(reversed[d]) * (d % 2 == 0 ? 3 : 1));
 
                                                         // The outer % 10 turns a sum that is already a
                                                         // multiple of 10 into a check digit of 0 rather than
@@ -311,7 +306,7 @@ namespace OBLENIA
                                                 }
                                                 if (tempdetlist.datasourcetext.ToLower().Trim() == "salesprice" && value != null)
                                                 {
-                                                    if (double.TryParse(value.ToString(), out o) == true)
+                                                    if (double.TryParse(value.ToString(), out number) == true)
                                                     {
                                                         Code128.Code = Convert.ToDouble(value.ToString()).ToString("N2");
                                                     }
@@ -422,13 +417,13 @@ namespace OBLENIA
                                                         if (datalist.barcodetype != null && datalist.barcodetype.ToLower().Trim() == "qrcode")
                                                         {
                                                             imgwidth1 = Convert.ToDouble(datalist.imgwidth) + 0.25;
-                                                            scale = (int)Math.Round(Convert.ToDecimal(datalist.imgwidth != string.Empty ? (imgwidth1 / inchesPerPoint) : 0));
+                                                            qrSize = (int)Math.Round(Convert.ToDecimal(datalist.imgwidth != string.Empty ? (imgwidth1 / inchesPerPoint) : 0));
                                                             break;
                                                         }
                                                     }
                                                     // Width and height are given the same value, so the
                                                     // requested size is square.
-                                                    Image i = new BarcodeQRCode(strText, scale, scale, null).GetImage();
+                                                    Image i = new BarcodeQRCode(strText, qrSize, qrSize, null).GetImage();
                                                     i.SetAbsolutePosition(xposition, yposition);
                                                     i.RotationDegrees = tempdetlist.orientation != string.Empty ? Convert.ToSingle(tempdetlist.orientation) : 0;
                                                     cb.AddImage(i);
@@ -474,7 +469,7 @@ namespace OBLENIA
                                                 {
                                                     if (tempdetlist.datasourcetext.ToLower().Trim() == "salesprice")
                                                     {
-                                                        if (double.TryParse(value.ToString().Trim(), out o) == true)
+                                                        if (double.TryParse(value.ToString().Trim(), out number) == true)
                                                         {
                                                             codeEAN.Code = Convert.ToDouble(value.ToString()).ToString("N2");
                                                         }
@@ -542,7 +537,7 @@ namespace OBLENIA
                                                 }
                                                 if (tempdetlist.datasourcetext.ToLower() == "salesprice" && value != null)
                                                 {
-                                                    if (double.TryParse(value.ToString(), out o) == true)
+                                                    if (double.TryParse(value.ToString(), out number) == true)
                                                     {
                                                         Code128.Code = Convert.ToDouble(value.ToString()).ToString("N2");
                                                     }
@@ -638,7 +633,7 @@ namespace OBLENIA
                                             // becomes "12.50". An empty orientation means none.
                                             if (tempdetlist.datasourcetext.ToLower() == "salesprice" && value != null)
                                             {
-                                                if (double.TryParse(value.ToString(), out o) == true)
+                                                if (double.TryParse(value.ToString(), out number) == true)
                                                 {
                                                     cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(value.ToString()).ToString("N2"), xposition, yposition, tempdetlist.orientation != "" ? Convert.ToSingle(tempdetlist.orientation) : 0);
                                                 }
@@ -798,33 +793,32 @@ namespace OBLENIA
                             {
                                 // Same inch-to-unit scale as the page, so the conversion gets the
                                 // PDF's exact dimensions.
-                                intwidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                                intheight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                                pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                                pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                                 // PrinterName goes to the conversion, while pstrprintername goes
                                 // to printing below.
-                                ConvertPdfToPrintImage(Templatename, intwidth, intheight, PrinterName);
+                                ConvertPdfToPrintImage(Templatename, pageWidth, pageHeight, PrinterName);
                             }
                         }
                         catch (Exception ex1)
                         {
-                            message = ex1.Message;
+                            errorMessage = ex1.Message;
                             continue;
                         }
                     }
                     catch (Exception ex)
                     {
-                        message = ex.Message;
+                        errorMessage = ex.Message;
                         continue;
                     }
-                    // Same path as tifffilename. A line whose label could not be built is not
+                    // A line whose label could not be built is not
                     // printed, and the error is returned. The ordered quantity is passed
                     // as the count. This call is outside the try blocks, so a quantity that will
                     // not convert to int ends the run.
-                    strpdffilename = System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + Templatename + @"\" + Templatename + ".Tiff";
-                    PrintDateRangeUDFLabel(strpdffilename, Convert.ToInt32(orderList.SalesOrderLineQuantity), pstrprintername);
+                    PrintDateRangeUDFLabel(tiffPath, Convert.ToInt32(orderList.SalesOrderLineQuantity), pstrprintername);
                 }
             }
-            return message;
+            return errorMessage;
         }
     }
 }
