@@ -31,9 +31,9 @@ namespace OBLENIA
         public string InsertImageToPDF(string Templatename, string templateheaderwidth, string templateheaderheight, string TransType, string resizeImagePath, float imgaddwidth, float imgaddheight
                                             , float imgxpos, float imgypos, List<clsTemplateLabelXmlwork> objtemplatedetailslist, List<QuickBooksField> objdatasource)
         {
-            float templatewidth = 48;
-            float templatetestwidth = 48;
-            float templatetestheight = 48;
+            float pageHeight = 48;
+            float imageWidth = 48;
+            float imageHeight = 48;
             // This is roughly 1/96 inch, so dividing an inch value by it gives about 96 points per
             // inch. For example, 1.5 / 0.010416 ≈ 144.01. The page size below multiplies by
             // exactly 96, so positions come out a little larger than sizes taken from the same
@@ -41,7 +41,7 @@ namespace OBLENIA
             float inchesPerPoint = 0.010416F;
             float xpos;
             float ypos;
-            float lfptsize;
+            float fontSize;
             float? imgnewwidth;
             float? imgwidth;
             float? imgheight;
@@ -49,8 +49,8 @@ namespace OBLENIA
             string filesPath = string.Empty;
             string outputFile = string.Empty;
             string scanvalue = string.Empty;
-            double dc;
-            string TestPrintData = string.Empty;
+            double number;
+            string wrappedText = string.Empty;
             float x_pos = 48;
             float y_pos = 48;
 
@@ -62,13 +62,12 @@ namespace OBLENIA
                 System.IO.Directory.CreateDirectory(Application.StartupPath + "\\ZPLFormat");
 
             // Page size is inches × 96: a 2 × 1 inch header gives a 192 × 96 point page.
-            // templatewidth is reused here to hold the page height.
-            float pt_width = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-            templatewidth = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+            float pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+            pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
             // With zero margins, absolute positions are measured from the page's bottom-left
             // corner, where iText places the origin with y growing upward.
-            Document doc = new Document(new iTextSharp.text.Rectangle(pt_width, templatewidth), 0F, 0F, 0F, 0F);
+            Document doc = new Document(new iTextSharp.text.Rectangle(pageWidth, pageHeight), 0F, 0F, 0F, 0F);
             PdfWriter wri = PdfWriter.GetInstance(doc, new FileStream(filesPath, FileMode.Create));
             doc.Open();//open the document
             PdfContentByte cb = wri.DirectContent;
@@ -80,7 +79,7 @@ namespace OBLENIA
                     ypos = Convert.ToSingle(objdetailsval.yposition) / inchesPerPoint;
                     // An empty field becomes 0. A non-numeric value throws FormatException, which
                     // is not caught and ends the whole call with the PDF still open.
-                    lfptsize = objdetailsval.fontsize != "" ? Convert.ToSingle(objdetailsval.fontsize) : 0F;
+                    fontSize = objdetailsval.fontsize != "" ? Convert.ToSingle(objdetailsval.fontsize) : 0F;
                     imgheight = objdetailsval.imgheight != "" ? Convert.ToSingle(objdetailsval.imgheight) / inchesPerPoint : 0F;
                     imgwidth = objdetailsval.imgwidth != "" ? Convert.ToSingle(objdetailsval.imgwidth) / inchesPerPoint : 0F;
                     imgnewwidth = objdetailsval.imgnewwidth != "" ? Convert.ToSingle(objdetailsval.imgnewwidth) / inchesPerPoint : 0F;
@@ -160,7 +159,7 @@ namespace OBLENIA
                                     // in the encoded data.
                                     if (scanvalue == "salesprice")
                                     {
-                                        if (double.TryParse(objdetailsval.testdata.Trim(), out dc))
+                                        if (double.TryParse(objdetailsval.testdata.Trim(), out number))
                                             code128.Code = Convert.ToDouble(objdetailsval.testdata).ToString("N2");
                                         else
                                             code128.Code = objdetailsval.testdata;
@@ -177,8 +176,8 @@ namespace OBLENIA
                                     code128.CodeType = Barcode.EAN13;
                                     code128.Extended = true;
                                     code128.Font = BaseFont.CreateFont("Helvetica", BaseFont.CP1252, false);
-                                    code128.Size = lfptsize;
-                                    code128.Baseline = lfptsize;
+                                    code128.Size = fontSize;
+                                    code128.Baseline = fontSize;
                                     iTextSharp.text.Image image128 = code128.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
 
                                     image128.ScaleAbsolute(imgwidth.Value, imgheight.Value);
@@ -201,7 +200,7 @@ namespace OBLENIA
                                 {
                                     if (scanvalue == "salesprice")
                                     {
-                                        if (double.TryParse(objdetailsval.testdata.Trim(), out dc))
+                                        if (double.TryParse(objdetailsval.testdata.Trim(), out number))
                                             BarcodeGs.Code = Convert.ToDouble(objdetailsval.testdata).ToString("N2");
                                         else
                                             BarcodeGs.Code = objdetailsval.testdata;
@@ -217,8 +216,8 @@ namespace OBLENIA
                                 {
                                     BarcodeGs.Extended = true;
                                     BarcodeGs.Font = BaseFont.CreateFont("Helvetica", BaseFont.CP1252, false);
-                                    BarcodeGs.Size = lfptsize;
-                                    BarcodeGs.Baseline = lfptsize;
+                                    BarcodeGs.Size = fontSize;
+                                    BarcodeGs.Baseline = fontSize;
                                     iTextSharp.text.Image imagegs = BarcodeGs.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
                                     imagegs.ScaleAbsolute(imgwidth.Value, imgheight.Value);
                                     imagegs.SetAbsolutePosition(xpos, ypos);
@@ -240,7 +239,7 @@ namespace OBLENIA
                                 {
                                     if (scanvalue == "salesprice")
                                     {
-                                        if (double.TryParse(objdetailsval.testdata.Trim(), out dc))
+                                        if (double.TryParse(objdetailsval.testdata.Trim(), out number))
                                         {
                                             try
                                             {
@@ -317,7 +316,7 @@ namespace OBLENIA
                                         {
                                             upcbarcode.Code = null;
                                         }
-                                        else if (double.TryParse(objdetailsval.testdata.Trim(), out dc))
+                                        else if (double.TryParse(objdetailsval.testdata.Trim(), out number))
                                             upcbarcode.Code = Convert.ToDouble(objdetailsval.testdata).ToString("N2");
                                         else
                                             upcbarcode.Code = objdetailsval.testdata;
@@ -336,8 +335,8 @@ namespace OBLENIA
                             if (upcbarcode.Code != null && upcbarcode.Code != string.Empty)
                             {
                                 upcbarcode.Font = BaseFont.CreateFont("Helvetica", BaseFont.CP1252, false);
-                                upcbarcode.Size = lfptsize;
-                                upcbarcode.Baseline = lfptsize;
+                                upcbarcode.Size = fontSize;
+                                upcbarcode.Baseline = fontSize;
                                 iTextSharp.text.Image imageupc = upcbarcode.CreateImageWithBarcode(cb, BaseColor.BLACK, BaseColor.BLACK);
                                 imageupc.ScaleAbsolute(imgwidth.Value, imgheight.Value);
                                 imageupc.SetAbsolutePosition(xpos, ypos);
@@ -358,7 +357,7 @@ namespace OBLENIA
                                 {
                                     if (scanvalue == "salesprice")
                                     {
-                                        if (double.TryParse(objdetailsval.testdata.Trim(), out dc))
+                                        if (double.TryParse(objdetailsval.testdata.Trim(), out number))
                                             barCode39.Code = Convert.ToDouble(objdetailsval.testdata).ToString("N2");
                                         else
                                             barCode39.Code = objdetailsval.testdata;
@@ -374,8 +373,8 @@ namespace OBLENIA
                                 if (barCode39.Code != null && barCode39.Code != string.Empty)
                                 {
                                     barCode39.Font = BaseFont.CreateFont("Helvetica", BaseFont.CP1252, false);
-                                    barCode39.Size = lfptsize;
-                                    barCode39.Baseline = lfptsize;
+                                    barCode39.Size = fontSize;
+                                    barCode39.Baseline = fontSize;
                                     iTextSharp.text.Image image39 = barCode39.CreateImageWithBarcode(cb, BaseColor.BLACK, BaseColor.BLACK);
                                     image39.ScaleAbsolute(imgwidth.Value, imgheight.Value);
                                     image39.SetAbsolutePosition(xpos, ypos);
@@ -397,7 +396,7 @@ namespace OBLENIA
                                 {
                                     if (scanvalue == "salesprice")
                                     {
-                                        if (double.TryParse(objdetailsval.testdata.Trim(), out dc))
+                                        if (double.TryParse(objdetailsval.testdata.Trim(), out number))
                                             inter.Code = Convert.ToDouble(objdetailsval.testdata).ToString("N2");
                                         else
                                             inter.Code = objdetailsval.testdata;
@@ -413,8 +412,8 @@ namespace OBLENIA
                                 if (inter.Code != null && inter.Code != string.Empty)
                                 {
                                     inter.Font = BaseFont.CreateFont("Helvetica", BaseFont.CP1252, false);
-                                    inter.Size = lfptsize;
-                                    inter.Baseline = lfptsize;
+                                    inter.Size = fontSize;
+                                    inter.Baseline = fontSize;
                                     iTextSharp.text.Image image8 = inter.CreateImageWithBarcode(cb, BaseColor.BLACK, BaseColor.BLACK);
                                     image8.ScaleAbsolute(imgwidth.Value, imgheight.Value);
                                     image8.SetAbsolutePosition(xpos, ypos);
@@ -430,7 +429,7 @@ namespace OBLENIA
                         // One text block holds every matching data source entry. The font size is
                         // 0 when fontsize was empty.
                         cb.BeginText();
-                        cb.SetFontAndSize(FontFactory.GetFont("Helvetica-Bold").BaseFont, lfptsize);
+                        cb.SetFontAndSize(FontFactory.GetFont("Helvetica-Bold").BaseFont, fontSize);
                         cb.SetTextMatrix(xpos, ypos);
                         for (int i = 0; i < objdatasource.Count; i++)
                         {
@@ -439,18 +438,18 @@ namespace OBLENIA
                             {
                                 if (scanvalue == "salesprice")
                                 {
-                                    if (double.TryParse(objdetailsval.testdata.Trim(), out dc))
+                                    if (double.TryParse(objdetailsval.testdata.Trim(), out number))
                                         cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(objdetailsval.testdata).ToString("N2"), xpos, ypos, objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0F);
                                     else
                                         cb.ShowTextAligned(Element.ALIGN_LEFT, objdetailsval.testdata, xpos, ypos, objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0F);
                                 }
                                 else if ((objdetailsval.wordwrap != "" ? Convert.ToInt32(objdetailsval.wordwrap) : 0) > 0 || (objdetailsval.orientation != "" ? Convert.ToSingle(objdetailsval.orientation) : 0) > 0)
                                 {
-                                    TestPrintData = WordWrap(objdetailsval.testdata, (objdetailsval.wordwrap != "" ? Convert.ToInt32(objdetailsval.wordwrap) : 0), lfptsize);
+                                    wrappedText = WordWrap(objdetailsval.testdata, (objdetailsval.wordwrap != "" ? Convert.ToInt32(objdetailsval.wordwrap) : 0), fontSize);
 
                                     // Only CRLF separates lines; any other break stays inside one
                                     // drawn line.
-                                    string[] lines = TestPrintData.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+                                    string[] lines = wrappedText.Split(new string[] { "\r\n" }, StringSplitOptions.None);
 
                                     // Each wrapped line is shifted from the element origin by a
                                     // fixed step per orientation: at 30 degrees, 5 right and 8
@@ -603,15 +602,15 @@ namespace OBLENIA
             {
                 // The preview image is twice the page size in pixels: a 2-inch wide label renders
                 // 2 × 2 × 96 = 384 pixels wide.
-                templatetestwidth = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
-                templatetestheight = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
-                ConvertPdfToImage(Templatename, templatetestwidth, templatetestheight);
+                imageWidth = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
+                imageHeight = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
+                ConvertPdfToImage(Templatename, imageWidth, imageHeight);
             }
             if (objtemplatedetailslist.Count > 0)
             {
-                templatewidth = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
-                templatetestheight = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
-                ConvertPdfToImage(Templatename, templatewidth, templatetestheight);
+                imageWidth = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
+                imageHeight = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
+                ConvertPdfToImage(Templatename, imageWidth, imageHeight);
             }
             return outputFile;
         }

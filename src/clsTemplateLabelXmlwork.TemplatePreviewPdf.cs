@@ -33,9 +33,9 @@ namespace OBLENIA
             // Its reciprocal is about 96.006, so dividing by it turns inches into page units at
             // roughly 96 per inch, the same scale used for the page size.
             float inchesPerPoint = 0.010416f;
-            float PageHeight300 = 48;
-            float PageHeight600 = 48;
-            float PageHeight1 = 48;
+            float pageHeight = 48;
+            float imageWidth = 48;
+            float imageHeight = 48;
 
             float Xpos;
             float Ypos;
@@ -44,14 +44,14 @@ namespace OBLENIA
             float? _imgWidth;
             float? _imgnewwidth;
 
-            string path = string.Empty;
+            string pdfPath = string.Empty;
             string Rowdata_str = string.Empty;
             string Datasource = string.Empty;
-            double tesenumber;
+            double number;
 
             this.pdfImageDelete(Templatename);
 
-            path = System.Windows.Forms.Application.StartupPath + "\\ZPLFormat\\" + Templatename + ".pdf";
+            pdfPath = System.Windows.Forms.Application.StartupPath + "\\ZPLFormat\\" + Templatename + ".pdf";
 
 
             if (!Directory.Exists(System.Windows.Forms.Application.StartupPath + "\\ZPLFormat"))
@@ -62,13 +62,13 @@ namespace OBLENIA
             // Template sizes arrive as inch strings and become 96 units per inch, so a 2.25 x 1.25
             // inch label gives a 216 x 120 page. Convert.ToSingle parses with the current culture,
             // so the decimal separator must match it.
-            float Templatewidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-            PageHeight300 = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+            float pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+            pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
 
-            var document = new Document(new iTextSharp.text.Rectangle(Templatewidth, PageHeight300), 0, 0, 0, 0);
+            var document = new Document(new iTextSharp.text.Rectangle(pageWidth, pageHeight), 0, 0, 0, 0);
             document.SetMargins(0, 0, 0, 0);
             // FileMode.Create replaces any existing PDF of the same name.
-            PdfWriter pWriter = PdfWriter.GetInstance(document, new FileStream(path, FileMode.Create));
+            PdfWriter pWriter = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
             document.Open();
             // DirectContent draws at absolute page coordinates with the origin at the bottom-left
             // corner and y growing upward, so Ypos is the distance from the bottom edge, not from
@@ -145,7 +145,7 @@ namespace OBLENIA
 
                                     if (Datasource == "salesprice")
                                     {
-                                        if (double.TryParse(templatefield.testdata.Trim(), out tesenumber))
+                                        if (double.TryParse(templatefield.testdata.Trim(), out number))
                                         {
                                             code128Bar.Code = Convert.ToDouble(templatefield.testdata).ToString("N2");
                                         }
@@ -225,7 +225,7 @@ namespace OBLENIA
 
                                     if (Datasource == "salesprice")
                                     {
-                                        if (double.TryParse(templatefield.testdata.Trim(), out tesenumber))
+                                        if (double.TryParse(templatefield.testdata.Trim(), out number))
                                         {
                                             code128Bar.Code = Convert.ToDouble(templatefield.testdata).ToString("N2");
                                         }
@@ -273,26 +273,26 @@ namespace OBLENIA
                         }
                         else if (templatefield.barcodetype.ToString().ToLower() == "qrcode")
                         {
-                            string code1 = string.Empty;
+                            string qrText = string.Empty;
                             int qrCodeSize = 0;
                             // The QR content is testdata itself and is not matched against the
                             // data source. Blank or whitespace content draws nothing.
-                            code1 = templatefield.testdata;
+                            qrText = templatefield.testdata;
                             try
                             {
-                                if (!string.IsNullOrWhiteSpace(code1))
+                                if (!string.IsNullOrWhiteSpace(qrText))
                                 {
                                     foreach (var s in objtemplatedetailslist)
                                     {
                                         if (s.barcodetype != null && s.barcodetype.ToLower().Trim() == "qrcode")
                                         {
-                                            double pntimgWidth = Convert.ToDouble(s.imgwidth) + 0.25;
+                                            double qrWidth = Convert.ToDouble(s.imgwidth) + 0.25;
                                             // The QR size comes from the first qrcode field in the
                                             // whole list, not from the current field, so every QR
                                             // code on the page gets that one size. A quarter inch
                                             // is added before converting: imgwidth "1" gives (1 +
                                             // 0.25) / 0.010416, which rounds to 120.
-                                            qrCodeSize = (int)Math.Round(Convert.ToDecimal((s.imgwidth != "" ? pntimgWidth / inchesPerPoint : 0)));
+                                            qrCodeSize = (int)Math.Round(Convert.ToDecimal((s.imgwidth != "" ? qrWidth / inchesPerPoint : 0)));
                                             break;
                                         }
                                     }
@@ -302,7 +302,7 @@ namespace OBLENIA
                                     encodeHints[EncodeHintType.CHARACTER_SET] = "UTF-8";
 
                                     var barcodeImage = new BarcodeQRCode(
-                                      code1,
+                                      qrText,
                                       qrCodeSize,
                                       qrCodeSize,
                                       encodeHints);
@@ -335,7 +335,7 @@ namespace OBLENIA
                                         {
                                             code128Bar.Code = null;
                                         }
-                                        else if (double.TryParse(templatefield.testdata.Trim(), out tesenumber))
+                                        else if (double.TryParse(templatefield.testdata.Trim(), out number))
                                         {
                                             code128Bar.Code = Convert.ToDouble(templatefield.testdata).ToString("N2");
                                         }
@@ -386,7 +386,7 @@ namespace OBLENIA
 
                                     if (Datasource == "salesprice")
                                     {
-                                        if (double.TryParse(templatefield.testdata.Trim(), out tesenumber))
+                                        if (double.TryParse(templatefield.testdata.Trim(), out number))
                                         {
                                             code128Bar.Code = Convert.ToDouble(templatefield.testdata).ToString("N2");
                                         }
@@ -446,7 +446,7 @@ namespace OBLENIA
 
                                     if (Datasource == "salesprice")
                                     {
-                                        if (double.TryParse(templatefield.testdata.Trim(), out tesenumber))
+                                        if (double.TryParse(templatefield.testdata.Trim(), out number))
                                         {
                                             code128Bar.Code = Convert.ToDouble(templatefield.testdata).ToString("N2");
                                         }
@@ -510,7 +510,7 @@ namespace OBLENIA
                             {
                                 if (Datasource == "salesprice")
                                 {
-                                    if (double.TryParse(templatefield.testdata.Trim(), out tesenumber))
+                                    if (double.TryParse(templatefield.testdata.Trim(), out number))
                                     {
                                         // A salesprice that parses as a number is shown with two
                                         // decimals and group separators in the current culture, so
@@ -526,9 +526,9 @@ namespace OBLENIA
                                 {
                                     // WordWrap's result is split only on CRLF, so any break it
                                     // returns must be "\r\n".
-                                    string CourierSentence = WordWrap(templatefield.testdata, (templatefield.wordwrap != "" ? Convert.ToInt32(templatefield.wordwrap) : 0), _FontSize);
+                                    string wrappedText = WordWrap(templatefield.testdata, (templatefield.wordwrap != "" ? Convert.ToInt32(templatefield.wordwrap) : 0), _FontSize);
 
-                                    string[] wrappedLines = CourierSentence.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+                                    string[] wrappedLines = wrappedText.Split(new string[] { "\r\n" }, StringSplitOptions.None);
 
                                     // Each angle has its own fixed per-line step that follows the
                                     // text's own downward direction, whatever the font size. At 30
@@ -672,11 +672,11 @@ namespace OBLENIA
                                     // breaking by character: "AB 12\n34" becomes "AB1234".
                                     string testdata = Regex.Replace(System.Convert.ToString(templatefield.testdata), @"\s", "");
                                     string space_line_break = System.Convert.ToString(templatefield.linebreak);
-                                    string led_result_test = LineBreakByChar(testdata, space_line_break, _FontSize);
+                                    string wrappedText = LineBreakByChar(testdata, space_line_break, _FontSize);
 
-                                    string[] CourierSentence1 = new string[] { "\r\n" };
+                                    string[] separator = new string[] { "\r\n" };
 
-                                    string[] wrappedLines = led_result_test.Split(CourierSentence1, StringSplitOptions.None);
+                                    string[] wrappedLines = wrappedText.Split(separator, StringSplitOptions.None);
                                     if ((templatefield.orientation != "" ? Convert.ToSingle(templatefield.orientation) : 0) == 30)
                                     {
                                         float gap = 0;
@@ -835,15 +835,15 @@ namespace OBLENIA
             // label gives 768 x 1152. Both branches pass the same values.
             if (objtemplatedetailslist.Count == 0)
             {
-                PageHeight600 = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
-                PageHeight1 = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
-                ConvertPdfToImage(Templatename, PageHeight600, PageHeight1);
+                imageWidth = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
+                imageHeight = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
+                ConvertPdfToImage(Templatename, imageWidth, imageHeight);
             }
             if (objtemplatedetailslist.Count > 0)
             {
-                PageHeight300 = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
-                PageHeight600 = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
-                ConvertPdfToImage(Templatename, PageHeight300, PageHeight600);
+                imageWidth = Convert.ToSingle(templateheaderwidth) * 2 * pointmultiplier;
+                imageHeight = Convert.ToSingle(templateheaderheight) * 2 * pointmultiplier;
+                ConvertPdfToImage(Templatename, imageWidth, imageHeight);
             }
             // The result is always an empty string. The output is the PDF under ZPLFormat and
             // whatever ConvertPdfToImage writes.
@@ -857,8 +857,8 @@ namespace OBLENIA
         /// </summary>
         public string CreateSpclReportPDF(string TemplateName)
         {
-            string pdfpath = string.Empty;
-            pdfpath = System.Windows.Forms.Application.StartupPath + "\\ZPLFormat\\" + TemplateName + ".pdf";
+            string pdfPath = string.Empty;
+            pdfPath = System.Windows.Forms.Application.StartupPath + "\\ZPLFormat\\" + TemplateName + ".pdf";
 
             if (!Directory.Exists(System.Windows.Forms.Application.StartupPath + "\\ZPLFormat"))
             {
@@ -867,7 +867,7 @@ namespace OBLENIA
 
             var document = new Document(iTextSharp.text.PageSize.A4, 0, 0, 0, 0);
             document.SetMargins(0, 0, 0, 0);
-            PdfWriter pWriter = PdfWriter.GetInstance(document, new FileStream(pdfpath, FileMode.Create));
+            PdfWriter pWriter = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
             return TemplateName;
         }
     }
