@@ -24,7 +24,7 @@ namespace OBLENIA
         public string PrintTemplateForInvoiceIncrementCounter(string Templatename, string templateheaderwidth, string templateheaderheight,
 string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXmlwork> objtemplatedetailslist, ArrayList objdatasource, Dictionary<string, string> lobjDataExtension)
         {
-            float imageHeight = 48F;
+            float pageHeight = 48F;
             // Dividing by this value multiplies by about 96.0061 rather than exactly 96, so 2
             // inches become about 192.01.
             float inchesPerPoint = 0.010416F;
@@ -43,8 +43,8 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
 
             // Both outputs are named after Templatename, so a later run for the same template
             // replaces the earlier files.
-            string outputPdfPath1 = System.Windows.Forms.Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
-            string outputPdfPath = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
+            string tiffPath = System.Windows.Forms.Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
+            string pdfPath = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
             try
             {
@@ -52,27 +52,26 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                 // by objects that are no longer referenced. That makes the delete less likely to
                 // fail on a file still open from an earlier run. If the delete fails anyway, the
                 // outer catch ends the method with no output.
-                if (File.Exists(outputPdfPath))
+                if (File.Exists(pdfPath))
                 {
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
-                    File.Delete(outputPdfPath);
+                    File.Delete(pdfPath);
                 }
                 // The image file from the last conversion is removed too, so an old image cannot
                 // remain when this run produces none.
-                if (File.Exists(outputPdfPath1))
+                if (File.Exists(tiffPath))
                 {
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
 
-                    File.Delete(outputPdfPath1);
+                    File.Delete(tiffPath);
                 }
                 Type businessObjectType;
                 object data = null;
                 clsInvoice clsqb = new clsInvoice();
                 businessObjectType = clsqb.GetType();
 
-                outputPdfPath = System.Windows.Forms.Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
                 // FileMode.Create creates the file but not its folder.
                 if (!System.IO.Directory.Exists(System.Windows.Forms.Application.StartupPath + "\\ZPLPrint"))
                 {
@@ -82,11 +81,11 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                 // The page uses an exact factor of 96, so a template 4 inches wide gives a page
                 // 384 units wide, and the PDF takes these as points. The margins are zero, so
                 // positions from 90-91 are measured from the page's lower-left corner.
-                float pWidth1 = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                imageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
-                Rectangle pg = new Rectangle(pWidth1, imageHeight);
+                float pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                Rectangle pg = new Rectangle(pageWidth, pageHeight);
                 Document document = new Document(pg, 0.0f, 0.0f, 0, 0); //Width,Height
-                PdfWriter pdfwriter = PdfWriter.GetInstance(document, new FileStream(outputPdfPath, FileMode.Create));
+                PdfWriter pdfwriter = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
                 document.Open();
 
                 PdfContentByte cb = pdfwriter.DirectContent;
@@ -1136,11 +1135,11 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                 // With no template elements no conversion is attempted.
                 if (objtemplatedetailslist.Count > 0)
                 {
-                    pWidth1 = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
-                    imageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
+                    pageWidth = Convert.ToSingle(templateheaderwidth) * pointmultiplier;
+                    pageHeight = Convert.ToSingle(templateheaderheight) * pointmultiplier;
                     // Sizes are recomputed with the same factor of 96, so the images match the PDF
                     // page size.
-                    ConvertPdfToPrintMultipleImageCopies(Templatename, pWidth1, imageHeight);
+                    ConvertPdfToPrintMultipleImageCopies(Templatename, pageWidth, pageHeight);
                 }
 
 

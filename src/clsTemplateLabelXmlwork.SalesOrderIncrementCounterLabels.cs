@@ -25,25 +25,24 @@ namespace OBLENIA
             float Xposition;
             float Yposition;
             float? FontSize, imgshrinkwidth = null, imgshrinkheight = null, imgnewwidth = null;
-            string pdffilepath = String.Empty;
             Int32 pintimgheight = 0;
             double number;
             double pintimgwidth = 0d;
             string lstrValue = String.Empty, valuePrint = String.Empty;
             //font adjustment variable
             float barcodetest_x_counter = 48, barcodetest_y_counter = 48;
-            string txtimagepath = string.Empty;
-            string zplpath = string.Empty;
+            string tiffPath = string.Empty;
+            string pdfPath = string.Empty;
 
             // Both output names depend only on Templatename, so every print with the same template
-            // replaces the same files. zplpath and pdffilepath name the same PDF.
-            txtimagepath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
-            zplpath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
+            // replaces the same files.
+            tiffPath = Application.StartupPath + "\\PdfPrintImagesList\\" + Templatename + "\\" + Templatename + ".Tiff";
+            pdfPath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
             try
             {
                 //In order to print for every sales order the file should be deleted first 
-                if (File.Exists(zplpath))
+                if (File.Exists(pdfPath))
                 {
                     // Running pending finalizers releases handles still held by unreferenced
                     // objects, for example an undisposed stream from an earlier run, so Delete
@@ -52,16 +51,16 @@ namespace OBLENIA
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
 
-                    File.Delete(zplpath);
+                    File.Delete(pdfPath);
                 }
                 // The image from the previous run is removed as well, so a run that fails later
                 // leaves no stale image under this template name.
-                if (File.Exists(txtimagepath))
+                if (File.Exists(tiffPath))
                 {
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
 
-                    File.Delete(txtimagepath);
+                    File.Delete(tiffPath);
                 }
 
                 Type type;
@@ -73,7 +72,6 @@ namespace OBLENIA
 
                 type = itemclass.GetType();
 
-                pdffilepath = Application.StartupPath + "\\ZPLPrint\\" + Templatename + ".pdf";
 
                 if (!Directory.Exists(Application.StartupPath + "\\ZPLPrint"))
                 {
@@ -92,7 +90,7 @@ namespace OBLENIA
                 // FileMode.Create replaces any PDF left over, and from here on the writer owns the
                 // stream.
                 var pdfWriter = iTextSharp.text.pdf.PdfWriter.GetInstance(document,
-                    new FileStream(pdffilepath, FileMode.Create));
+                    new FileStream(pdfPath, FileMode.Create));
 
                 document.Open();
 
@@ -104,13 +102,13 @@ namespace OBLENIA
                 apermenantrectangle.Top = apermenantrectangle.Top - document.TopMargin;
                 apermenantrectangle.Bottom = apermenantrectangle.Bottom + document.BottomMargin;
 
-                int SOPrintIndexer = 1;
+                int copyNumber = 1;
                 if (objtemplatedetailslist.Count > 0)
                 {
-                    // One page per copy. SOPrintIndexer runs from 1 to SalesOrderQuantity
+                    // One page per copy. copyNumber runs from 1 to SalesOrderQuantity
                     // inclusive, and every template element is redrawn on each copy. A zero or
                     // negative quantity draws nothing.
-                    while (SOPrintIndexer <= SalesOrderQuantity)
+                    while (copyNumber <= SalesOrderQuantity)
                     {
                         // Elements are painted in list order, so where they overlap, later ones
                         // cover earlier ones.
@@ -214,7 +212,7 @@ namespace OBLENIA
                                             }
                                             else if (objTemplateLabelsettings.datasourcetext.ToString().ToLower() == "itemincrement")
                                             {
-                                                objObject = SOPrintIndexer.ToString();
+                                                objObject = copyNumber.ToString();
                                             }
                                             else
                                             {
@@ -362,7 +360,7 @@ namespace OBLENIA
                                             }
                                             else if (objTemplateLabelsettings.datasourcetext.ToString().ToLower() == "itemincrement")
                                             {
-                                                objObject = SOPrintIndexer.ToString();
+                                                objObject = copyNumber.ToString();
                                             }
                                             else
                                             {
@@ -479,7 +477,7 @@ namespace OBLENIA
                                                     }
                                                     else if (qrsplit.ToString().ToLower() == "itemincrement")
                                                     {
-                                                        objObject = SOPrintIndexer.ToString();
+                                                        objObject = copyNumber.ToString();
                                                     }
                                                     else
                                                     {
@@ -581,7 +579,7 @@ namespace OBLENIA
                                             }
                                             else if (objTemplateLabelsettings.datasourcetext.ToString().ToLower() == "itemincrement")
                                             {
-                                                objObject = SOPrintIndexer.ToString();
+                                                objObject = copyNumber.ToString();
                                             }
                                             else
                                             {
@@ -675,7 +673,7 @@ namespace OBLENIA
                                             }
                                             else if (objTemplateLabelsettings.datasourcetext.ToString().ToLower() == "itemincrement")
                                             {
-                                                objObject = SOPrintIndexer.ToString();
+                                                objObject = copyNumber.ToString();
                                             }
                                             else
                                             {
@@ -770,9 +768,9 @@ namespace OBLENIA
                                                 // shorter value makes Substring throw, and the code
                                                 // then comes from the extension fields in the catch
                                                 // below.
-                                                var lstrtrailingunits = objTemplateLabelsettings.testdata.ToString().Substring(0, 3);
+                                                var prefix = objTemplateLabelsettings.testdata.ToString().Substring(0, 3);
                                                 var lstrbankrouting = property.GetValue((clsSalesOrder)objdatasource[counter], null).ToString();
-                                                var lstrfinalbankroutingno = lstrtrailingunits + lstrbankrouting;
+                                                var lstrfinalbankroutingno = prefix + lstrbankrouting;
                                                 // Everything except 0-9 is removed before the check
                                                 // digit is computed, so separators in the stored
                                                 // routing value never reach the barcode.
@@ -907,7 +905,7 @@ namespace OBLENIA
                                                 // itemincrement is the 1-based copy number and soqty
                                                 // the total, so the third of five copies can show 3
                                                 // and 5.
-                                                objObject = SOPrintIndexer;
+                                                objObject = copyNumber;
                                             }
                                             else if (objTemplateLabelsettings.datasourcetext.ToString().ToLower() == "soqty")
                                             {
@@ -1232,7 +1230,7 @@ namespace OBLENIA
                         // NewPage runs after each copy when there is more than one. After the last
                         // copy it adds nothing, because iTextSharp skips a new page while the
                         // current one is empty, so no blank trailing label appears.
-                        SOPrintIndexer++;
+                        copyNumber++;
                         if (SalesOrderQuantity > 1)
                         {
                             document.NewPage();
