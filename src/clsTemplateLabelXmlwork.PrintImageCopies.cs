@@ -15,12 +15,12 @@ namespace OBLENIA
             // one time it is given access denied so collecting the objects to avoid the issue.
             GC.Collect();
             GC.WaitForPendingFinalizers();
-            string DeleteTemplateImagefiles = System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + pstrTemplatename + @"\";
-            if (System.IO.Directory.Exists(DeleteTemplateImagefiles))
+            string imageFolder = System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + pstrTemplatename + @"\";
+            if (System.IO.Directory.Exists(imageFolder))
             {
                 // Deleting recursively clears all earlier page images, so no leftover pages from a
                 // longer earlier PDF stay in the folder and get printed.
-                System.IO.Directory.Delete(DeleteTemplateImagefiles, true);
+                System.IO.Directory.Delete(imageFolder, true);
             }
             DirectoryInfo ImageSubdirInfo = new DirectoryInfo(System.Windows.Forms.Application.StartupPath + "\\PdfPrintImagesList");
             if ((ImageSubdirInfo.Exists == false))
@@ -28,21 +28,21 @@ namespace OBLENIA
                 ImageSubdirInfo.Create();
             }
             ImageSubdirInfo.CreateSubdirectory(pstrTemplatename);
-            string InstallPrintZPLPath = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + pstrTemplatename + ".pdf";
-            if ((string.IsNullOrWhiteSpace(InstallPrintZPLPath) == false))
+            string pdfPath = System.Windows.Forms.Application.StartupPath + @"\ZPLPrint\" + pstrTemplatename + ".pdf";
+            if ((string.IsNullOrWhiteSpace(pdfPath) == false))
             {
                 PdfInfo pdfInfo = new PdfInfo();
-                int pagescout = pdfInfo.GetPdfInfo(InstallPrintZPLPath).Pages;
+                int pageCount = pdfInfo.GetPdfInfo(pdfPath).Pages;
                 PdfToImageConverter pdfToTiffConverter = new PdfToImageConverter();
-                // With more than one page, the range overload renders pages 1 through pagescout; a
+                // With more than one page, the range overload renders pages 1 through pageCount; a
                 // single page uses the overload without a range.
-                if ((pagescout > 1))
+                if ((pageCount > 1))
                 {
-                    pdfToTiffConverter.GenerateImages(InstallPrintZPLPath, 1, pagescout, NReco.PdfRenderer.ImageFormat.Tiff, System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + pstrTemplatename + @"\");
+                    pdfToTiffConverter.GenerateImages(pdfPath, 1, pageCount, NReco.PdfRenderer.ImageFormat.Tiff, System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + pstrTemplatename + @"\");
                 }
                 else
                 {
-                    pdfToTiffConverter.GenerateImages(InstallPrintZPLPath, NReco.PdfRenderer.ImageFormat.Tiff, System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + pstrTemplatename + @"\");
+                    pdfToTiffConverter.GenerateImages(pdfPath, NReco.PdfRenderer.ImageFormat.Tiff, System.Windows.Forms.Application.StartupPath + @"\PdfPrintImagesList\" + pstrTemplatename + @"\");
                 }
             }
         }

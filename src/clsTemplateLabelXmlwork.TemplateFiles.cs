@@ -35,51 +35,51 @@ namespace OBLENIA
                 string itemInv = string.Empty;
                 string rectangle = string.Empty;
                 string parentElement = string.Empty;
-                string filenameDC1 = string.Empty;
-                clsTemplateLabelXmlwork objgteTemplateTable = new clsTemplateLabelXmlwork();
-                List<clsTemplateLabelXmlwork> getListData = new List<clsTemplateLabelXmlwork>();
+                string itemFieldFile = string.Empty;
+                clsTemplateLabelXmlwork lobjTemplate = new clsTemplateLabelXmlwork();
+                List<clsTemplateLabelXmlwork> fieldList = new List<clsTemplateLabelXmlwork>();
                 List<QuickBooksField> labelPropertyList = new List<QuickBooksField>();
-                foreach (QuickBooksField quickBooksFieldList in objgteTemplateTable.GetTemplateHeaderInfo(tempName))
+                foreach (QuickBooksField headerField in lobjTemplate.GetTemplateHeaderInfo(tempName))
                 {
                     // Header entries map by id: 1 is the item name, 2 the rectangle, 3 the parent
                     // element. A later duplicate id overwrites an earlier one, and a missing id
                     // leaves an empty string.
-                    if (quickBooksFieldList.ItemFieldId == 1)
+                    if (headerField.ItemFieldId == 1)
                     {
-                        itemInv = quickBooksFieldList.ItemFieldName;
+                        itemInv = headerField.ItemFieldName;
 
                     }
-                    else if (quickBooksFieldList.ItemFieldId == 2)
+                    else if (headerField.ItemFieldId == 2)
                     {
-                        rectangle = quickBooksFieldList.ItemFieldName;
+                        rectangle = headerField.ItemFieldName;
 
                     }
-                    else if (quickBooksFieldList.ItemFieldId == 3)
+                    else if (headerField.ItemFieldId == 3)
                     {
-                        parentElement = quickBooksFieldList.ItemFieldName;
+                        parentElement = headerField.ItemFieldName;
 
                     }
 
                 }
-                getListData = objgteTemplateTable.GetFieldPropertiesList(tempName.ToString(), string.Empty);
+                fieldList = lobjTemplate.GetFieldPropertiesList(tempName.ToString(), string.Empty);
                 labelPropertyList = new List<QuickBooksField>();
                 // Only the folder's existence decides the path: if Transxml exists,
                 // FieldPropertiesxml is never tried, even when the item file is missing there.
                 if (new DirectoryInfo(Environment.ExpandEnvironmentVariables("%appdata%\\QuickBooks Label Connector\\Transxml\\")).Exists)
                 {
-                    filenameDC1 = Environment.ExpandEnvironmentVariables("%appdata%\\QuickBooks Label Connector\\Transxml\\" + itemInv.ToString() + ".xml");
+                    itemFieldFile = Environment.ExpandEnvironmentVariables("%appdata%\\QuickBooks Label Connector\\Transxml\\" + itemInv.ToString() + ".xml");
                 }
                 else
                 {
-                    filenameDC1 = Environment.ExpandEnvironmentVariables("%appdata%\\QuickBooks Label Connector\\FieldPropertiesxml\\" + itemInv.ToString() + ".xml");
+                    itemFieldFile = Environment.ExpandEnvironmentVariables("%appdata%\\QuickBooks Label Connector\\FieldPropertiesxml\\" + itemInv.ToString() + ".xml");
                 }
 
                 // When no item file exists the list stays empty and the PDF is still built.
-                if (File.Exists(filenameDC1))
+                if (File.Exists(itemFieldFile))
                 {
-                    labelPropertyList = objgteTemplateTable.GetItemFieldListfromxml(filenameDC1);
+                    labelPropertyList = lobjTemplate.GetItemFieldListfromxml(itemFieldFile);
                 }
-                    objgteTemplateTable.CreateUpdateTemplatePDF(tempName, rectangle.ToString(), parentElement.ToString(), parentElement.ToString(), "", getListData, labelPropertyList);
+                    lobjTemplate.CreateUpdateTemplatePDF(tempName, rectangle.ToString(), parentElement.ToString(), parentElement.ToString(), "", fieldList, labelPropertyList);
                return itemInv;
             }
             catch (Exception ex)
