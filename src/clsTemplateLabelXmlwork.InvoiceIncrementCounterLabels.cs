@@ -134,7 +134,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                     // final size is imgwidth by imgheight as stored, without the
                                     // division by inchesPerPoint used for positions.
                                     image1.ScaleAbsolute(Convert.ToSingle(objdetails.imgwidth), Convert.ToSingle(objdetails.imgheight));
-                                    image1.SetAbsolutePosition((float)textX, (float)textY);
+                                    image1.SetAbsolutePosition(textX, textY);
                                     // An empty orientation means no rotation. A value that is not
                                     // a number throws and, with no inner catch here, ends the
                                     // whole sheet.
@@ -146,7 +146,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                     Image image1 = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Images\\bar.jpg");
                                     image1.ScaleToFit(Convert.ToSingle(objdetails.imgwidth), Convert.ToSingle(objdetails.imgheight));
                                     image1.ScaleAbsolute(Convert.ToSingle(objdetails.imgwidth), Convert.ToSingle(objdetails.imgheight));
-                                    image1.SetAbsolutePosition((float)textX, (float)textY);
+                                    image1.SetAbsolutePosition(textX, textY);
                                     image1.RotationDegrees = objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0;
                                     cb.AddImage(image1);
                                 }
@@ -155,7 +155,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                     Image imgproduct = Image.GetInstance(System.Windows.Forms.Application.StartupPath + "\\Images\\default.png");
                                     imgproduct.ScaleToFit(Convert.ToSingle(objdetails.imgwidth), Convert.ToSingle(objdetails.imgheight));
                                     imgproduct.ScaleAbsolute(Convert.ToSingle(objdetails.imgwidth), Convert.ToSingle(objdetails.imgheight));
-                                    imgproduct.SetAbsolutePosition((float)textX, (float)textY);
+                                    imgproduct.SetAbsolutePosition(textX, textY);
                                     imgproduct.RotationDegrees = objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0;
                                     cb.AddImage(imgproduct);
                                 }
@@ -289,7 +289,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                             // natural module size. An empty imgwidth or imgheight
                                             // gives size 0 here.
                                             image.ScaleAbsolute((float)(ImageWidthinch), (float)ImageHeightinch);
-                                            image.SetAbsolutePosition((float)textX, (float)textY);
+                                            image.SetAbsolutePosition(textX, textY);
                                             image.RotationDegrees = objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0;
 
                                             cb.AddImage(image);
@@ -431,7 +431,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                             // Stretched to the template box in the same way as the
                                             // Code 128 barcode.
                                             image.ScaleAbsolute((float)ImageWidthinch, (float)ImageHeightinch);
-                                            image.SetAbsolutePosition((float)textX, (float)textY);
+                                            image.SetAbsolutePosition(textX, textY);
                                             image.RotationDegrees = objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0;
 
                                             cb.AddImage(image);
@@ -568,7 +568,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                             // linear barcodes are.
                                             BarcodeQRCode qrcode = new BarcodeQRCode(value1, pixelsForQRcode1, pixelsForQRcode1, null);
                                             Image imgqr = qrcode.GetImage();
-                                            imgqr.SetAbsolutePosition((float)textX, (float)textY);
+                                            imgqr.SetAbsolutePosition(textX, textY);
                                             imgqr.RotationDegrees = objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0;
 
                                             cb.AddImage(imgqr);
@@ -672,7 +672,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                             // Stretched to the template box like the other linear
                                             // barcodes.
                                             image.ScaleAbsolute((float)ImageWidthinch, (float)ImageHeightinch);
-                                            image.SetAbsolutePosition((float)textX, (float)textY);
+                                            image.SetAbsolutePosition(textX, textY);
                                             image.RotationDegrees = objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0;
 
                                             cb.AddImage(image);
@@ -773,7 +773,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                             }
                                             Image image = ((Barcode)code39).CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
                                             image.ScaleAbsolute((float)ImageWidthinch, (float)ImageHeightinch);
-                                            image.SetAbsolutePosition((float)textX, (float)textY);
+                                            image.SetAbsolutePosition(textX, textY);
                                             image.RotationDegrees = objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0;
 
                                             cb.AddImage(image);
@@ -795,7 +795,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                 // Helvetica Bold at textFont.
                                 cb.BeginText();
                                 cb.SetFontAndSize(FontFactory.GetFont(BaseFont.HELVETICA_BOLD).BaseFont, textFont);
-                                cb.SetTextMatrix((float)textX, (float)textY);
+                                cb.SetTextMatrix(textX, textY);
 
                                 // Every record draws at the same textX and textY, so with several
                                 // records their texts are printed over one another.
@@ -865,11 +865,11 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                         {
                                             // The sales price is drawn with two decimals in the
                                             // current culture, as in the barcodes.
-                                            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(data.ToString()).ToString("N2"), (float)textX, (float)textY, objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0);
+                                            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, Convert.ToDouble(data.ToString()).ToString("N2"), textX, textY, objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0);
                                         }
                                         else
                                         {
-                                            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, data.ToString(), (float)textX, (float)textY, objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0);
+                                            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, data.ToString(), textX, textY, objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0);
                                         }
                                     }
                                     else
@@ -1106,7 +1106,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                         {
                                             // Single-line text at the element's position; null
                                             // data prints nothing.
-                                            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, data != null ? data.ToString() : string.Empty, (float)textX, (float)textY, objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0);
+                                            cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, data != null ? data.ToString() : string.Empty, textX, textY, objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0);
                                         }
                                     }
                                 }

@@ -904,11 +904,11 @@ namespace OBLENIA
                                         double temp;
                                         if (Double.TryParse(objvaltype.ToString(), out temp))
                                         {
-                                            cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(objvaltype.ToString()).ToString("N2"), printXPosition, (float)printYPosition, (((string)publicprintcontroldetail.orientation) != "") ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
+                                            cb.ShowTextAligned(Element.ALIGN_LEFT, Convert.ToDouble(objvaltype.ToString()).ToString("N2"), printXPosition, printYPosition, (((string)publicprintcontroldetail.orientation) != "") ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
                                         }
                                         else
                                         {
-                                            cb.ShowTextAligned(Element.ALIGN_LEFT, objvaltype.ToString(), printXPosition, (float)printYPosition, publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
+                                            cb.ShowTextAligned(Element.ALIGN_LEFT, objvaltype.ToString(), printXPosition, printYPosition, publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
                                         }
                                     }
                                     else
@@ -1049,7 +1049,7 @@ namespace OBLENIA
                                         // Reached when neither wrapping nor rotation applies, or
                                         // when the value is null. A null value prints as empty
                                         // text.
-                                        cb.ShowTextAligned(Element.ALIGN_LEFT, objvaltype != null ? objvaltype.ToString() : string.Empty, printXPosition, (float)printYPosition, publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
+                                        cb.ShowTextAligned(Element.ALIGN_LEFT, objvaltype != null ? objvaltype.ToString() : string.Empty, printXPosition, printYPosition, publicprintcontroldetail.orientation != "" ? Convert.ToSingle(publicprintcontroldetail.orientation) : 0);
                                     }
                                 }
 
