@@ -167,7 +167,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                 if (objdetails.barcodetype.ToString().ToLower() == "code128")
                                 {
                                     Barcode128 code128 = new Barcode128();
-                                    ((Barcode)code128).TextAlignment = Element.ALIGN_CENTER;
+                                    code128.TextAlignment = Element.ALIGN_CENTER;
 
                                     // Code is replaced for each record, so only the last record in
                                     // objdatasource decides the barcode. With no records no value
@@ -240,24 +240,24 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                             // 1234.5 gives "1,234.50" under a US-style culture.
                                             if (double.TryParse(data.ToString(), out result))
                                             {
-                                                ((Barcode)code128).Code = (Convert.ToDouble(data.ToString()).ToString("N2"));
+                                                code128.Code = (Convert.ToDouble(data.ToString()).ToString("N2"));
                                             }
                                             else
                                             {
-                                                ((Barcode)code128).Code = data != null ? data.ToString() : string.Empty;
+                                                code128.Code = data != null ? data.ToString() : string.Empty;
                                             }
                                         }
                                         else
                                         {
-                                            ((Barcode)code128).Code = data != null ? data.ToString() : string.Empty;
+                                            code128.Code = data != null ? data.ToString() : string.Empty;
                                         }
 
                                     }
-                                    ((Barcode)code128).StartStopText = false;
-                                    ((Barcode)code128).CodeType = Barcode.EAN13;
-                                    ((Barcode)code128).ChecksumText = true;
-                                    ((Barcode)code128).GenerateChecksum = true;
-                                    ((Barcode)code128).Extended = true;
+                                    code128.StartStopText = false;
+                                    code128.CodeType = Barcode.EAN13;
+                                    code128.ChecksumText = true;
+                                    code128.GenerateChecksum = true;
+                                    code128.Extended = true;
 
                                     // Any failure while drawing this barcode is caught here, so
                                     // only this element is missing and the rest of the label is
@@ -266,7 +266,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                     {
                                         // Empty values are skipped, so CreateImageWithBarcode is
                                         // never called with nothing to encode.
-                                        if (((Barcode)code128).Code != null && ((Barcode)code128).Code != String.Empty)
+                                        if (code128.Code != null && code128.Code != String.Empty)
                                         {
 
                                             // A font size of 0 removes the text under the bars.
@@ -275,15 +275,15 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                             // size below the bars.
                                             if (textFont == 0)
                                             {
-                                                ((Barcode)code128).Font = null;
+                                                code128.Font = null;
                                             }
                                             else
                                             {
-                                                ((Barcode)code128).Font = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
-                                                ((Barcode)code128).Size = textFont;
-                                                ((Barcode)code128).Baseline = textFont;
+                                                code128.Font = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
+                                                code128.Size = textFont;
+                                                code128.Baseline = textFont;
                                             }
-                                            Image image = ((Barcode)code128).CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
+                                            Image image = code128.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
                                             // Stretches the generated image to the template box,
                                             // so the bar widths follow imgwidth rather than the
                                             // natural module size. An empty imgwidth or imgheight
@@ -304,8 +304,8 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                 else if (objdetails.barcodetype.ToString().ToLower() == "gs1")
                                 {
                                     Barcode128 gs1 = new Barcode128();
-                                    ((Barcode)gs1).CodeType = Barcode.CODE128_UCC;
-                                    ((Barcode)gs1).TextAlignment = Element.ALIGN_CENTER;
+                                    gs1.CodeType = Barcode.CODE128_UCC;
+                                    gs1.TextAlignment = Element.ALIGN_CENTER;
                                     // Same lookup order as the Code 128 branch. Only the "static"
                                     // case differs: it builds a new number and check digit from
                                     // testdata.
@@ -392,42 +392,42 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
 
                                             if (double.TryParse(data.ToString(), out result))
                                             {
-                                                ((Barcode)gs1).Code = (Convert.ToDouble(data.ToString()).ToString("N2"));
+                                                gs1.Code = (Convert.ToDouble(data.ToString()).ToString("N2"));
                                             }
                                             else
                                             {
-                                                ((Barcode)gs1).Code = data != null ? data.ToString() : string.Empty;
+                                                gs1.Code = data != null ? data.ToString() : string.Empty;
                                             }
                                         }
                                         else
                                         {
-                                            ((Barcode)gs1).Code = data != null ? data.ToString() : string.Empty;
+                                            gs1.Code = data != null ? data.ToString() : string.Empty;
                                         }
 
                                     }
-                                    ((Barcode)gs1).StartStopText = false;
-                                    ((Barcode)gs1).ChecksumText = true;
-                                    ((Barcode)gs1).GenerateChecksum = true;
-                                    ((Barcode)gs1).Extended = true;
+                                    gs1.StartStopText = false;
+                                    gs1.ChecksumText = true;
+                                    gs1.GenerateChecksum = true;
+                                    gs1.Extended = true;
 
                                     // CodeType CODE128_UCC, set above, gives the GS1 form of Code
                                     // 128. Failures are caught here and drop only this element.
                                     try
                                     {
-                                        if (((Barcode)gs1).Code != null && ((Barcode)gs1).Code != String.Empty)
+                                        if (gs1.Code != null && gs1.Code != String.Empty)
                                         {
 
                                             if (textFont == 0)
                                             {
-                                                ((Barcode)gs1).Font = null;
+                                                gs1.Font = null;
                                             }
                                             else
                                             {
-                                                ((Barcode)gs1).Font = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
-                                                ((Barcode)gs1).Size = textFont;
-                                                ((Barcode)gs1).Baseline = textFont;
+                                                gs1.Font = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
+                                                gs1.Size = textFont;
+                                                gs1.Baseline = textFont;
                                             }
-                                            Image image = ((Barcode)gs1).CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
+                                            Image image = gs1.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
                                             // Stretched to the template box in the same way as the
                                             // Code 128 barcode.
                                             image.ScaleAbsolute((float)ImageWidthinch, (float)ImageHeightinch);
@@ -584,7 +584,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                 else if (objdetails.barcodetype.ToString().ToLower() == "upc-a")
                                 {
                                     BarcodeEAN codeEanUpc = new BarcodeEAN();
-                                    ((Barcode)codeEanUpc).TextAlignment = Element.ALIGN_CENTER;
+                                    codeEanUpc.TextAlignment = Element.ALIGN_CENTER;
                                     for (int j = 0; j < objdatasource.Count; j++)
                                     {
                                         PropertyInfo pInfo = businessObjectType.GetProperty(objdetails.datasourcetext.ToString().Replace(System.Environment.NewLine, string.Empty).Trim());
@@ -641,34 +641,34 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
 
                                                 if (double.TryParse(objdetails.testdata.Trim(), out result))
                                                 {
-                                                    ((Barcode)codeEanUpc).Code = (Convert.ToDouble(data.ToString()).ToString("N2"));
+                                                    codeEanUpc.Code = (Convert.ToDouble(data.ToString()).ToString("N2"));
                                                 }
                                                 else
                                                 {
-                                                    ((Barcode)codeEanUpc).Code = data != null ? data.ToString() : string.Empty;
+                                                    codeEanUpc.Code = data != null ? data.ToString() : string.Empty;
                                                 }
                                             }
                                             else
                                             {
-                                                ((Barcode)codeEanUpc).Code = data != null ? data.ToString() : string.Empty;
+                                                codeEanUpc.Code = data != null ? data.ToString() : string.Empty;
                                             }
                                         }
 
                                     }
-                                    ((Barcode)codeEanUpc).StartStopText = false;
-                                    ((Barcode)codeEanUpc).CodeType = Barcode.UPCA;
-                                    ((Barcode)codeEanUpc).Extended = true;
+                                    codeEanUpc.StartStopText = false;
+                                    codeEanUpc.CodeType = Barcode.UPCA;
+                                    codeEanUpc.Extended = true;
                                     try
                                     {
                                         // Unlike the other linear barcodes, the font is always set
                                         // here, so with textFont 0 the text size becomes 0 rather
                                         // than the text being removed.
-                                        if (((Barcode)codeEanUpc).Code != null && ((Barcode)codeEanUpc).Code != String.Empty)
+                                        if (codeEanUpc.Code != null && codeEanUpc.Code != String.Empty)
                                         {
-                                            ((Barcode)codeEanUpc).Font = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
-                                            ((Barcode)codeEanUpc).Size = textFont;
-                                            ((Barcode)codeEanUpc).Baseline = textFont;
-                                            Image image = ((Barcode)codeEanUpc).CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
+                                            codeEanUpc.Font = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
+                                            codeEanUpc.Size = textFont;
+                                            codeEanUpc.Baseline = textFont;
+                                            Image image = codeEanUpc.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
                                             // Stretched to the template box like the other linear
                                             // barcodes.
                                             image.ScaleAbsolute((float)ImageWidthinch, (float)ImageHeightinch);
@@ -688,7 +688,7 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                 else if (objdetails.barcodetype.ToString().ToLower() == "code39")
                                 {
                                     Barcode39 code39 = new Barcode39();
-                                    ((Barcode)code39).TextAlignment = Element.ALIGN_CENTER;
+                                    code39.TextAlignment = Element.ALIGN_CENTER;
                                     for (int j = 0; j < objdatasource.Count; j++)
                                     {
                                         PropertyInfo pInfo = businessObjectType.GetProperty(objdetails.datasourcetext.ToString().Replace(System.Environment.NewLine, string.Empty).Trim());
@@ -738,40 +738,40 @@ string TransType, int InvoiceQuantity, int InvQuantity, List<clsTemplateLabelXml
                                         {
                                             if (double.TryParse(data.ToString(), out result))
                                             {
-                                                ((Barcode)code39).Code = (Convert.ToDouble(data.ToString()).ToString("N2"));
+                                                code39.Code = (Convert.ToDouble(data.ToString()).ToString("N2"));
                                             }
                                             else
                                             {
-                                                ((Barcode)code39).Code = data != null ? data.ToString() : string.Empty;
+                                                code39.Code = data != null ? data.ToString() : string.Empty;
                                             }
                                         }
                                         else
                                         {
-                                            ((Barcode)code39).Code = data != null ? data.ToString() : string.Empty;
+                                            code39.Code = data != null ? data.ToString() : string.Empty;
                                         }
                                     }
-                                    ((Barcode)code39).StartStopText = false;
-                                    ((Barcode)code39).Extended = true;
+                                    code39.StartStopText = false;
+                                    code39.Extended = true;
                                     // Extended lets Code 39 carry full ASCII through character
                                     // pairs, and StartStopText false hides the asterisks in the
                                     // printed text.
                                     try
                                     {
-                                        if (((Barcode)code39).Code != null && ((Barcode)code39).Code != String.Empty)
+                                        if (code39.Code != null && code39.Code != String.Empty)
                                         {
                                             // Same font rule as Code 128: size 0 removes the
                                             // printed text.
                                             if (textFont == 0)
                                             {
-                                                ((Barcode)code39).Font = null;
+                                                code39.Font = null;
                                             }
                                             else
                                             {
-                                                ((Barcode)code39).Font = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
-                                                ((Barcode)code39).Size = textFont;
-                                                ((Barcode)code39).Baseline = textFont;
+                                                code39.Font = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
+                                                code39.Size = textFont;
+                                                code39.Baseline = textFont;
                                             }
-                                            Image image = ((Barcode)code39).CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
+                                            Image image = code39.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
                                             image.ScaleAbsolute((float)ImageWidthinch, (float)ImageHeightinch);
                                             image.SetAbsolutePosition(textX, textY);
                                             image.RotationDegrees = objdetails.orientation != "" ? Convert.ToSingle(objdetails.orientation) : 0;

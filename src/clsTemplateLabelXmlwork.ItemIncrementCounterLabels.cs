@@ -119,11 +119,11 @@ namespace OBLENIA
                         // The ?: fallback means these nullable sizes are never null, so the
                         // (float) casts below cannot throw. A blank size gives 0, which flattens
                         // the barcode image.
-                        imgheight = lobjclsTemplateLabelXmlwork.imgheight != "" ? (System.Single?)Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgheight) / inchesPerPoint : 0;
-                        imgwidth = lobjclsTemplateLabelXmlwork.imgwidth != "" ? (System.Single?)Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgwidth) / inchesPerPoint : 0;
+                        imgheight = lobjclsTemplateLabelXmlwork.imgheight != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgheight) / inchesPerPoint : 0;
+                        imgwidth = lobjclsTemplateLabelXmlwork.imgwidth != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgwidth) / inchesPerPoint : 0;
                         // This value comes from imgnewwidth and is used as both sides of the
                         // square DataMatrix image.
-                        imgnewheight = lobjclsTemplateLabelXmlwork.imgnewwidth != "" ? (System.Single?)Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgnewwidth) / inchesPerPoint : 0;
+                        imgnewheight = lobjclsTemplateLabelXmlwork.imgnewwidth != "" ? Convert.ToSingle(lobjclsTemplateLabelXmlwork.imgnewwidth) / inchesPerPoint : 0;
 
 
                         // fieldtype is trimmed and lower-cased before matching. Anything other
